@@ -7,6 +7,7 @@ using ra.ce.common;
 using ra.ce.fin.finLib;
 using ra.ce.fin.apLib;
 using ra.ce.fin.finMasterLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {
@@ -493,13 +494,12 @@ namespace ra.ce.fin.ap
                 // Must run before SaveHAPHdr, which reads paid_amt and full_paid_on from the first
                 // DMAPBoth row; with no DMAPBoth row this returns false and the post stops.
                 if (!UpdateDMAPBoth()) return result;
-                if (!SaveHAPHdr(apHdr)) return result;
                 // The vendor control line is the negative of the summed line amounts, so the
                 // ledger lines for this document net to zero. Example: items 100 x 1 and 50 x 2
-                // give amount 200, and the vendor line gets -200. This runs after SaveHAPHdr,
-                // which leaves amount as the unconverted total, so that total is the one posted
-                // here.
+                // give amount 200, and the vendor line gets -200. This runs before SaveHAPHdr,
+                // which leaves amount as the unconverted total.
                 if (!InsertHGLItm(custGLCode, custGLDesc, -amount)) return result;
+                if (!SaveHAPHdr(apHdr)) return result;
                 apHdr.Delete();
                 result = true;
             }
@@ -595,8 +595,7 @@ namespace ra.ce.fin.ap
                 hdr["fr_module"] = apHdr["fr_module"];
                 hdr["full_paid_on"] = ds.Tables["DMAPBoth"].Rows[0]["full_paid_on"];
                 // Unlike SaveHGLHdr, this sum does not apply the line rate, so the history header
-                // keeps the amount in document currency. It also overwrites the shared field that
-                // ProcessHdr then uses for the vendor line.
+                // keeps the amount in document currency.
                 amount = 0;
                 foreach (DataRow itm in ds.Tables["HAPItm"].Rows){
                     if (itm["amount"] != DBNull.Value){

@@ -1,7 +1,7 @@
 using System.Data.SqlClient;
 using System.Windows.Forms;
 
-namespace telvevio.ce.fin.ap
+namespace ra.ce.fin.ap
 {
     /// <summary>
     /// Value type, so assignment and passing copy the selection.

@@ -1,4 +1,4 @@
-namespace telvevio.ce.fin.ap
+namespace ra.ce.fin.ap
 {
 	/// <summary>
 	/// Holds the table names used by the accounts payable module, so callers share one spelling per
@@ -31,4 +31,4 @@ namespace telvevio.ce.fin.ap
 		public static string DMAPSingleInv = "DMAPSingleInv";
 
 	}//end of class TableName
-}//end of namespace telvevio.ce.fin.ap
+}//end of namespace ra.ce.fin.ap

@@ -1,0 +1,105 @@
+using System;
+using System.Configuration;
+using System.Data;
+using System.Windows.Forms;
+using ra.ce.common;
+using ra.ce.common.ceSqlMethod;
+using ra.ce.fin.finLib;
+using ra.ce.fin.glLib;
+
+namespace ra.ce.fin.ap
+{
+	/// <summary>
+	/// The start: opens the session for the user and branch named in App.config (sign-in is not
+	/// rebuilt), then runs the AP main window, whose menu opens the module's forms.
+	/// </summary>
+	public static class Program
+	{
+		[STAThread]
+		public static void Main()
+		{
+			Application.EnableVisualStyles();
+			try { OpenSession(); }
+			catch (Exception ex)
+			{
+				StdMsgBox.GeneralErr(ex.Message, "Cannot open the session");
+				return;
+			}
+			Application.Run(new MainForm());
+		}
+
+		/// <summary>Sets Profile from App.config and loads the branch's settings from DefValueSetting.</summary>
+		public static void OpenSession()
+		{
+			Profile.pUser = ConfigurationManager.AppSettings["User"];
+			Profile.pBranch = ConfigurationManager.AppSettings["Branch"];
+			DataSet ds = new DataSet();
+			if (!sqlMaster.OpenTable("user_login", "select * from user_login where user_id = '" + Profile.pUser.Replace("'", "''") + "'", ref ds))
+				throw new Exception(sqlMaster.GetErrorMsg);
+			if (ds.Tables["user_login"].Rows.Count == 0) throw new Exception("Unknown user " + Profile.pUser);
+			Profile.pUserName = ds.Tables["user_login"].Rows[0]["name"].ToString();
+			if (!sqlFinance.OpenTable("DefValueSetting", "select * from DefValueSetting where branch = '" + Profile.pBranch.Replace("'", "''") + "'", ref ds))
+				throw new Exception(sqlFinance.GetErrorMsg);
+			Func<string, string> s = key =>
+			{
+				DataRow[] rows = ds.Tables["DefValueSetting"].Select("type = '" + key + "'");
+				return rows.Length > 0 ? rows[0]["def_value"].ToString() : "";
+			};
+			Profile.pCompanyName = s("COMPANYNAME");
+			SystemSetting.DateFormat = s("DATEFORMAT");
+			SystemSetting.bJobRelated = ConvertUtil.ConvertStrToBool(s("JOBRELATED"));
+			SystemSetting.sOpLink = s("OPLINK");
+			FinancialSetting.AmountFormat = s("AMOUNTFORMAT");
+			FinancialSetting.GLCodeFormat = s("GLCODEFORMAT");
+			FinancialSetting.bSingleCurr = ConvertUtil.ConvertStrToBool(s("SINGLECURR"));
+			FinancialSetting.sDefaultCurr = s("DEFAULTCURR");
+			FinancialSetting.bGLPostSummary = ConvertUtil.ConvertStrToBool(s("GLPOSTSUMMARY"));
+			GLSetting.GLPostingMethod = s("GLPOSTINGMETHOD");
+			DefaultAP.APPostingMethod = s("APPOSTINGMETHOD");
+			DefaultAP.APAutoUpdate = ConvertUtil.ConvertStrToBool(s("APAUTOUPDATE"));
+			DefaultAP.AutoIRN = ConvertUtil.ConvertStrToBool(s("APIRNAUTO"));
+			DefaultAP.UseIRNNo = ConvertUtil.ConvertStrToBool(s("APUSEIRN"));
+			DefaultAP.IRNPre = s("APIRNPRE");
+			DefaultAP.EntrySource = s("APENTRYSOURCE");
+			DefaultAP.AdjSource = s("APADJSOURCE");
+			DefaultAP.APAdjDebitCode = s("APADJDEBITCODE");
+			DefaultAP.APPOSource = s("APPOSOURCE");
+			DefaultAP.OpenBalSource = s("APOPENBALSOURCE");
+			DefaultAR.OpenBalSource = s("AROPENBALSOURCE");
+		}
+	}
+
+	/// <summary>The AP main window: an MDI parent whose menu opens each top-level form.</summary>
+	public class MainForm : Form
+	{
+		public MainForm()
+		{
+			Text = "Accounts Payable - " + Profile.pCompanyName + " (" + Profile.pBranch + " / " + Profile.pUserName + ")";
+			IsMdiContainer = true;
+			WindowState = FormWindowState.Maximized;
+			MenuStrip menu = new MenuStrip();
+			ToolStripMenuItem file = new ToolStripMenuItem("&File");
+			file.DropDownItems.Add("E&xit", null, (o, e) => Close());
+			menu.Items.Add(file);
+			MainMenuStrip = menu;
+			Controls.Add(menu);
+		}
+
+		/// <summary>Adds a menu entry that opens a new form as a child of this window.</summary>
+		public ToolStripMenuItem AddItem(string menu, string caption, Func<Form> open)
+		{
+			ToolStripMenuItem top = null;
+			foreach (ToolStripMenuItem item in MainMenuStrip.Items) if (item.Text == menu) top = item;
+			if (top == null) MainMenuStrip.Items.Insert(MainMenuStrip.Items.Count, top = new ToolStripMenuItem(menu));
+			ToolStripMenuItem entry = new ToolStripMenuItem(caption);
+			entry.Click += (o, e) =>
+			{
+				Form f = open();
+				f.MdiParent = this;
+				f.Show();
+			};
+			top.DropDownItems.Add(entry);
+			return entry;
+		}
+	}
+}
