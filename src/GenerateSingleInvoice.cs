@@ -15,7 +15,8 @@ using ra.ce.fin.apLib;
 using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
 using FinTableName = SolvoRio.ERMS.FinanceTableCenter.TableCenter.TableName;
-using SolvoRio.Library.DBComponents;
+using RankAlpha.Library.DBComponents;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap 
 {

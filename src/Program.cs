@@ -6,6 +6,7 @@ using ra.ce.common;
 using ra.ce.common.ceSqlMethod;
 using ra.ce.fin.finLib;
 using ra.ce.fin.glLib;
+using ra.ce.fin.ap.PR;
 
 namespace ra.ce.fin.ap
 {
@@ -83,6 +84,20 @@ namespace ra.ce.fin.ap
 			menu.Items.Add(file);
 			MainMenuStrip = menu;
 			Controls.Add(menu);
+			AddItem("&Payables", "Document &Matching", () => new frmAPDocMatching());
+			AddItem("&Payables", "Single &Entry Invoice", () => { bool ok = false; Form f = new SingleEntryInvoice("NEW", ref ok); return ok ? f : null; });
+			AddItem("&Payables", "&Generate Single Invoices", () => { bool ok = false; Form f = new GenerateSingleInvoice(ref ok); return ok ? f : null; });
+			AddItem("&Payables", "Vendor &Opening Balance", () => new frmVendOpenBal());
+			AddItem("&Payables", "&Reports", () => new frmReport());
+			AddItem("&Payables", "&Upload", () => new frmUpload());
+			AddItem("P&urchasing", "&New Requisition", () => new frmPR("", "", "", false));
+			AddItem("P&urchasing", "Requisition &Summary", () => new frmSumPR());
+			AddItem("P&urchasing", "Section Head &Approval", () => new frmApproval());
+			AddItem("P&urchasing", "Accountant &Pricing", () => new frmPRAcctLst());
+			AddItem("P&urchasing", "&CEO Approval", () => new frmCEOApproval());
+			AddItem("P&urchasing", "&Generate Purchase Orders", () => new frmGenPO());
+			AddItem("P&urchasing", "Requisition S&tatus", () => new frmPOStatusLst());
+			AddItem("P&urchasing", "P&rice Summary", () => new frmSumPrice());
 		}
 
 		/// <summary>Adds a menu entry that opens a new form as a child of this window.</summary>
@@ -95,6 +110,7 @@ namespace ra.ce.fin.ap
 			entry.Click += (o, e) =>
 			{
 				Form f = open();
+				if (f == null) return;
 				f.MdiParent = this;
 				f.Show();
 			};

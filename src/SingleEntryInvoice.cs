@@ -14,7 +14,7 @@ using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
 using ra.ce.fin.apLib;
 using ra.ce.fin.CargoCareJob;
-using RankAlpha.ERMS.FinanceTableCenter;
+using SolvoRio.ERMS.FinanceTableCenter;
 
 namespace ra.ce.fin.ap
 {

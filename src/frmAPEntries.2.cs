@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 
-using SolvoRio.Library.DBComponents;
 
 using ra.ce.common;
 using ra.ce.fin.finLib;
@@ -13,8 +12,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 using ra.ce.fin.cbLib;
-using ra.ce.fin.finLib.PurchaseBLL;
-using ra.ce.fin.finLib.APBLL;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 #endregion
 
 namespace ra.ce.fin.ap
@@ -313,15 +311,6 @@ namespace ra.ce.fin.ap
 			
 		}
 		#endregion
-
-        /// <summary>
-        /// Doubles single quotes so the value can sit inside a quoted SQL literal; for example
-        /// O'Brien becomes O''Brien. A null input returns null.
-        /// </summary>
-        private static string QuoteSql(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         private bool LoadTable()
         {

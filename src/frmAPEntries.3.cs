@@ -3,11 +3,11 @@ using System.Windows.Forms;
 using System.Data;
 using Infragistics.Win.UltraWinGrid;
 
-using ra.ce.cargoCareJob;
 using ra.ce.common;
 using ra.ce.fin.apLib;
 using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {
@@ -243,12 +243,6 @@ namespace ra.ce.fin.ap
 		private double round2d(double num)
 		{
 			return (Math.Round(num,2));
-		}
-
-		private static string SqlText(string value)
-		{
-			// Doubles single quotes for use inside a SQL string literal. Null is returned as null.
-			return value == null ? value : value.Replace("'", "''");
 		}
 
 		/// <summary>

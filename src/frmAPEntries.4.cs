@@ -9,7 +9,6 @@ using ra.ce.common.ceSqlMethod;
 using finLib = ra.ce.fin.finLib;
 using purchaseLib = ra.ce.fin.purchaseLib;
 using finMasterLib = ra.ce.fin.finMasterLib;
-using Utils = Utilities;
 
 namespace ra.ce.fin.ap
 {

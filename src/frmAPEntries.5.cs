@@ -12,6 +12,7 @@ using DevExpress.XtraRichEdit;
 using ra.ce.fin.glLib;
 using Infragistics.Win;
 using ra.ce.fin.CargoCareJob;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

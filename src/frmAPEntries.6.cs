@@ -9,9 +9,7 @@ using Infragistics.Win.UltraWinMaskedEdit;
 using System.Data.SqlClient;
 using ra.ce.common;
 using ra.ce.fin.finLib;
-using ra.ce.fin.fclib;
 using ra.ce.fin;
-using ra.ce.AccessRights;
 using ra.ce.fin.apLib;
 
 namespace ra.ce.fin.ap {

@@ -3,13 +3,9 @@ using System.Windows.Forms;
 using Infragistics.Shared;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win;
-using SolvoRio.Library.DBComponents;
 using Infragistics.Win.UltraWinTabControl;
 using System.Data.SqlClient;
-using ra.ce.common.Profile;
 using System.Data.SqlTypes;
-using ra.ce.fin.fincommon;
-using ra.ce.fin.gl;
 using CrystalDecisions.Shared;
 using CrystalDecisions.CrystalReports.Engine;
 

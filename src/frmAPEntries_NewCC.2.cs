@@ -3,12 +3,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using ce = ra.ce;
-using rdbLib = ra.rdb;
-using dbLib = ra.ce.dbLib.DBComponents;
-using rbs = ra.Library.test;
-using crd = Actuate_ReportLib;
 using Microsoft.Win32;
-using AccessRights;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;

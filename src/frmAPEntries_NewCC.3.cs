@@ -12,8 +12,7 @@ using ra.ce.fin.finLib;
 using ra.ce.fin.apLib;
 using ra.ce.fin.glLib;
 using ra.ce.fin.finMasterLib;
-using ra.ce.myComponent;
-using ra.ce.fin.apLib.API;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {
@@ -294,11 +293,6 @@ namespace ra.ce.fin.ap
 			return Math.Round(num, 2);
 		}
 
-
-		private static string EscapeSql(string value)
-		{
-			return value == null ? null : value.Replace("'", "''");
-		}
 
 
 		/// <summary>

@@ -5,14 +5,12 @@ using System.Windows.Forms;
 
 using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
-using ra.ce.fin.finMaster;
-using ra.ce.fin.acLib;
 using ra.ce.fin.glLib;
 using ra.ce.fin.cbLib;
 using ra.ce.fin.apLib;
 using ra.ce.common;
 using ra.ce.common.ceSqlMethod;
-using ra.ce.fin.finCommon;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

@@ -9,6 +9,7 @@ using ra.ce.fin.finLib;
 using ra.ce.fin.apLib;
 using ra.ce.fin.glLib;
 using System.Linq;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

@@ -10,9 +10,8 @@ using Infragistics.Win.UltraWinMaskedEdit;
 using Infragistics.Win.UltraWinTabControl;
 using ra.ce.fin.finLib;
 using ra.ce.common;
-using ra.ce.fin.ar;
-using ra.ce.common.LookUp;
 using ra.ce.fin.ap;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

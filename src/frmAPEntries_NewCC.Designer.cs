@@ -12,11 +12,6 @@ namespace ra.ce.fin.ap
 {
 	public partial class frmAPEntries_NewCC
 	{
-        private static string EscapeSql(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
         private void butInsert_Click(object sender, System.EventArgs e)
         {
             if (rights.Edit == 0)

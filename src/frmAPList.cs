@@ -6,6 +6,7 @@ using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {
@@ -31,7 +32,7 @@ namespace ra.ce.fin.ap
         private System.Windows.Forms.RadioButton rbCompleteY;
         private System.Windows.Forms.CheckBox chkComplete;
 
-        public SolvoRio.GardeNor.Access.AccessRights rights = new SolvoRio.GardeNor.Access.AccessRights();
+        public SolvoRio.BRINENOMarineSys.Access.AccessRights rights = new SolvoRio.BRINENOMarineSys.Access.AccessRights();
 		private DataSet  ds = new DataSet();
 		private DataView dv = new DataView();
 

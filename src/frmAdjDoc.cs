@@ -6,10 +6,10 @@ namespace ra.ce.fin.ap
 	using System.Windows.Forms;
 	using System.Data;
 	using ra.ce.common;
-	using ra.ce.common.uWinUI;
 	using ra.ce.fin.apLib;
 	using ra.ce.fin.finLib;
 	using Infragistics.Win.UltraWinGrid;
+	using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 	public class frmAdjDoc : System.Windows.Forms.Form
 	{

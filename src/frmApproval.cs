@@ -5,6 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using ra.ce.common;
 using ra.ce.fin.apLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

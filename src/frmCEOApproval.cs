@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using ra.ce.common;
 using ra.ce.common.ceSqlMethod;
 using ra.ce.fin.apLib;
-using ra.ce.fin.gllib;
 
 namespace ra.ce.fin.ap
 {

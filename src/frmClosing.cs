@@ -11,6 +11,7 @@ using Infragistics.Win.Misc;
 
 using ra.ce.common;
 using ra.ce.common.ceSqlMethod;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

@@ -8,6 +8,7 @@ using ra.ce.fin.finLib;
 using ra.ce.fin.apLib;
 using ra.ce.fin.cbLib;
 using SolvoRio.BRINENOMarineSys.Access;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

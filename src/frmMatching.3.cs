@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.finLib;
-using SolvoRio.Library.DataAccess.v1;
-using SolvoRio.BRINENOMarineSys.Utilities;
 using SolvoRio.BRINENOMarineSys.Access;
 
 namespace ra.ce.fin.ap

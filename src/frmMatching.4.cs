@@ -4,7 +4,6 @@ namespace ra.ce.fin.ap {
 	using System.Data;
 	using System.Drawing.Printing;
 	using DevExpress.XtraEditors;
-using Utilities;
 using ra.ce.fin.apLib;
 
 	/// <summary>

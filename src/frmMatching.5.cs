@@ -11,6 +11,7 @@ using ra.ce.fin.cbLib;
 using ra.ce.fin.glLib ;
 using ra.ce.fin.finLib ;
 using ra.ce.fin.purchaseLib ;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

@@ -5,6 +5,7 @@ using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.finLib;
 using Infragistics.Win;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

@@ -12,6 +12,7 @@ using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
 using ra.ce.fin.apLib;
 using ra.ce.common;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

@@ -7,7 +7,9 @@ namespace ra.ce.fin.ap
 	using System.Windows.Forms;
 	using ra.ce.common;
 	using ra.ce.fin.apLib;
+	using Infragistics.Win;
 	using Infragistics.Win.UltraWinGrid;
+	using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 	/// <summary>
 	/// Purchase requisition status level list.

@@ -9,6 +9,7 @@ using ra.ce.common;
 using ra.ce.fin.apLib;
 using ra.ce.fin.finLib;
 using ra.ce.fin.finMasterLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

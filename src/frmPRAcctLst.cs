@@ -7,6 +7,7 @@ using System.Data;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.apLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap {
 	/// <summary>

@@ -12,11 +12,7 @@ using ra.ce.common;
 using CrystalDecisions.CrystalReports.Engine;
 
 using RankAlpha.Library.DBComponents;
-using APLib;
-using AccessRights; 
-using CBLib; 
 
-using CargoCareJob;
 
 
 namespace ra.ce.fin.ap 

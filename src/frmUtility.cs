@@ -2,11 +2,10 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ra.ce.fin.finMaster;
 using ra.ce.fin.Utilities;
 using ra.ce.common;
 using ra.ce.fin.finLib;
-using RankAlpha.GardeNor.Access;
+using SolvoRio.BRINENOMarineSys.Access;
 
 namespace ra.ce.fin.ap
 {

@@ -14,6 +14,7 @@ using Infragistics.Win.UltraWinGrid;
 
 
 using CrystalDecisions.CrystalReports.Engine;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
 namespace ra.ce.fin.ap
 {

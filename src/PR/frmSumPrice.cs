@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using ra.ce;
 using ra.ce.common;
 using ra.ce.fin;
-using APLib;
 using ra.ce.fin.finLib;
 
 using System.Data.SqlClient;
@@ -24,6 +23,7 @@ using Infragistics.UltraChart.Data.Image;
 using Infragistics.UltraChart.Core.Primitives;
 using Infragistics.UltraChart.Resources.Appearance;
 using System.Data;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 #endregion
 
 namespace ra.ce.fin.ap.PR

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinMaskedEdit;
 
 namespace ra.ce.common
 {
@@ -15,6 +16,7 @@ namespace ra.ce.common
 
 		public static bool MandatoryFail(ref TextBox ctl, string fieldName) { return Mandatory(ctl, fieldName); }
 		public static bool MandatoryFail(ref Button ctl, string fieldName) { return Mandatory(ctl, fieldName); }
+		public static bool MandatoryFail(ref UltraMaskedEdit ctl, string fieldName) { return Mandatory(ctl, fieldName); }
 
 		internal static bool Mandatory(Control ctl, string fieldName)
 		{

@@ -8,22 +8,17 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinMaskedEdit;
 using System.Drawing.Design;
 using SolvoRio;
-using SolvoRio.ERMS.ceAccess;
 using SolvoRio.BRINENOMarineSys.Access;
 
-using telvevio.ce.common;
-using telvevio.ce.common.Service;
-using telvevio.ce.fin.finLib;
-using telvevio.ce.fin.finMasterLib;
-using telvevio.ce.fin.apLib;
-using telvevio.ce.fin.cbLib;
-using telvevio.ce.fin.Shared;
-using telvevio.ce.fin.apRpt;
+using ra.ce.common;
+using ra.ce.fin.finLib;
+using ra.ce.fin.finMasterLib;
+using ra.ce.fin.apLib;
+using ra.ce.fin.cbLib;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
-using telvevio.ce.fin.CargoCare.libService.Finance;
-using com.raltano.Accounting.Data;
 
-namespace telvevio.ce.fin.ap
+namespace ra.ce.fin.ap
 {
 	/// <summary>
 	/// Summary description for frmAPEntries.

@@ -6,14 +6,13 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data;
 using Infragistics.Win.UltraWinGrid;
-using telvevio.ce.common;
-using telvevio.ce.fin;
-using telvevio.ce.fin.finLib;
-using telvevio.ce.fin.apLib;
-using telvevio.ce.fin.finMasterLib;
-using telvevio.ce.common.ceSqlMethod;
+using ra.ce.common;
+using ra.ce.fin.finLib;
+using ra.ce.fin.apLib;
+using ra.ce.fin.finMasterLib;
+using ra.ce.common.ceSqlMethod;
 
-namespace telvevio.ce.fin.ap
+namespace ra.ce.fin.ap
 {
 	/// <summary>
 	/// Summary description for frmGenPO.
@@ -437,7 +436,7 @@ namespace telvevio.ce.fin.ap
 				if(!saveHdr())
 					return;
 
-				telvevio.ce.common.StandardMsgBox.GeneralInformation("Purchase Order successfully Generated","Information");
+				ra.ce.common.StandardMsgBox.GeneralInformation("Purchase Order successfully Generated","Information");
 
 				// Reloads so generated lines drop out of Incoming and new orders appear under
 				// Processing.
@@ -496,7 +495,7 @@ namespace telvevio.ce.fin.ap
 							// The running total includes the current line before it is stored.
 							// Example: vendor lines 100 and 250 give 100 on the first pass (else
 							// branch) and 350 written to the header on the second.
-							dHdrAmount = dHdrAmount + telvevio.ce.common.ConvertUtil.ConvertStrToDouble(drList[i]["amount"].ToString());
+							dHdrAmount = dHdrAmount + ra.ce.common.ConvertUtil.ConvertStrToDouble(drList[i]["amount"].ToString());
 							drHdr = ds.Tables["POHdr"].NewRow();
 							drHdr["branch"]		= Profile.pBranch;
 							drHdr["source"]		= sSource;
@@ -523,7 +522,7 @@ namespace telvevio.ce.fin.ap
 						}
 						else
 						{
-							dHdrAmount = dHdrAmount + telvevio.ce.common.ConvertUtil.ConvertStrToDouble(drList[i]["amount"].ToString());
+							dHdrAmount = dHdrAmount + ra.ce.common.ConvertUtil.ConvertStrToDouble(drList[i]["amount"].ToString());
 							if(!savePRCost(sSource,sDoc,drList[i]["source"].ToString(),drList[i]["doc_no"].ToString(),
 								drList[i]["prod_code"].ToString()))
 								return false;

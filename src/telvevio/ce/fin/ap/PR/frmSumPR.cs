@@ -2,9 +2,9 @@ using System;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using telvevio.ce.common;
+using ceSqlMethod = ra.ce.common.ceSqlMethod;
 
-namespace telvevio.ce.fin.ap.PR
+namespace ra.ce.fin.ap.PR
 {
 	/// <summary>
 	/// Read-only summary of one purchase request, identified by branch, source and doc number, with
@@ -335,7 +335,7 @@ namespace telvevio.ce.fin.ap.PR
 			}
 			catch (Exception ex)
 			{
-				telvevio.ce.common.StdMsgBox.GeneralErr(ex.Source + "\n" + ex.Message,"FormLoad");
+				ra.ce.common.StdMsgBox.GeneralErr(ex.Source + "\n" + ex.Message,"FormLoad");
 
 			}
 		}
@@ -362,7 +362,7 @@ namespace telvevio.ce.fin.ap.PR
 				// method returns early and the grid is never bound.
 				if(!ceSqlMethod.sqlMaster.OpenTable("User", sql, ref ds))
 				{
-					telvevio.ce.common.StdMsgBox.GeneralInfo(ceSqlMethod.sqlFinance.GetErrorMsg);
+					ra.ce.common.StdMsgBox.GeneralInfo(ceSqlMethod.sqlFinance.GetErrorMsg);
 					return;
 				}
 				
@@ -374,7 +374,7 @@ namespace telvevio.ce.fin.ap.PR
 					+ "'";
 				if(!ceSqlMethod.sqlFinance.OpenTable("PRHdr", sql, ref ds))
 				{
-					telvevio.ce.common.StdMsgBox.GeneralInfo(ceSqlMethod.sqlFinance.GetErrorMsg);
+					ra.ce.common.StdMsgBox.GeneralInfo(ceSqlMethod.sqlFinance.GetErrorMsg);
 					return;
 				}
 				// Ordering by line_no keeps the grid rows in the request's line order.
@@ -384,7 +384,7 @@ namespace telvevio.ce.fin.ap.PR
 					+ "' order by line_no";
 				if(!ceSqlMethod.sqlFinance.OpenTable("PRItm", sql, ref ds))
 				{
-					telvevio.ce.common.StdMsgBox.GeneralInfo(ceSqlMethod.sqlFinance.GetErrorMsg);
+					ra.ce.common.StdMsgBox.GeneralInfo(ceSqlMethod.sqlFinance.GetErrorMsg);
 					return;
 				}
 				// The header fields are filled before the grid is bound. Binding raises
@@ -395,7 +395,7 @@ namespace telvevio.ce.fin.ap.PR
 			}
 			catch (Exception ex)
 			{
-				telvevio.ce.common.StdMsgBox.GeneralErr(ex.Source + "\n" + ex.Message,"GetPR");
+				ra.ce.common.StdMsgBox.GeneralErr(ex.Source + "\n" + ex.Message,"GetPR");
 			}
 		}
 		private void LoadRec()
@@ -420,7 +420,7 @@ namespace telvevio.ce.fin.ap.PR
 			}
 			catch (Exception ex)
 			{
-				telvevio.ce.common.StdMsgBox.GeneralErr(ex.Source + "\n" + ex.Message,"LoadRec");
+				ra.ce.common.StdMsgBox.GeneralErr(ex.Source + "\n" + ex.Message,"LoadRec");
 			}
 		}
 		private string GetUser(string code)
