@@ -77,6 +77,8 @@ namespace ra.ce.fin.ap
 		{
 			Text = "Accounts Payable - " + Profile.pCompanyName + " (" + Profile.pBranch + " / " + Profile.pUserName + ")";
 			IsMdiContainer = true;
+			StartPosition = FormStartPosition.Manual;
+			Bounds = Screen.PrimaryScreen.WorkingArea;
 			WindowState = FormWindowState.Maximized;
 			MenuStrip menu = new MenuStrip();
 			ToolStripMenuItem file = new ToolStripMenuItem("&File");

@@ -20,6 +20,8 @@ namespace ra.ce.common
 			btn.ImageIndex = imageIndex;
 			btn.ImageAlign = ContentAlignment.TopCenter;
 			btn.TextAlign = ContentAlignment.BottomCenter;
+			// The images are blank placeholders, so an image-only button is captioned from its name.
+			if (btn.Text == "") btn.Text = System.Text.RegularExpressions.Regex.Replace(btn.Name, "^(but|btn|Button)", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 		}
 
 		public static void SetBtnPro(ref Button btn, ref ImageList imgs, int imageIndex, Size size)
