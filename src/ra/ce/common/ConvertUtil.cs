@@ -39,16 +39,19 @@ namespace ra.ce.common
 			return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase) || s.Equals("y", StringComparison.OrdinalIgnoreCase);
 		}
 
+		/// <summary>What an empty or unreadable date converts to: a date that date pickers can show.</summary>
+		public static readonly DateTime NoDate = new DateTime(1900, 1, 1);
+
 		public static DateTime ConvertObjToDateTime(object o)
 		{
 			if (o is DateTime) return (DateTime)o;
-			return o == null || o == DBNull.Value ? DateTime.MinValue : ConvertStrToDateTime(o.ToString());
+			return o == null || o == DBNull.Value ? NoDate : ConvertStrToDateTime(o.ToString());
 		}
 
 		public static DateTime ConvertStrToDateTime(string s)
 		{
 			DateTime d;
-			return DateTime.TryParse(s, out d) ? d : DateTime.MinValue;
+			return DateTime.TryParse(s, out d) ? d : NoDate;
 		}
 	}
 }
