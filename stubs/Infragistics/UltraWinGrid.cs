@@ -184,6 +184,12 @@ namespace Infragistics.Win.UltraWinGrid
         void OnListChanged(object sender, ListChangedEventArgs e)
         {
             if (sender == view && e.ListChangedType != ListChangedType.ItemChanged) rowsDirty = true;
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted)
+            {
+                // a column added to or removed from a bound table shows in its band
+                foreach (var b in layout.bands.list) b.SyncColumns();
+                columnsDirty = true;
+            }
             BindingChanged();
             RequestSync();
         }
@@ -1026,7 +1032,8 @@ namespace Infragistics.Win.UltraWinGrid
         internal object GetValue(UltraGridColumn c)
         {
             if (c.dataColumn != null && dataRow != null && c.dataColumn.Table == dataRow.Table)
-                return dataRow.RowState == DataRowState.Deleted ? dataRow[c.dataColumn, DataRowVersion.Original] : dataRow[c.dataColumn];
+                return dataRow.RowState == DataRowState.Detached ? DBNull.Value // a row the table has dropped since it was shown
+                    : dataRow.RowState == DataRowState.Deleted ? dataRow[c.dataColumn, DataRowVersion.Original] : dataRow[c.dataColumn];
             object v;
             if (unbound != null && unbound.TryGetValue(c, out v)) return v;
             return c.DefaultCellValue ?? DBNull.Value;
