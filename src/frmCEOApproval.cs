@@ -586,9 +586,9 @@ namespace ra.ce.fin.ap
 						}
 						if(rcost != null)
 						{
-							if(r[0]["approved_status"].ToString() == "A" || r[0]["approved_status"].ToString() == "R")
+							if(e.Cell.Row.Cells["approved_status"].Value.ToString() == "A" || e.Cell.Row.Cells["approved_status"].Value.ToString() == "R")
 							{
-								rcost["approved_status"] = r[0]["approved_status"].ToString();
+								rcost["approved_status"] = e.Cell.Row.Cells["approved_status"].Value.ToString();
 								rcost["approved_by"] = Profile.pUser;
 								rcost["approved_on"] = DateTime.Today;
 								rcost["approved_remark"] = e.Cell.Row.Cells["approved_remark"].Text;
