@@ -474,11 +474,10 @@ namespace ra.ce.fin.ap
 					for(int i=0; i<drList.Length; i++)
 					{
 						sSource = DefaultAP.APPOSource;
-						// A new document number is fetched for every selected line, but only the
-						// number in hand when the vendor changes ends up on a header; lines
-						// earlier in the same run were linked to the numbers fetched on their own
-						// passes.
-						SqlUtil.GetNewDocNo(ref sDoc, sSource);
+						// A new document number is fetched when a vendor's run of lines starts, so
+						// every line of that vendor is linked to the header written at its end.
+						if(i == 0 || drList[i-1]["vendor"].ToString() != drList[i]["vendor"].ToString())
+							SqlUtil.GetNewDocNo(ref sDoc, sSource);
 
 						if(i== drList.Length-1)
 							sVenTmp1 = "";
