@@ -1,4 +1,9 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using ra.ce.fin.ap;
+using ra.ce.fin.ap.PR;
 using Xunit;
 
 namespace AP.Tests
@@ -8,13 +13,300 @@ namespace AP.Tests
 		public PurchasingTests() { Db.Open(); }
 
 		[Fact]
-		public void NewRequisitionTakesSourceFromLookupAndNumbersIt()
+		public void RequisitionWithTwoProductsIsRaisedFoundAndOpenedFromItsSummary()
 		{
 			frmPR form = Ui.Open(new frmPR("", "", "", false));
-			Ui.Run(() => Ui.Find<System.Windows.Forms.Button>(form, "butSource").PerformClick(), f => Ui.Pick(f, "code", "PR"));
-			Assert.Equal("PR", Ui.Find<System.Windows.Forms.TextBox>(form, "txtSource").Text);
-			Assert.Equal("000001", Ui.Find<System.Windows.Forms.TextBox>(form, "txtDoc").Text);
+			Ui.Run(() => Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Assert.Equal(Convert.ToInt32(Db.Value("select coalesce(max(last_no), 0) + 1 from SourceAutoNo where branch = 'HQ' and code = 'PR'")).ToString("000000"), doc);
+			Ui.Find<RichTextBox>(form, "rtbRemark").Text = "office stock";
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
+			Click(form, "butAdd");
+			PickList(grid, grid.Rows[0], "prod_code", "P01");
+			grid.Rows[0].Cells["qty"].Value = 5;
+			Click(form, "butAdd");
+			PickList(grid, grid.Rows[1], "prod_code", "P02");
+			PickList(grid, grid.Rows[1], "vendor", "V001");
+			Ui.Run(() => Click(form, "butSave"));
+
+			Assert.Equal("admin|ACC|P|U|office stock", Db.Value("select request_by || '|' || dept || '|' || approved_status || '|' || condition || '|' || remark from PRHdr where source = 'PR' and doc_no = @p0", doc));
+			Assert.Equal("P01 Printer paper 5 ;P02 Toner 1 V001", Db.Value("select string_agg(prod_code || ' ' || prod_descr || ' ' || qty || ' ' || coalesce(vendor, ''), ';' order by line_no) from PRItm where source = 'PR' and doc_no = @p0", doc));
+
+			Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", doc));
+			Assert.Equal(doc, Ui.Find<TextBox>(form, "txtDoc").Text);
+			Assert.Equal("office stock", Ui.Find<RichTextBox>(form, "rtbRemark").Text);
+			Assert.Equal(2, grid.Rows.Count);
 			form.Close();
+
+			frmSumPR sum = Ui.Open(new frmSumPR("HQ", "PR", doc));
+			Assert.Equal(doc, Ui.Find<TextBox>(sum, "txtDoc").Text);
+			Assert.Equal(2, Ui.Find<UltraGrid>(sum, "ugItm").Rows.Count);
+			Click(sum, "butDetail");
+			frmPR detail = Opened<frmPR>();
+			Assert.Equal(doc, Ui.Find<TextBox>(detail, "txtDoc").Text);
+			Assert.Equal(2, Ui.Find<UltraGrid>(detail, "ugItm").Rows.Count);
+			detail.Close();
+		}
+
+		[Fact]
+		public void SectionHeadApprovesARequisitionWithARemark()
+		{
+			NewPR("T-APP1", "P", false, false, "P01:V001", "P02:V001");
+			frmApproval form = Ui.Open(new frmApproval());
+			UltraGridRow row = Row(Ui.Find<UltraGrid>(form, "ugIncom"), "T-APP1");
+			row.Cells["approved_remark"].Value = "ok, buy";
+			row.Cells["approved_status"].Value = "A";
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains("Purchase Requisition(s) successfully Approved", string.Join("|", Ui.Messages));
+			Assert.Equal("A|admin|ok, buy", Db.Value("select approved_status || '|' || approved_by || '|' || approved_remark from PRHdr where doc_no = 'T-APP1'"));
+			Assert.NotNull(Row(Ui.Find<UltraGrid>(form, "ugProcess"), "T-APP1"));
+			form.Close();
+		}
+
+		[Fact]
+		public void AccountantPricesAnApprovedRequisitionAgainstVendorPrices()
+		{
+			NewPR("T-PRC1", "A", false, false, "P01:V001", "P02:V001");
+			frmPRAcctLst list = Ui.Open(new frmPRAcctLst());
+			DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-PRC1"));
+			frmPRAcct form = Opened<frmPRAcct>();
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
+			PickList(grid, grid.Rows[0], "vendor", "V002");
+			PickList(grid, grid.Rows[1], "vendor", "V001");
+			grid.Rows[0].Cells["quotation_no"].Value = "Q-17";
+			Ui.Run(() => Click(form, "butSubmit"));
+			Assert.Equal("P01 V002 11.9 11.9 Q-17 P;P02 V001 180 540  P", Db.Value("select string_agg(prod_code || ' ' || vendor || ' ' || unit_price || ' ' || amount || ' ' || coalesce(quotation_no, '') || ' ' || approved_status, ';' order by prod_code) from PRCost where doc_no = 'T-PRC1'"));
+			Assert.Equal(true, Db.Value("select ready from PRHdr where doc_no = 'T-PRC1'"));
+			Click(form, "butExit");
+			Opened<frmPRAcctLst>().Close();
+		}
+
+		[Fact]
+		public void CeoApprovesPricedItemsAndTheRequisitionMovesToProcessing()
+		{
+			NewPR("T-CEO1", "A", true, false, "P01:V002", "P02:V001");
+			Cost("T-CEO1", "P01", "V002", 11.9, 3, "P");
+			Cost("T-CEO1", "P02", "V001", 180, 1, "P");
+			frmCEOApproval form = Ui.Open(new frmCEOApproval());
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugIncom");
+			UltraGridRow hdr = Row(grid, "T-CEO1");
+			foreach (UltraGridRow item in Items(grid, hdr))
+			{
+				item.Cells["approved_remark"].Value = "fine";
+				item.Cells["approved_status"].Value = "A";
+			}
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("A admin fine;A admin fine", Db.Value("select string_agg(approved_status || ' ' || approved_by || ' ' || approved_remark, ';') from PRCost where doc_no = 'T-CEO1'"));
+			Assert.Equal(true, Db.Value("select process from PRHdr where doc_no = 'T-CEO1'"));
+			form.Close();
+		}
+
+		[Fact]
+		public void PurchaseOrdersAreGeneratedOnePerVendorAndShownInThePOForm()
+		{
+			NewPR("T-GPO1", "A", true, true, "P01:V001", "P02:V001", "P03:V002");
+			Db.Exec("insert into Product values ('HQ', 'P03', 'Stapler', '5000') on conflict do nothing");
+			Cost("T-GPO1", "P01", "V001", 12.5, 2, "A");
+			Cost("T-GPO1", "P02", "V001", 180, 1, "A");
+			Cost("T-GPO1", "P03", "V002", 8, 3, "A");
+			frmGenPO form = Ui.Open(new frmGenPO());
+			foreach (UltraGridRow row in Ui.Find<UltraGrid>(form, "ugIncom").Rows)
+				if (!(row is UltraGridGroupByRow) && row.Cells["doc_no"].Value.ToString() == "T-GPO1") row.Cells["Select"].Value = true;
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains("Purchase Order successfully Generated", string.Join("|", Ui.Messages));
+			Assert.Equal("V001 205 2;V002 24 1", Db.Value("select string_agg(h.vendor || ' ' || h.amount || ' ' || (select count(*) from PRCost c where c.po_source = h.source and c.po_no = h.doc_no), ';' order by h.vendor) from POHdr h where h.doc_no in (select po_no from PRCost where doc_no = 'T-GPO1')"));
+			string po = (string)Db.Value("select po_no from PRCost where doc_no = 'T-GPO1' and prod_code = 'P01'");
+			Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab").SelectedTab = Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab").Tabs[1];
+			DoubleClick(Ui.Find<UltraGrid>(form, "ugProcess"), Row(Ui.Find<UltraGrid>(form, "ugProcess"), po));
+			frmPO order = Opened<frmPO>();
+			Assert.Equal(po, Ui.Find<TextBox>(order, "txtPONo").Text);
+			Assert.Equal("V001", Ui.Find<TextBox>(order, "txtVen").Text);
+			Assert.Equal(2, Ui.Find<UltraGrid>(order, "ug").Rows.Count);
+			Assert.Equal("205.00", Ui.Find<Label>(order, "lblTotal").Text);
+			order.Close();
+		}
+
+		[Fact]
+		public void StatusListShowsEachRequisitionsStageAndOpensIt()
+		{
+			NewPR("T-STA1", "P", false, false, "P01:V001");
+			NewPR("T-STA2", "A", true, false, "P01:V001");
+			frmPOStatusLst form = Ui.Open(new frmPOStatusLst());
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			Assert.Equal("Requisition", Row(grid, "T-STA1").Cells["approved_remark"].Text);
+			Assert.Equal("Pricing", Row(grid, "T-STA2").Cells["approved_remark"].Text);
+			DoubleClick(grid, Row(grid, "T-STA2"));
+			frmPR pr = Opened<frmPR>();
+			Assert.Equal("T-STA2", Ui.Find<TextBox>(pr, "txtDoc").Text);
+			Assert.False(Ui.Find<Button>(pr, "butSave").Enabled);
+			pr.Close();
+		}
+
+		[Fact]
+		public void PriceSummaryShowsTheProductsPricesAndTotal()
+		{
+			NewPR("T-SUM1", "A", true, true, "P01:V002", "P02:V001");
+			Cost("T-SUM1", "P01", "V002", 11.9, 2, "A");
+			Cost("T-SUM1", "P02", "V001", 180, 1, "A");
+			frmSumPrice form = Ui.Open(new frmSumPrice("HQ", "PR", "T-SUM1"));
+			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ugItm").Rows.Count);
+			Assert.Equal("203.80", Ui.Find<TextBox>(form, "txtTotal").Text);
+			form.Close();
+		}
+
+		[Fact]
+		public void RequisitionLineWithoutProductIsRefusedAndNothingIsWritten()
+		{
+			frmPR form = Ui.Open(new frmPR("", "", "", false));
+			Ui.Run(() => Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Click(form, "butAdd");
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains("Product Code", string.Join("|", Ui.Messages));
+			Assert.Equal(0L, Db.Value("select count(*) from PRItm where source = 'PR' and doc_no = @p0", doc));
+			Assert.Equal(0L, Db.Value("select count(*) from PRHdr where source = 'PR' and doc_no = @p0", doc));
+			form.Close();
+		}
+
+		[Fact]
+		public void PricingWithoutAVendorIsRefusedAndNothingIsWritten()
+		{
+			NewPR("T-PRC2", "A", false, false, "P01:", "P02:");
+			frmPRAcct form = Ui.Open(new frmPRAcct("HQ", "PR", "T-PRC2", false));
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
+			PickList(grid, grid.Rows[0], "vendor", "V001");
+			Ui.Run(() => Click(form, "butSubmit"));
+			Assert.Contains("Please check that all vendor has been selected accordingly", string.Join("|", Ui.Messages));
+			Assert.Equal(0L, Db.Value("select count(*) from PRCost where doc_no = 'T-PRC2'"));
+			Assert.Equal(false, Db.Value("select ready from PRHdr where doc_no = 'T-PRC2'"));
+			form.Close();
+		}
+
+		[Fact]
+		public void CeoRejectingOneItemKeepsTheRequisitionPending()
+		{
+			NewPR("T-CEO2", "A", true, false, "P01:V002", "P02:V001");
+			Cost("T-CEO2", "P01", "V002", 11.9, 3, "P");
+			Cost("T-CEO2", "P02", "V001", 180, 1, "P");
+			frmCEOApproval form = Ui.Open(new frmCEOApproval());
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugIncom");
+			UltraGridRow[] items = Items(grid, Row(grid, "T-CEO2"));
+			items[0].Cells["approved_status"].Value = "A";
+			items[1].Cells["approved_status"].Value = "R";
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("P01 A;P02 R", Db.Value("select string_agg(prod_code || ' ' || approved_status, ';' order by prod_code) from PRCost where doc_no = 'T-CEO2'"));
+			Assert.Equal(false, Db.Value("select process from PRHdr where doc_no = 'T-CEO2'"));
+			form.Close();
+		}
+
+		// ---- test data: a requisition of the user's department at a given stage, with lines "product:vendor"
+
+		static void NewPR(string doc, string status, bool ready, bool process, params string[] lines)
+		{
+			Db.Exec("insert into PRHdr (branch, source, doc_no, trx_date, req_date, remark, request_by, approved_by, dept, condition, approved_status, ready, process) " +
+				"values ('HQ', 'PR', @p0, now(), now(), 'test', 'admin', 'admin', 'ACC', 'U', @p1, @p2, @p3)", doc, status, ready, process);
+			for (int i = 0; i < lines.Length; i++)
+			{
+				string[] pv = lines[i].Split(':');
+				Db.Exec("insert into PRItm values ('HQ', 'PR', @p0, @p1, @p2, @p2, @p3, nullif(@p4, ''))", doc, i + 1, pv[0], 1.0 + i * 2, pv[1]);
+			}
+		}
+
+		static void Cost(string doc, string product, string vendor, double price, double qty, string status)
+		{
+			Db.Exec("update PRItm set qty = @p2 where doc_no = @p0 and prod_code = @p1", doc, product, qty);
+			Db.Exec("insert into PRCost (branch, source, doc_no, prod_code, vendor, curr, rate, unit_price, amount, approved_status) " +
+				"values ('HQ', 'PR', @p0, @p1, @p2, 'MYR', 1, @p3, @p4, @p5)", doc, product, vendor, price, price * qty, status);
+		}
+
+		/// <summary>The top row of a grid whose doc_no is doc.</summary>
+		static UltraGridRow Row(UltraGrid grid, string doc)
+		{
+			foreach (UltraGridRow row in grid.Rows)
+				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
+			return null;
+		}
+
+		// ---- helpers: what a user does with the mouse
+
+		static void Click(Form form, string button)
+		{
+			Ui.Find<Button>(form, button).PerformClick();
+			Application.DoEvents();
+		}
+
+		static T Opened<T>() where T : Form
+		{
+			Application.DoEvents();
+			foreach (Form f in Application.OpenForms) if (f is T && f.Visible) return (T)f;
+			throw new Exception(typeof(T).Name + " is not open");
+		}
+
+		/// <summary>The grid's band view showing row, and the row's index in it.</summary>
+		static DataGridView ViewOf(UltraGrid grid, UltraGridRow row, out int index)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
+				for (index = 0; index < v.RowCount; index++)
+					if (rowAt.Invoke(v, new object[] { index }) == row) return v;
+			}
+			throw new Exception("row not shown");
+		}
+
+		/// <summary>Clicks a top row so that the grid shows its item rows, and returns them.</summary>
+		static UltraGridRow[] Items(UltraGrid grid, UltraGridRow row)
+		{
+			int i;
+			DataGridView v = ViewOf(grid, row, out i);
+			foreach (DataGridViewColumn col in v.Columns) if (col.Visible) { v.CurrentCell = v.Rows[i].Cells[col.Index]; break; }
+			Application.DoEvents();
+			System.Collections.Generic.List<UltraGridRow> items = new System.Collections.Generic.List<UltraGridRow>();
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView child = c as DataGridView;
+				if (child == null || child == v) continue;
+				MethodInfo rowAt = child.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
+				for (int r = 0; r < child.RowCount; r++) if (rowAt.Invoke(child, new object[] { r }) != null) items.Add((UltraGridRow)rowAt.Invoke(child, new object[] { r }));
+			}
+			return items.ToArray();
+		}
+
+		/// <summary>Double-clicks a row of the grid.</summary>
+		static void DoubleClick(UltraGrid grid, UltraGridRow row)
+		{
+			int i;
+			DataGridView v = ViewOf(grid, row, out i);
+			v.FirstDisplayedScrollingRowIndex = i;
+			System.Drawing.Rectangle r = v.GetRowDisplayRectangle(i, true);
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, v.Left + 40, v.Top + r.Top + r.Height / 2, 0);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
+			Application.DoEvents();
+		}
+
+		/// <summary>Opens the drop-down list of a cell and chooses the entry holding value.</summary>
+		static void PickList(UltraGrid grid, UltraGridRow row, string key, string value)
+		{
+			int i;
+			DataGridView v = ViewOf(grid, row, out i);
+			int c = 0;
+			while (((UltraGridColumn)v.Columns[c].Tag).Key != key) c++;
+			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+			v.GetType().GetMethod("OpenList", any).Invoke(v, new object[] { i, c });
+			ToolStripDropDown popup = (ToolStripDropDown)v.GetType().GetField("openPopup", any).GetValue(v);
+			DataGridView list = (DataGridView)((ToolStripControlHost)popup.Items[0]).Control;
+			foreach (DataGridViewRow r in list.Rows)
+				foreach (DataGridViewCell cell in r.Cells)
+					if (Convert.ToString(cell.Value) == value)
+					{
+						list.CurrentCell = r.Cells[0];
+						list.GetType().GetMethod("ProcessDialogKey", any).Invoke(list, new object[] { Keys.Enter });
+						Application.DoEvents();
+						return;
+					}
+			throw new Exception(value + " is not in the list of " + key);
 		}
 	}
 }
