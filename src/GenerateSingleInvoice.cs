@@ -1802,8 +1802,8 @@ namespace ra.ce.fin.ap
 				// Dates go into the SQL text as dd/MMM/yyyy, for example 05/Mar/2024. How the
 				// server reads this depends on its language settings. Both bounds compare against
 				// midnight, so rows later on the "to" day fall outside the range.
-				strReturn = strReturn + " AND " + TableName.DMHeader + ".trx_date >= '" + Convert.ToDateTime(TxtFrmTrxDate.DateTime).ToString("dd/MMM/yyyy") +
-					"' AND " + TableName.DMHeader + ".trx_date <= '" + Convert.ToDateTime(TxtToTrxDate.DateTime).ToString("dd/MMM/yyyy") + "' ";
+				strReturn = strReturn + " AND trx_date >= '" + Convert.ToDateTime(TxtFrmTrxDate.DateTime).ToString("dd/MMM/yyyy") +
+					"' AND trx_date <= '" + Convert.ToDateTime(TxtToTrxDate.DateTime).ToString("dd/MMM/yyyy") + "' ";
 			}
 			return strReturn;
 		}

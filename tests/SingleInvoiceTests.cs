@@ -1,0 +1,142 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using ra.ce.fin.ap;
+using Xunit;
+
+namespace AP.Tests
+{
+	public class SingleInvoiceTests
+	{
+		public SingleInvoiceTests() { Db.Open(); }
+
+		static T F<T>(Form f, string name) where T : Control { return Ui.Find<T>(f, name); }
+
+		static SingleEntryInvoice OpenEntry()
+		{
+			bool ok = false;
+			SingleEntryInvoice form = new SingleEntryInvoice("NEW", ref ok);
+			Assert.True(ok);
+			return Ui.Open(form);
+		}
+
+		static GenerateSingleInvoice OpenGenerate()
+		{
+			bool ok = false;
+			GenerateSingleInvoice form = new GenerateSingleInvoice(ref ok);
+			Assert.True(ok);
+			return Ui.Open(form);
+		}
+
+		static DataRowView[] Rows(Form form, string grid)
+		{
+			DataGridView g = Ui.Find<DataGridView>(F<GridControl>(form, grid));
+			DataRowView[] rows = new DataRowView[g.Rows.Count];
+			for (int i = 0; i < rows.Length; i++) rows[i] = (DataRowView)g.Rows[i].DataBoundItem;
+			return rows;
+		}
+
+		/// <summary>Ticks the pending group's row in the grid and presses the button.</summary>
+		static void TickAndPress(GenerateSingleInvoice form, string singleInvNo, string button)
+		{
+			DataRowView row = Array.Find(Rows(form, "gridListing"), r => r["singleinvno"].ToString() == singleInvNo);
+			row["SELECT"] = true;
+			row.EndEdit();
+			Ui.Run(() => F<SimpleButton>(form, button).PerformClick());
+		}
+
+		/// <summary>A pending group of one document, as SingleEntryInvoice saves it.</summary>
+		static void InsertGroup(string singleInvNo, string docNo, double amount)
+		{
+			Db.Exec("insert into DMAPSingleInv values ('HQ', @p0, 'SI', '999', 'V002', current_date, 'E02', '', false)", singleInvNo);
+			Db.Exec("insert into DMHeader values ('HQ', 'SI', @p0, '999', 'V002', current_date, current_date, current_date, 'MYR', 1, @p1, '', @p2, false)", docNo, amount, singleInvNo);
+			Db.Exec("insert into DMItem values ('HQ', 'SI', @p0, '999', 1, 'E02', 'Purchases', 'MYR', 1, @p1)", docNo, amount);
+		}
+
+		[Fact]
+		public void DocumentsAreSavedAsOneGroupAndListedAsPending()
+		{
+			SingleEntryInvoice form = OpenEntry();
+			F<LookUpEdit>(form, "txtVendor").EditValue = "V001";
+			F<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			F<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
+			foreach (string[] doc in new[] { new[] { "SE8-001", "100" }, new[] { "SE8-002", "50" } })
+			{
+				F<TextEdit>(form, "txtDocNo").Text = doc[0];
+				F<TextEdit>(form, "txtAmount").Text = doc[1];
+				Ui.Run(() => F<SimpleButton>(form, "SaveButton").PerformClick());
+				Assert.Empty(Ui.Messages);
+			}
+			Ui.Run(() => F<SimpleButton>(form, "UpdateButton").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
+			form.Close();
+
+			string no = (string)Db.Value("select singleinvno from DMHeader where doc_no = 'SE8-001'");
+			Assert.Matches("^" + DateTime.Today.ToString("yyMM") + @"\d{4}$", no);
+			Assert.Equal(150.0, Db.Value("select sum(amount) from DMHeader where singleinvno = @p0", no));
+			Assert.Equal("V001 E01", Db.Value("select vendor || ' ' || purchasecode from DMAPSingleInv where singleinvno = @p0", no));
+			Assert.Equal(2L, Db.Value("select count(*) from DMItem where doc_no like 'SE8-00_' and purchasecode = 'E01' and totalamount > 0"));
+
+			GenerateSingleInvoice gen = OpenGenerate();
+			Assert.Contains(Rows(gen, "gridListing"), r => r["singleinvno"].ToString() == no && r["vendor"].ToString() == "V001");
+			gen.Close();
+		}
+
+		[Fact]
+		public void GeneratingAPendingGroupMakesApDocumentsAndListsItAsGenerated()
+		{
+			InsertGroup("G8000001", "GS8-001", 75);
+			GenerateSingleInvoice form = OpenGenerate();
+			TickAndPress(form, "G8000001", "GenerateButton");
+			Assert.Empty(Ui.Messages);
+
+			Assert.Equal("V002 I 75 AP", Db.Value("select vendor || ' ' || doc_type || ' ' || amount || ' ' || fr_module from DMAPBoth where source = 'SI' and doc_no = 'GS8-001'"));
+			Assert.Equal(75.0, Db.Value("select amount from APHdr where source = 'SI' and doc_no = 'GS8-001'"));
+			Assert.Equal("5000 75", Db.Value("select gl_code || ' ' || amount from APItm where source = 'SI' and doc_no = 'GS8-001'"));
+			Assert.Equal(true, Db.Value("select generated from DMAPSingleInv where singleinvno = 'G8000001'"));
+			Assert.DoesNotContain(Rows(form, "gridListing"), r => r["singleinvno"].ToString() == "G8000001");
+
+			Ui.Find<DevExpress.XtraTab.XtraTabControl>(form, "xtraTabControl1").SelectedTabPage = Ui.Find<DevExpress.XtraTab.XtraTabPage>(form, "xtraTabPage2");
+			F<CheckEdit>(form, "chkTrxDate").Checked = true;
+			Ui.Run(() => F<SimpleButton>(form, "FilterButton").PerformClick());
+			Assert.Empty(Ui.Messages);
+			Assert.Contains(Rows(form, "gridGeneratedListing"), r => r["singleinvno"].ToString() == "G8000001");
+			form.Close();
+		}
+
+		[Fact]
+		public void DeletingAPendingGroupRemovesItsDocuments()
+		{
+			InsertGroup("D8000001", "DS8-001", 20);
+			GenerateSingleInvoice form = OpenGenerate();
+			TickAndPress(form, "D8000001", "DeleteButton");
+			Assert.Contains(Ui.Messages, m => m.Contains("Successfully delete the records!"));
+			form.Close();
+
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPSingleInv where singleinvno = 'D8000001'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMHeader where doc_no = 'DS8-001'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMItem where doc_no = 'DS8-001'"));
+		}
+
+		[Fact]
+		public void GroupWithoutVendorOrExpenseTypeIsRefused()
+		{
+			object before = Db.Value("select count(*) from DMAPSingleInv");
+			SingleEntryInvoice form = OpenEntry();
+			F<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			F<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
+			Ui.Run(() => F<SimpleButton>(form, "UpdateButton").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Vendor cannot blank."));
+
+			F<LookUpEdit>(form, "txtVendor").EditValue = "V001";
+			F<LookUpEdit>(form, "txtExpensesType").EditValue = "";
+			Ui.Run(() => F<SimpleButton>(form, "UpdateButton").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Expenses Code cannot blank."));
+			Assert.DoesNotContain(Ui.Messages, m => m.Contains("Record saved"));
+			form.Close();
+			Assert.Equal(before, Db.Value("select count(*) from DMAPSingleInv"));
+		}
+	}
+}
