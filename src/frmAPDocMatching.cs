@@ -1139,20 +1139,20 @@ namespace ra.ce.fin.ap
         private void txtNoteVen_TextChanged(object sender, System.EventArgs e)
         {
             lblNoteVen.Text = MasterGetDescr.Vendor(Profile.pBranch, txtNoteVen.Text);
-            // The note type passed here is a lowercase single letter, while the load path passes
+            // The note type passed here is a single letter, while the load path passes
             // the full combo text, so the two paths can filter on different doc_type values.
-            switch (cmbDocType.Text.ToString().Trim())
+            switch (cmbDocType.Text.ToString().Trim().ToUpper())
             {
                 case "CREDIT NOTE":
-                    GetNoteMatchTb("c");
+                    GetNoteMatchTb("C");
 
                     break;
                 case "DEBIT NOTE":
-                    GetNoteMatchTb("d");
+                    GetNoteMatchTb("D");
 
                     break;
                 case "PAYMENT":
-                    GetNoteMatchTb("d");
+                    GetNoteMatchTb("D");
 
                     break;
             }
@@ -1521,6 +1521,13 @@ namespace ra.ce.fin.ap
                 StdMsgBox.GeneralInfo("Access Denied...");
                 this.Close();
                 return;
+            }
+            if (!StandardMsgBox.SaveConfirmation())
+                return;
+            if (cmbDocType.Text.Trim().ToUpper() == "PAYMENT" ? SaveMatchOpen() : SaveMatchNote())
+            {
+                StdMsgBox.SaveSuccess();
+                LoadTrxTb();
             }
         }
 
