@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using ra.ce.fin.ap;
+using ra.ce.fin.apRpt;
+using ra.ce.fin.finLib;
+using Xunit;
+
+namespace AP.Tests
+{
+	public class OpeningBalanceTests
+	{
+		public OpeningBalanceTests() { Db.Open(); }
+
+		static UltraGridRow Row(frmVendOpenBal form, string vendor)
+		{
+			foreach (UltraGridRow r in Ui.Find<UltraGrid>(form, "ugBalance").Rows)
+				if (r.Cells["cust_code"].Value.ToString() == vendor) return r;
+			return null;
+		}
+
+		[Fact]
+		public void BalancesAreEnteredSavedAndPrinted()
+		{
+			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
+			Row(form, "V002").Cells["open_bal"].Value = 1250.5;
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
+			Assert.Equal(1250.5, Db.Value("select open_bal from OpenBal where branch = 'HQ' and type = 'V' and cust_code = 'V002'"));
+
+			Ui.Run(() => Ui.Find<Button>(form, "butPrint").PerformClick());
+			Form report = APRptMaster.fReport;
+			Assert.Equal("Vendor Opening Balance", report.Controls.Find("lblTitle", true)[0].Text);
+			Assert.Contains("User = admin", report.Controls.Find("lblFormulas", true)[0].Text);
+			DataGridView rows = Ui.Find<DataGridView>(report);
+			Assert.Contains(rows.Rows.Cast<DataGridViewRow>(), r => r.Cells["cust_code"].Value.ToString() == "V002" && (double)r.Cells["open_bal"].Value == 1250.5);
+			report.Close();
+			form.Close();
+		}
+
+		[Fact]
+		public void TransferWithoutOpeningSourceIsRefused()
+		{
+			string source = DefaultAP.OpenBalSource;
+			DefaultAP.OpenBalSource = "";
+			try
+			{
+				frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
+				UltraGridRow row = Row(form, "V003");
+				row.Cells["open_bal"].Value = 80.0;
+				row.Cells["Select"].Value = true;
+				Ui.Run(() => Ui.Find<Button>(form, "butUpdate").PerformClick());
+				Assert.Contains(Ui.Messages, m => m.Contains("Please set the customer opening balance source first."));
+				form.Close();
+			}
+			finally { DefaultAP.OpenBalSource = source; }
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPBoth where vendor = 'V003'"));
+			Assert.Equal(0L, Db.Value("select count(*) from HAPHdr where vendor = 'V003'"));
+			Assert.Equal(80.0, Db.Value("select open_bal from OpenBal where cust_code = 'V003' and transfer is not true"));
+		}
+	}
+}
