@@ -40,14 +40,32 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void SelectedBalanceIsTransferredToAnApInvoice()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8T', 'Transfer Vendor', 'C30', '2000', 'MYR')");
+			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
+			UltraGridRow row = Row(form, "V8T");
+			row.Cells["open_bal"].Value = 80.0;
+			row.Cells["Select"].Value = true;
+			Ui.Run(() => Ui.Find<Button>(form, "butUpdate").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Updated Success"));
+			form.Close();
+
+			string doc = (string)Db.Value("select doc_no from OpenBal where cust_code = 'V8T' and source = 'OB' and transfer");
+			Assert.Equal("I 80 true", Db.Value("select doc_type || ' ' || amount || ' ' || ap_posted from DMAPBoth where source = 'OB' and doc_no = @p0 and vendor = 'V8T'", doc));
+			Assert.Equal(80.0, Db.Value("select amount from HAPHdr where source = 'OB' and doc_no = @p0 and vendor = 'V8T'", doc));
+		}
+
+		[Fact]
 		public void TransferWithoutOpeningSourceIsRefused()
 		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8O', 'Opening Vendor', 'C30', '2000', 'MYR')");
 			string source = DefaultAP.OpenBalSource;
 			DefaultAP.OpenBalSource = "";
 			try
 			{
 				frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
-				UltraGridRow row = Row(form, "V003");
+				UltraGridRow row = Row(form, "V8O");
 				row.Cells["open_bal"].Value = 80.0;
 				row.Cells["Select"].Value = true;
 				Ui.Run(() => Ui.Find<Button>(form, "butUpdate").PerformClick());
@@ -55,9 +73,9 @@ namespace AP.Tests
 				form.Close();
 			}
 			finally { DefaultAP.OpenBalSource = source; }
-			Assert.Equal(0L, Db.Value("select count(*) from DMAPBoth where vendor = 'V003'"));
-			Assert.Equal(0L, Db.Value("select count(*) from HAPHdr where vendor = 'V003'"));
-			Assert.Equal(80.0, Db.Value("select open_bal from OpenBal where cust_code = 'V003' and transfer is not true"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPBoth where vendor = 'V8O'"));
+			Assert.Equal(0L, Db.Value("select count(*) from HAPHdr where vendor = 'V8O'"));
+			Assert.Equal(80.0, Db.Value("select open_bal from OpenBal where cust_code = 'V8O' and transfer is not true"));
 		}
 	}
 }
