@@ -832,12 +832,12 @@ namespace ra.ce.fin.ap
                     }
                     else
                     {
-                        // Delete leaves the row in the table as Deleted, so a later UpdateTable on
-                        // MatchNote through adDMAPBoth would send a DELETE for each note already
-                        // present in DMAPNOTE.
+                        // Delete leaves the row in the table as Deleted; AcceptChanges below drops
+                        // it, so a later UpdateTable on MatchNote sends no DELETE for it.
                         if (recExist) ds.Tables[TableName.MatchNote].Rows[iLoop].Delete();
                     }
                 }
+                ds.Tables[TableName.MatchNote].AcceptChanges();
 
                 gridNoteList.DataSource = ds.Tables[TableName.MatchNote];
 				status = true;
