@@ -7,6 +7,7 @@ using ra.ce.common.ceSqlMethod;
 using ra.ce.fin.finLib;
 using ra.ce.fin.glLib;
 using ra.ce.fin.ap.PR;
+using SolvoRio.BRINENOMarineSys.Access;
 
 namespace ra.ce.fin.ap
 {
@@ -86,6 +87,18 @@ namespace ra.ce.fin.ap
 			menu.Items.Add(file);
 			MainMenuStrip = menu;
 			Controls.Add(menu);
+			AccessUtil rights = Profile.acessutil;
+			AddItem("&Payables", "&Supplier Invoices", () => new frmAPList { rights = rights.GetMenuAccessRightByKey("APSuppInv") });
+			AddItem("&Payables", "&Inquiry", () => new frmInqMain());
+			AddItem("&Payables", "U&tilities", () => new frmUtility
+			{
+				rights_match = rights.GetMenuAccessRightByKey("APMatching"),
+				rights_adjust = rights.GetMenuAccessRightByKey("APAdjustment"),
+				rights_close = rights.GetMenuAccessRightByKey("APClosing"),
+				rights_recal = rights.GetMenuAccessRightByKey("APRecalculate"),
+				rights_DeletedDoc = rights.GetMenuAccessRightByKey("APDeletedDoc"),
+				rights_ReversedPostList = rights.GetMenuAccessRightByKey("APReversedPosting")
+			});
 			AddItem("&Payables", "Document &Matching", () => new frmAPDocMatching());
 			AddItem("&Payables", "Single &Entry Invoice", () => { bool ok = false; Form f = new SingleEntryInvoice("NEW", ref ok); return ok ? f : null; });
 			AddItem("&Payables", "&Generate Single Invoices", () => { bool ok = false; Form f = new GenerateSingleInvoice(ref ok); return ok ? f : null; });
