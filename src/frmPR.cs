@@ -1387,7 +1387,8 @@ namespace ra.ce.fin.ap
 						dtpTrxDate.Value = ce.common.ConvertUtil.ConvertObjToDateTime(dr["trx_date"]);
 						dtpReqDate.Value = ce.common.ConvertUtil.ConvertObjToDateTime(dr["req_date"]);					
 						rtbRemark.Text = dr["remark"].ToString();
-						cboUser.Text = dr["request_by"].ToString();
+						DataRow[] approver = ce.common.CommonAdapter.ds.Tables["user_login"].Select("user_id = '" + dr["approved_by"].ToString().Replace("'", "''") + "'");
+						cboUser.Text = approver.Length > 0 ? approver[0]["name"].ToString() : "";
 						
 						// The condition codes are U, D and O. Any other value leaves all three
 						// options unchecked.

@@ -64,6 +64,22 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void RequisitionOpenedFromApprovalListIsApprovedInItsForm()
+		{
+			NewPR("T-APP2", "P", false, false, "P01:V001");
+			frmApproval list = Ui.Open(new frmApproval());
+			DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-APP2"));
+			frmPR form = Opened<frmPR>();
+			Assert.Equal("Administrator", Ui.Find<ComboBox>(form, "cboUser").Text);
+			Ui.Find<ComboBox>(form, "cboStatus").SelectedIndex = 1;
+			Ui.Find<RichTextBox>(form, "rtbAppRemark").Text = "approved in form";
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("A|admin|approved in form", Db.Value("select approved_status || '|' || approved_by || '|' || approved_remark from PRHdr where doc_no = 'T-APP2'"));
+			form.Close();
+			list.Close();
+		}
+
+		[Fact]
 		public void AccountantPricesAnApprovedRequisitionAgainstVendorPrices()
 		{
 			NewPR("T-PRC1", "A", false, false, "P01:V001", "P02:V001");
