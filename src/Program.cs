@@ -8,6 +8,7 @@ using ra.ce.fin.finLib;
 using ra.ce.fin.glLib;
 using ra.ce.fin.ap.PR;
 using SolvoRio.BRINENOMarineSys.Access;
+using Npgsql;
 
 namespace ra.ce.fin.ap
 {
@@ -106,13 +107,26 @@ namespace ra.ce.fin.ap
 			AddItem("&Payables", "&Reports", () => new frmReport());
 			AddItem("&Payables", "&Upload", () => new frmUpload());
 			AddItem("P&urchasing", "&New Requisition", () => new frmPR("", "", "", false));
-			AddItem("P&urchasing", "Requisition &Summary", () => new frmSumPR());
+			AddItem("P&urchasing", "Requisition &Summary", () => Requisition("PR", (b, src, doc) => new frmSumPR(b, src, doc)));
 			AddItem("P&urchasing", "Section Head &Approval", () => new frmApproval());
 			AddItem("P&urchasing", "Accountant &Pricing", () => new frmPRAcctLst());
 			AddItem("P&urchasing", "&CEO Approval", () => new frmCEOApproval());
 			AddItem("P&urchasing", "&Generate Purchase Orders", () => new frmGenPO());
 			AddItem("P&urchasing", "Requisition S&tatus", () => new frmPOStatusLst());
-			AddItem("P&urchasing", "P&rice Summary", () => new frmSumPrice());
+			AddItem("P&urchasing", "P&rice Summary", () => Requisition("PRApp", (b, src, doc) => new frmSumPrice(b, src, doc)));
+		}
+
+		/// <summary>
+		/// The summaries show one requisition: it is chosen first, from the user's department's
+		/// requisitions ("PR") or the approved ones ("PRApp").
+		/// </summary>
+		private static Form Requisition(string module, Func<string, string, string, Form> open)
+		{
+			NpgsqlCommand cmd = sqlMaster.Db.Command("select dept from user_login where user_id = @u");
+			cmd.Parameters.AddWithValue("u", Profile.pUser);
+			frmULookupDoc lookup = new frmULookupDoc(module, Convert.ToString(cmd.ExecuteScalar()));
+			lookup.ShowDialog();
+			return lookup.bSelected ? open(Profile.pBranch, lookup.sSelected[0], lookup.sSelected[1]) : null;
 		}
 
 		/// <summary>Adds a menu entry that opens a new form as a child of this window.</summary>

@@ -49,6 +49,21 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void MainMenuOpensTheSummaryOfAChosenRequisition()
+		{
+			NewPR("T-SUMM", "P", false, false, "P01:V001", "P02:V002");
+			MainForm main = Ui.Open(new MainForm());
+			ToolStripMenuItem item = null;
+			foreach (ToolStripMenuItem top in main.MainMenuStrip.Items)
+				foreach (ToolStripItem i in top.DropDownItems) if (i.Text == "Requisition &Summary") item = (ToolStripMenuItem)i;
+			Ui.Run(() => item.PerformClick(), f => Ui.Pick(f, "doc_no", "T-SUMM"));
+			frmSumPR sum = (frmSumPR)main.ActiveMdiChild;
+			Assert.Equal("T-SUMM", Ui.Find<TextBox>(sum, "txtDoc").Text);
+			Assert.Equal(2, Ui.Find<UltraGrid>(sum, "ugItm").Rows.Count);
+			main.Close();
+		}
+
+		[Fact]
 		public void SectionHeadApprovesARequisitionWithARemark()
 		{
 			NewPR("T-APP1", "P", false, false, "P01:V001", "P02:V001");
