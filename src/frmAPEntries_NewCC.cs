@@ -341,9 +341,9 @@ namespace ra.ce.fin.ap
             // ButLookVen
             // 
             this.ButLookVen.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.ButLookVen.Location = new System.Drawing.Point(148, 8);
+            this.ButLookVen.Location = new System.Drawing.Point(148, 7);
             this.ButLookVen.Name = "ButLookVen";
-            this.ButLookVen.Size = new System.Drawing.Size(22, 20);
+            this.ButLookVen.Size = new System.Drawing.Size(22, 22);
             this.ButLookVen.TabIndex = 2;
             this.ButLookVen.Text = "...";
             this.ButLookVen.Click += new System.EventHandler(this.ButLookVen_Click);
@@ -380,9 +380,9 @@ namespace ra.ce.fin.ap
             // butLookCrd
             // 
             this.butLookCrd.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.butLookCrd.Location = new System.Drawing.Point(148, 34);
+            this.butLookCrd.Location = new System.Drawing.Point(148, 33);
             this.butLookCrd.Name = "butLookCrd";
-            this.butLookCrd.Size = new System.Drawing.Size(22, 20);
+            this.butLookCrd.Size = new System.Drawing.Size(22, 22);
             this.butLookCrd.TabIndex = 6;
             this.butLookCrd.Text = "...";
             this.butLookCrd.Click += new System.EventHandler(this.butLookCrd_Click);
@@ -511,9 +511,9 @@ namespace ra.ce.fin.ap
             // butLookCurrency
             // 
             this.butLookCurrency.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.butLookCurrency.Location = new System.Drawing.Point(134, 22);
+            this.butLookCurrency.Location = new System.Drawing.Point(134, 21);
             this.butLookCurrency.Name = "butLookCurrency";
-            this.butLookCurrency.Size = new System.Drawing.Size(22, 20);
+            this.butLookCurrency.Size = new System.Drawing.Size(22, 22);
             this.butLookCurrency.TabIndex = 2;
             this.butLookCurrency.Text = "...";
             this.butLookCurrency.Click += new System.EventHandler(this.butLookCurrency_Click);
@@ -615,9 +615,9 @@ namespace ra.ce.fin.ap
             // butLkpJobOther
             // 
             this.butLkpJobOther.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.butLkpJobOther.Location = new System.Drawing.Point(232, 14);
+            this.butLkpJobOther.Location = new System.Drawing.Point(232, 13);
             this.butLkpJobOther.Name = "butLkpJobOther";
-            this.butLkpJobOther.Size = new System.Drawing.Size(22, 20);
+            this.butLkpJobOther.Size = new System.Drawing.Size(22, 22);
             this.butLkpJobOther.TabIndex = 2;
             this.butLkpJobOther.Text = "...";
             // 
@@ -858,9 +858,9 @@ namespace ra.ce.fin.ap
             // butLookSrc
             // 
             this.butLookSrc.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.butLookSrc.Location = new System.Drawing.Point(144, 18);
+            this.butLookSrc.Location = new System.Drawing.Point(144, 17);
             this.butLookSrc.Name = "butLookSrc";
-            this.butLookSrc.Size = new System.Drawing.Size(22, 20);
+            this.butLookSrc.Size = new System.Drawing.Size(22, 22);
             this.butLookSrc.TabIndex = 2;
             this.butLookSrc.Text = "...";
             this.butLookSrc.Click += new System.EventHandler(this.butLookSrc_Click);
@@ -933,9 +933,9 @@ namespace ra.ce.fin.ap
             // butLookup
             // 
             this.butLookup.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.butLookup.Location = new System.Drawing.Point(144, 90);
+            this.butLookup.Location = new System.Drawing.Point(144, 89);
             this.butLookup.Name = "butLookup";
-            this.butLookup.Size = new System.Drawing.Size(22, 20);
+            this.butLookup.Size = new System.Drawing.Size(22, 22);
             this.butLookup.TabIndex = 10;
             this.butLookup.Text = "...";
             this.butLookup.Visible = false;
@@ -944,9 +944,9 @@ namespace ra.ce.fin.ap
             // butNewBatch
             // 
             this.butNewBatch.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
-            this.butNewBatch.Location = new System.Drawing.Point(168, 90);
+            this.butNewBatch.Location = new System.Drawing.Point(168, 89);
             this.butNewBatch.Name = "butNewBatch";
-            this.butNewBatch.Size = new System.Drawing.Size(22, 20);
+            this.butNewBatch.Size = new System.Drawing.Size(22, 22);
             this.butNewBatch.TabIndex = 11;
             this.butNewBatch.Text = "+";
             this.butNewBatch.Visible = false;
