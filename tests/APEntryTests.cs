@@ -1,0 +1,128 @@
+using System;
+using System.Data;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using ra.ce.common;
+using ra.ce.fin.ap;
+using ra.ce.fin.apLib;
+using Xunit;
+
+namespace AP.Tests
+{
+	public class APEntryTests
+	{
+		public APEntryTests() { Db.Open(); }
+
+		[Fact]
+		public void NewInvoiceWithTwoLinesIsSavedFoundAndEdited()
+		{
+			frmAPEntries form = NewEntry();
+			Ui.Run(() => Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
+			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
+			Ui.Run(() => Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "C30"));
+			Tab(form, "payment");
+			Ui.Run(() => Click(form, "butLookCurrency"), f => Ui.Pick(f, "code", "USD"));
+			Assert.Equal("4.5", Ui.Find<TextBox>(form, "NumRate").Text);
+			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 3, 10);
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5000", 100);
+			Line(form, "5100", 25.5);
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+			Assert.Equal("V002|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("5000 100;5100 25.5", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(doc, Convert.ToInt32(Db.Value("select last_no from SourceAutoNo where branch = 'HQ' and code = 'INV'")).ToString("000000"));
+			Assert.Equal("I|125.5|A", Db.Value("select doc_type || '|' || amount || '|' || status from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
+			Assert.Equal("V002", Ui.Find<TextBox>(form, "txtVen").Text);
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			Assert.Equal(2, grid.Rows.Count);
+			grid.Rows[1].Cells["amount"].Value = 50.0;
+			Ui.Find<TextBox>(form, "txtNarra").Text = "freight corrected";
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("150|freight corrected", Db.Value("select amount || '|' || remark from APHdr where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(150.0, Db.Value("select amount from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+			form.Close();
+		}
+
+		[Fact]
+		public void CreditNoteTiedToAnInvoiceLowersItsOutstanding()
+		{
+			Invoice("E-INV1", "V001", 200);
+			frmAPEntries form = NewEntry();
+			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			Line(form, "5900", 30);
+			Tab(form, "orgDoc");
+			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "E-INV1", "30"));
+			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugOrgDoc").Rows.Count);
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+
+			Assert.Equal("C|-30|30|true", Db.Value("select doc_type || '|' || amount || '|' || note_amt || '|' || paid from DMAPBoth where source = 'CN' and doc_no = @p0", doc));
+			Assert.Equal("E-INV1|C|-30", Db.Value("select inv_doc || '|' || doc_type || '|' || amount from DMAPNote where note_source = 'CN' and note_doc = @p0", doc));
+			Assert.Equal(170.0, Db.Value("select amount + note_amt - paid_amt from DMAPBoth where source = 'INV' and doc_no = 'E-INV1'"));
+		}
+
+		// ---- helpers
+
+		static void Invoice(string doc, string vendor, double amount)
+		{
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
+				" values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, current_date, 'MYR', 1, @p2, 0, 0, false, 'AP', false, 'A')", doc, vendor, amount);
+			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module, created_by)" +
+				" values ('HQ', '999', 'INV', @p0, @p1, 'I', current_date, current_date, current_date, 'C30', 'MYR', 1, @p2, 0, true, 'AP', 'admin')", doc, vendor, amount);
+			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, @p1, '5000', 'Purchases', 'MYR', 1, @p2)", doc, vendor, amount);
+		}
+
+		static frmAPEntries NewEntry()
+		{
+			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
+			Click(list, "butNew");
+			return Opened<frmAPEntries>();
+		}
+
+		static void Line(frmAPEntries form, string gl, double amount)
+		{
+			Click(form, "butNew2");
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			UltraGridRow row = grid.Rows[grid.Rows.Count - 1];
+			row.Cells["gl_code"].Value = gl;
+			row.Cells["amount"].Value = amount;
+		}
+
+		/// <summary>Chooses the invoice in frmOrgDoc, enters the amount to tie and presses OK.</summary>
+		static bool Tie(Form orgDoc, string invoice, string amount)
+		{
+			DataGridView grid = Ui.Find<DataGridView>(orgDoc);
+			foreach (DataGridViewRow row in grid.Rows)
+				if (((DataRowView)row.DataBoundItem)["doc_no"].ToString() == invoice) grid.CurrentCell = row.Cells[0];
+			Ui.Find<TextBox>(orgDoc, "txtAmt").Text = amount;
+			((Button)orgDoc.AcceptButton).PerformClick();
+			return true;
+		}
+
+		static void Tab(Form form, string key)
+		{
+			Infragistics.Win.UltraWinTabControl.UltraTabControl tab = Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab");
+			tab.SelectedTab = tab.Tabs[key];
+			Application.DoEvents();
+		}
+
+		static void Click(Form form, string button)
+		{
+			Ui.Find<Button>(form, button).PerformClick();
+			Application.DoEvents();
+		}
+
+		static T Opened<T>() where T : Form
+		{
+			Application.DoEvents();
+			foreach (Form f in Application.OpenForms) if (f is T && f.Visible) return (T)f;
+			throw new Exception(typeof(T).Name + " is not open");
+		}
+	}
+}
