@@ -513,6 +513,8 @@ namespace ra.ce.fin.ap
         DMAPNoteClone = ds.Tables["DMAPNote"].Copy();
         if(!LoadPOHdrTable())
 			return false;
+		if(!LoadDOHdrTable())
+			return false;
 		if(!LoadDOItmTable())
 			return false;
 			
