@@ -6,6 +6,7 @@ using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.ap;
 using ra.ce.fin.apLib;
+using ra.ce.fin.finLib;
 using Xunit;
 
 namespace AP.Tests
@@ -65,6 +66,88 @@ namespace AP.Tests
 			Assert.Equal("C|-30|30|true", Db.Value("select doc_type || '|' || amount || '|' || note_amt || '|' || paid from DMAPBoth where source = 'CN' and doc_no = @p0", doc));
 			Assert.Equal("E-INV1|C|-30", Db.Value("select inv_doc || '|' || doc_type || '|' || amount from DMAPNote where note_source = 'CN' and note_doc = @p0", doc));
 			Assert.Equal(170.0, Db.Value("select amount + note_amt - paid_amt from DMAPBoth where source = 'INV' and doc_no = 'E-INV1'"));
+		}
+
+		[Fact]
+		public void DocumentOpenedFromTheListIsDeletedAndArchived()
+		{
+			Invoice("E-DEL1", "V001", 80);
+			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
+			UltraGrid grid = Ui.Find<UltraGrid>(list, "ugList");
+			foreach (UltraGridRow row in grid.Rows) if (row.Cells["doc_no"].Value.ToString() == "E-DEL1") grid.ActiveRow = row;
+			Click(list, "butEdit");
+			frmAPEntries form = Opened<frmAPEntries>();
+			Assert.Equal("E-DEL1", Ui.Find<TextBox>(form, "txtDoc").Text);
+			Ui.Run(() => Click(form, "butDelete"));
+			Assert.Contains(Ui.Messages, m => m.ToLower().Contains("delete"));
+			form.Close();
+			list.Close();
+
+			Assert.Equal(0L, Db.Value("select count(*) from APHdr where doc_no = 'E-DEL1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from APItm where doc_no = 'E-DEL1'"));
+			Assert.Equal("80|Administrator", Db.Value("select amount || '|' || del_by from APHdrC where doc_no = 'E-DEL1'"));
+			Assert.Equal("5000 80", Db.Value("select gl_code || ' ' || amount from APItmC where doc_no = 'E-DEL1'"));
+			Assert.Equal("R", Db.Value("select status from DMAPBoth where doc_no = 'E-DEL1'"));
+		}
+
+		[Fact]
+		public void WithAutoUpdateASavedInvoiceIsPostedToGL()
+		{
+			bool auto = DefaultAP.APAutoUpdate;
+			DefaultAP.APAutoUpdate = true;
+			try
+			{
+				frmAPEntries form = NewEntry();
+				Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+				Line(form, "5000", 60);
+				string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+				Ui.Run(() => Click(form, "butSave"));
+				form.Close();
+				Assert.Equal(true, Db.Value("select ap_posted from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+				Assert.Equal(60.0, Db.Value("select amount from HAPHdr where source = 'INV' and doc_no = @p0", doc));
+				Assert.Equal(0L, Db.Value("select count(*) from APHdr where source = 'INV' and doc_no = @p0", doc));
+				Assert.Equal(0.0, Db.Value("select sum(amount) from HGLItm where source = 'INV' and doc_no = @p0", doc));
+				Assert.Equal(2L, Db.Value("select count(*) from HGLItm where source = 'INV' and doc_no = @p0", doc));
+			}
+			finally { DefaultAP.APAutoUpdate = auto; }
+		}
+
+		[Fact]
+		public void LinesAreImportedFromADeliveryOrder()
+		{
+			Db.Exec("insert into PRCost (branch, source, doc_no, prod_code, line_no, vendor, curr, rate, unit_price, amount, approved_status, po_source, po_no) values ('HQ', 'PR', 'E-PR1', 'P01', 1, 'V001', 'MYR', 1, 12.5, 50, 'A', 'PO', 'E-PO1')");
+			Db.Exec("insert into DOHdr values ('HQ', 'V001', 'E-DO1', current_date)");
+			Db.Exec("insert into DOItm (branch, vendor, do_no, line_no, po_source, po_doc, ref_no, prod_code, del_qty, unit_price) values ('HQ', 'V001', 'E-DO1', 1, 'PO', 'E-PO1', 1, 'P01', 4, 12.5)");
+			frmAPEntries form = NewEntry();
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			Ui.Run(() => Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "E-DO1"));
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal("5000 Purchases 50 E-DO1 1", Db.Value("select gl_code || ' ' || gl_desc || ' ' || amount || ' ' || do_no || ' ' || ref_no from APItm where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(true, Db.Value("select doc_related from APHdr where source = 'INV' and doc_no = @p0", doc));
+		}
+
+		[Fact]
+		public void WithBatchPostingTheInvoiceIsSavedInThePickedBatch()
+		{
+			string method = DefaultAP.APPostingMethod;
+			DefaultAP.APPostingMethod = "1";
+			try
+			{
+				Db.Exec("insert into APBatch (branchid, batchno, financeperiod, description, postedyn) values ('HQ', 'E-B1', '202603', 'March batch', 'N')");
+				frmAPEntries form = NewEntry();
+				Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "batchno", "E-B1"));
+				Assert.Equal("March batch", Ui.Find<Label>(form, "lblBatch").Text);
+				Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+				Line(form, "5000", 40);
+				string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+				Ui.Run(() => Click(form, "butSave"));
+				form.Close();
+				Assert.Equal("E-B1", Db.Value("select batch_no from APHdr where source = 'INV' and doc_no = @p0", doc));
+				Assert.Equal("E-B1", Db.Value("select batch_no from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+			}
+			finally { DefaultAP.APPostingMethod = method; }
 		}
 
 		// ---- helpers
