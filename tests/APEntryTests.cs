@@ -150,7 +150,99 @@ namespace AP.Tests
 			finally { DefaultAP.APPostingMethod = method; }
 		}
 
+		[Fact]
+		public void AdjustmentHistoryOfATiedInvoiceOpensFromTheNote()
+		{
+			Invoice("E-ADJ1", "V001", 300);
+			Db.Exec("update DMAPBoth set note_amt = -20, paid_amt = 100 where doc_no = 'E-ADJ1'");
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
+				" values ('HQ', 'CN', 'E-ADJC', '999', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 20, 0, true, 'AP', false, 'A')");
+			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, curr, rate, amount, paid_amt, completed, fr_module)" +
+				" values ('HQ', '999', 'CN', 'E-ADJC', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 0, true, 'AP')");
+			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values" +
+				" ('HQ', 'INV', 'E-ADJ1', 'CN', 'E-ADJC', 'V001', current_date, 1, 'C', -20, false), ('HQ', 'INV', 'E-ADJ1', 'PV', 'E-PAY1', 'V001', current_date, 1, 'P', 100, false)");
+			frmAPEntries form = NewEntry();
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "E-ADJC"));
+			Tab(form, "orgDoc");
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugOrgDoc");
+			Assert.Equal(1, grid.Rows.Count);
+			int adj = -1, assoc = -1;
+			string opened = "";
+			Ui.Run(() => ClickCell(grid, 0, "Info"), f =>
+			{
+				opened = f.GetType().Name;
+				adj = Ui.Find<UltraGrid>(f, "ugAdjDoc").Rows.Count;
+				assoc = Ui.Find<UltraGrid>(f, "ugAssocDoc").Rows.Count;
+				f.Close();
+				return true;
+			});
+			form.Close();
+			Assert.Equal("frmAdjDoc", opened);
+			Assert.Equal(1, adj);
+			Assert.Equal(1, assoc);
+		}
+
+		[Fact]
+		public void MistakesAreRefusedWithTheCodesMessageAndNothingIsWritten()
+		{
+			Db.Exec("update Period set closed = true where branch = 'HQ' and module = 'AP' and year = 2024 and period = 5");
+			Invoice("E-REF1", "V001", 100);
+			frmAPEntries form = NewEntry();
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5000", 50);
+			Ui.Run(() => Click(form, "butSave"), f => Answer(f, "not complete", DialogResult.No));
+			Assert.Contains(Ui.Messages, m => m.Contains("Vendor is mandatory"));
+
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2024, 5, 15);
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains(Ui.Messages, m => m.Contains("closed"));
+			Ui.Find<DateTimePicker>(form, "DocDate").Value = DateTime.Today;
+
+			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
+			string note = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Tab(form, "orgDoc");
+			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "E-REF1", "30"));
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains(Ui.Messages, m => m.Contains("Total note amount must be tally with total tight amount"));
+			form.Close();
+
+			Assert.Equal(0L, Db.Value("select count(*) from APHdr where (source = 'INV' and doc_no = @p0) or (source = 'CN' and doc_no = @p1)", doc, note));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPBoth where (source = 'INV' and doc_no = @p0) or (source = 'CN' and doc_no = @p1)", doc, note));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where inv_doc = 'E-REF1'"));
+			Assert.Equal(0.0, Db.Value("select note_amt from DMAPBoth where doc_no = 'E-REF1'"));
+		}
+
 		// ---- helpers
+
+		/// <summary>Answers the message box whose text holds words with answer; other dialogs get the default.</summary>
+		static bool Answer(Form f, string words, DialogResult answer)
+		{
+			if (!Ui.Text(f).Contains(words)) return false;
+			f.DialogResult = answer;
+			f.Close();
+			return true;
+		}
+
+		/// <summary>Clicks the cell of a top-band row, as on a cell button.</summary>
+		static void ClickCell(UltraGrid grid, int index, string key)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				foreach (DataGridViewColumn col in v.Columns)
+					if (((UltraGridColumn)col.Tag).Key == key)
+					{
+						v.CurrentCell = v.Rows[index].Cells[col.Index];
+						typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+							.Invoke(v, new object[] { new DataGridViewCellMouseEventArgs(col.Index, index, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+						Application.DoEvents();
+						return;
+					}
+			}
+			throw new Exception(key + " is not a column of the grid");
+		}
 
 		static void Invoice(string doc, string vendor, double amount)
 		{
