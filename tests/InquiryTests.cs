@@ -1,0 +1,78 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using ra.ce.fin.ap;
+using Xunit;
+
+namespace AP.Tests
+{
+	public class InquiryTests
+	{
+		public InquiryTests() { Db.Open(); }
+
+		[Fact]
+		public void InquiryListsAVendorsDocumentsInADateRangeAndOpensOne()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5Q', 'Inquiry Vendor', 'C30', '2000', 'MYR')");
+			Doc("Q5-INV1", "I", "2025-02-10", "A");
+			Doc("Q5-INV2", "I", "2025-06-01", "A");
+			Doc("Q5-INV3", "I", "2025-02-12", "R");
+			frmInqMain form = Ui.Open(new frmInqMain());
+			Ui.Find<ComboBox>(form, "cboType").SelectedIndex = 1;
+			Ui.Find<TextBox>(form, "txtFilter").Text = "V5Q";
+			Ui.Find<ComboBox>(form, "cmbDate").SelectedIndex = 0;
+			DateTimePicker from = Ui.Find<DateTimePicker>(form, "dtpFr"), to = Ui.Find<DateTimePicker>(form, "dtpTo");
+			from.Value = new DateTime(2025, 1, 1);
+			from.Checked = true;
+			to.Value = new DateTime(2025, 3, 31);
+			to.Checked = true;
+			Ui.Find<Button>(form, "butFind").PerformClick();
+			Application.DoEvents();
+
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			Assert.Equal(1, grid.Rows.Count);
+			Assert.Equal("Q5-INV1", grid.Rows[0].Cells["doc_no"].Value.ToString());
+			DoubleClick(grid, grid.Rows[0]);
+			frmAPEntries entry = null;
+			foreach (Form f in Application.OpenForms) if (f is frmAPEntries && f.Visible) entry = (frmAPEntries)f;
+			Assert.NotNull(entry);
+			Assert.Equal("Q5-INV1", Ui.Find<TextBox>(entry, "txtDoc").Text);
+			Assert.Equal("V5Q", Ui.Find<TextBox>(entry, "txtVen").Text);
+			Assert.Equal(1, Ui.Find<UltraGrid>(entry, "ug").Rows.Count);
+			entry.Close();
+			form.Close();
+		}
+
+		static void Doc(string doc, string type, string date, string status)
+		{
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
+				" values ('HQ', 'INV', @p0, '999', 'V5Q', @p1, @p2::timestamp, @p2::timestamp, @p2::timestamp, 'MYR', 1, 75, 0, 0, false, 'AP', false, @p3)", doc, type, date, status);
+			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module)" +
+				" values ('HQ', '999', 'INV', @p0, 'V5Q', @p1, @p2::timestamp, @p2::timestamp, @p2::timestamp, 'C30', 'MYR', 1, 75, 0, true, 'AP')", doc, type, date);
+			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, 'V5Q', '5000', 'Purchases', 'MYR', 1, 75)", doc);
+		}
+
+		/// <summary>Double-clicks a row of the grid.</summary>
+		static void DoubleClick(UltraGrid grid, UltraGridRow row)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
+				for (int i = 0; i < v.RowCount; i++)
+					if (rowAt.Invoke(v, new object[] { i }) == row)
+					{
+						v.FirstDisplayedScrollingRowIndex = i;
+						System.Drawing.Rectangle r = v.GetRowDisplayRectangle(i, true);
+						MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, v.Left + 40, v.Top + r.Top + r.Height / 2, 0);
+						typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
+						Application.DoEvents();
+						return;
+					}
+			}
+			throw new Exception("row not shown");
+		}
+	}
+}
