@@ -213,6 +213,47 @@ namespace AP.Tests
 			Assert.Equal(0.0, Db.Value("select note_amt from DMAPBoth where doc_no = 'E-REF1'"));
 		}
 
+		[Fact]
+		public void ANumberTakenMeanwhileIsReplacedByTheNextFreeOne()
+		{
+			frmAPEntries form = NewEntry();
+			string taken = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Invoice(taken, "V002", 10);
+			string next = (int.Parse(taken) + 1).ToString("000000");
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			Line(form, "5000", 20);
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Contains(Ui.Messages, m => m.Contains("Use " + next + " instead?"));
+			Assert.Equal("V002", Db.Value("select string_agg(vendor, ',') from DMAPBoth where source = 'INV' and doc_no = @p0", taken));
+			Assert.Equal("V001|20", Db.Value("select vendor || '|' || amount from APHdr where source = 'INV' and doc_no = @p0", next));
+		}
+
+		[Fact]
+		public void ANoteMayTieNoMoreThanTheOutstandingAndTyingAllOfItMarksTheInvoicePaid()
+		{
+			Invoice("E-OUT1", "V001", 50);
+			frmAPEntries form = NewEntry();
+			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 4, 2);
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5900", 80);
+			Tab(form, "orgDoc");
+			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "E-OUT1", "30"));
+			UltraGrid tied = Ui.Find<UltraGrid>(form, "ugOrgDoc");
+			tied.Rows[0].Cells["amount"].Value = -80.0;
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains(Ui.Messages, m => m.Contains("Tigh amount limit more than actual amount limit"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPBoth where source = 'CN' and doc_no = @p0", doc));
+
+			tied.Rows[0].Cells["amount"].Value = -50.0;
+			Ui.Find<UltraGrid>(form, "ug").Rows[0].Cells["amount"].Value = 50.0;
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal("-50|true|2026-04-02", Db.Value("select note_amt || '|' || paid || '|' || to_char(full_paid_on, 'YYYY-MM-DD') from DMAPBoth where source = 'INV' and doc_no = 'E-OUT1'"));
+		}
+
 		// ---- helpers
 
 		/// <summary>Answers the message box whose text holds words with answer; other dialogs get the default.</summary>
