@@ -350,7 +350,7 @@ namespace ra.ce.fin.ap
             this.ButLookVen.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.ButLookVen.Location = new System.Drawing.Point(148, 8);
             this.ButLookVen.Name = "ButLookVen";
-            this.ButLookVen.Size = new System.Drawing.Size(22, 20);
+            this.ButLookVen.Size = new System.Drawing.Size(22, 22);
             this.ButLookVen.TabIndex = 2;
             this.ButLookVen.Text = "...";
             this.ButLookVen.Click += new System.EventHandler(this.ButLookVen_Click);
@@ -389,7 +389,7 @@ namespace ra.ce.fin.ap
             this.butLookCrd.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butLookCrd.Location = new System.Drawing.Point(148, 34);
             this.butLookCrd.Name = "butLookCrd";
-            this.butLookCrd.Size = new System.Drawing.Size(22, 20);
+            this.butLookCrd.Size = new System.Drawing.Size(22, 22);
             this.butLookCrd.TabIndex = 6;
             this.butLookCrd.Text = "...";
             this.butLookCrd.Click += new System.EventHandler(this.butLookCrd_Click);
@@ -517,7 +517,7 @@ namespace ra.ce.fin.ap
             this.butLookCurrency.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butLookCurrency.Location = new System.Drawing.Point(134, 22);
             this.butLookCurrency.Name = "butLookCurrency";
-            this.butLookCurrency.Size = new System.Drawing.Size(22, 20);
+            this.butLookCurrency.Size = new System.Drawing.Size(22, 22);
             this.butLookCurrency.TabIndex = 2;
             this.butLookCurrency.Text = "...";
             this.butLookCurrency.Click += new System.EventHandler(this.butLookCurrency_Click);
@@ -768,7 +768,7 @@ namespace ra.ce.fin.ap
             this.butLookSrc.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butLookSrc.Location = new System.Drawing.Point(144, 18);
             this.butLookSrc.Name = "butLookSrc";
-            this.butLookSrc.Size = new System.Drawing.Size(22, 20);
+            this.butLookSrc.Size = new System.Drawing.Size(22, 22);
             this.butLookSrc.TabIndex = 2;
             this.butLookSrc.Text = "...";
             this.butLookSrc.Click += new System.EventHandler(this.butLookSrc_Click);
@@ -843,7 +843,7 @@ namespace ra.ce.fin.ap
             this.butLookup.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butLookup.Location = new System.Drawing.Point(144, 90);
             this.butLookup.Name = "butLookup";
-            this.butLookup.Size = new System.Drawing.Size(22, 20);
+            this.butLookup.Size = new System.Drawing.Size(22, 22);
             this.butLookup.TabIndex = 10;
             this.butLookup.Text = "...";
             this.butLookup.Visible = false;
@@ -854,7 +854,7 @@ namespace ra.ce.fin.ap
             this.butNewBatch.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butNewBatch.Location = new System.Drawing.Point(168, 90);
             this.butNewBatch.Name = "butNewBatch";
-            this.butNewBatch.Size = new System.Drawing.Size(22, 20);
+            this.butNewBatch.Size = new System.Drawing.Size(22, 22);
             this.butNewBatch.TabIndex = 11;
             this.butNewBatch.Text = "+";
             this.butNewBatch.Visible = false;
