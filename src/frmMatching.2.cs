@@ -196,10 +196,12 @@ namespace ra.ce.fin.ap
 						// Delete only marks the row as deleted and does not remove it from Rows,
 						// so the index and Count stay valid inside this loop. The grid's default
 						// view no longer shows the row, so notes already linked are hidden.
+						// AcceptChanges below drops it, so saving sends no DELETE for it.
 						if(flag)
 						{  ds.Tables["MatchNote"].Rows[i].Delete(); }
 					}
 				}
+				ds.Tables["MatchNote"].AcceptChanges();
 				ugNote.DataSource=ds.Tables["MatchNote"];
 				Success=true;
 			}
@@ -430,7 +432,7 @@ namespace ra.ce.fin.ap
 			// An empty vendor box matches only rows whose vendor is blank, not every vendor.
 			sqlFilter+=" AND (vendor = '"+SqlStr(txtNoteVen.Text)+"')";
 						
-			if(chkInvDate.Checked)
+			if(source == "N" ? chkNoteDate.Checked : chkInvDate.Checked)
 			{
 				// "N" selects the note date range. Any other value selects the invoice range.
 				if(source == "N")
