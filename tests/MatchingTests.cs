@@ -1,0 +1,125 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using ra.ce.fin.ap;
+using Xunit;
+
+namespace AP.Tests
+{
+	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
+	public static class Hub
+	{
+		public static MainForm Main;
+
+		public static frmUtility Open()
+		{
+			Main = new MainForm();
+			Main.Show();
+			ToolStripItem utilities = null;
+			foreach (ToolStripMenuItem top in Main.MainMenuStrip.Items)
+				foreach (ToolStripItem item in top.DropDownItems)
+					if (item.Text == "U&tilities") utilities = item;
+			utilities.PerformClick();
+			Application.DoEvents();
+			return Child<frmUtility>();
+		}
+
+		/// <summary>Presses a button of the hub and returns the form it opened, or null.</summary>
+		public static T Press<T>(frmUtility hub, string button) where T : Form
+		{
+			Ui.Find<Button>(hub, button).PerformClick();
+			Application.DoEvents();
+			return Child<T>();
+		}
+
+		public static T Child<T>() where T : Form
+		{
+			foreach (Form f in Main.MdiChildren) if (f is T && !f.IsDisposed && f.Visible) return (T)f;
+			return null;
+		}
+
+		/// <summary>Ticks or unticks a check box cell with the mouse: CellChange, then the value.</summary>
+		public static void Tick(UltraGrid grid, UltraGridRow row, string column)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
+				for (int i = 0; i < v.RowCount; i++)
+					if (rowAt.Invoke(v, new object[] { i }) == row)
+					{
+						v.GetType().GetMethod("Toggle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { i, row.Cells[column].Column });
+						return;
+					}
+			}
+			throw new Exception("row not shown");
+		}
+
+		public static UltraGridRow Row(UltraGrid grid, string doc)
+		{
+			foreach (UltraGridRow row in grid.Rows)
+				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
+			return null;
+		}
+
+		/// <summary>Sets a user's right to a menu key for the duration of an action.</summary>
+		public static void Denied(string key, Action action)
+		{
+			Db.Exec("update MenuAccess set can_access = 0 where user_id = 'admin' and menu_key = @p0", key);
+			try { action(); }
+			finally { Db.Exec("update MenuAccess set can_access = 1 where user_id = 'admin' and menu_key = @p0", key); }
+		}
+	}
+
+	public class MatchingTests
+	{
+		public MatchingTests() { Db.Open(); }
+
+		static void Doc(string doc, string vendor, string type, double amount, string date = "current_date")
+		{
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, fr_module, ap_posted, status)" +
+				" values ('HQ', @p2, @p0, '999', @p1, @p2, " + date + ", " + date + ", " + date + ", 'MYR', 1, @p3, 'AP', true, 'A')",
+				doc, vendor, type == "I" ? "INV" : type == "C" ? "CN" : "DN", amount);
+			Db.Exec("update DMAPBoth set doc_type = @p1 where doc_no = @p0", doc, type);
+		}
+
+		[Fact]
+		public void CreditNoteMatchedToTwoInvoicesIsSaved()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6N', 'Note Vendor', '2000', 'MYR')");
+			Doc("N6-INV1", "V6N", "I", 100);
+			Doc("N6-INV2", "V6N", "I", 50);
+			Doc("N6-CN1", "V6N", "C", -120);
+			Doc("N6-CN0", "V6N", "C", -10);
+			Doc("N6-CNOLD", "V6N", "C", -5, "current_date - 400");
+			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, doc_type, amount) values ('HQ', 'INV', 'N6-OLD', 'CN', 'N6-CN0', 'V6N', 'C', 10)");
+
+			frmMatching form = Hub.Press<frmMatching>(Hub.Open(), "butTransMatch");
+			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6N";
+			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
+			Assert.Null(Hub.Row(notes, "N6-CN0"));
+			Assert.NotNull(Hub.Row(notes, "N6-CNOLD"));
+			Ui.Find<CheckBox>(form, "chkNoteDate").Checked = true;
+			Ui.Find<Button>(form, "butFindNote").PerformClick();
+			Assert.Null(Hub.Row(notes, "N6-CNOLD"));
+
+			Hub.Tick(notes, Hub.Row(notes, "N6-CN1"), "Select");
+			Hub.Tick(invs, Hub.Row(invs, "N6-INV1"), "Select");
+			Hub.Tick(invs, Hub.Row(invs, "N6-INV2"), "Select");
+			Assert.Equal(-100.0, Hub.Row(invs, "N6-INV1").Cells["TightAmt"].Value);
+			Assert.Equal(-20.0, Hub.Row(invs, "N6-INV2").Cells["TightAmt"].Value);
+			Assert.Equal("-120.00", Ui.Find<Label>(form, "lblTotalNoteMatch").Text);
+			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+			Hub.Main.Close();
+
+			Assert.Equal("-100|true", Db.Value("select note_amt || '|' || paid from DMAPBoth where doc_no = 'N6-INV1'"));
+			Assert.Equal("-20|false", Db.Value("select note_amt || '|' || paid from DMAPBoth where doc_no = 'N6-INV2'"));
+			Assert.Equal("120|true", Db.Value("select note_amt || '|' || paid from DMAPBoth where doc_no = 'N6-CN1'"));
+			Assert.Equal("N6-INV1 100;N6-INV2 20", Db.Value("select string_agg(inv_doc || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = 'N6-CN1'"));
+			Assert.Equal(1L, Db.Value("select count(*) from DMAPBoth where doc_no = 'N6-CN0'"));
+		}
+	}
+}
