@@ -121,5 +121,78 @@ namespace AP.Tests
 			Assert.Equal("N6-INV1 100;N6-INV2 20", Db.Value("select string_agg(inv_doc || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = 'N6-CN1'"));
 			Assert.Equal(1L, Db.Value("select count(*) from DMAPBoth where doc_no = 'N6-CN0'"));
 		}
+
+		[Fact]
+		public void OpenPaymentAllocatedToTwoInvoicesIsSaved()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6P', 'Payment Vendor', '2000', 'MYR')");
+			Doc("P6-INV1", "V6P", "I", 300);
+			Doc("P6-INV2", "V6P", "I", 250);
+			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, curr, rate, amount, paid_amt) values ('HQ', 'INV', 'P6-INV1', '999', 'V6P', 'I', 'MYR', 1, 300, 0)");
+			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'P6-PV1', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 500, true)");
+			Db.Exec("insert into HCBItm (branch, source, doc_no, cb_type, inv_source, inv_doc, amount) values ('HQ', 'PV', 'P6-PV1', 'P', 'INV', 'P6-OLD', 100)");
+
+			frmMatching form = Hub.Press<frmMatching>(Hub.Open(), "butTransMatch");
+			Ui.Find<Button>(form, "butInquiry").PerformClick();
+			Ui.Find<TextBox>(form, "txtOpenVen").Text = "V6P";
+			UltraGrid pays = Ui.Find<UltraGrid>(form, "ugOpen"), invs = Ui.Find<UltraGrid>(form, "ugOpenInv");
+			Assert.Equal(400.0, Hub.Row(pays, "P6-PV1").Cells["balance"].Value);
+			Hub.Tick(pays, Hub.Row(pays, "P6-PV1"), "Select");
+			Hub.Tick(invs, Hub.Row(invs, "P6-INV1"), "Select");
+			Hub.Tick(invs, Hub.Row(invs, "P6-INV2"), "Select");
+			Assert.Equal(100.0, Hub.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
+			Assert.Equal("400.00", Ui.Find<Label>(form, "lblTtlOpen").Text);
+			Ui.Run(() => Ui.Find<Button>(form, "butOpenSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+			Hub.Main.Close();
+
+			Assert.Equal("300|true", Db.Value("select paid_amt || '|' || paid from DMAPBoth where doc_no = 'P6-INV1'"));
+			Assert.Equal("100|false", Db.Value("select paid_amt || '|' || paid from DMAPBoth where doc_no = 'P6-INV2'"));
+			Assert.Equal("300|true", Db.Value("select paid_amt || '|' || (full_paid_on is not null) from HAPHdr where doc_no = 'P6-INV1'"));
+			Assert.Equal("P6-INV1 P 300;P6-INV2 P 100", Db.Value("select string_agg(inv_doc || ' ' || doc_type || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = 'P6-PV1'"));
+			Assert.Equal("P6-INV1 300;P6-INV2 100;P6-OLD 100", Db.Value("select string_agg(inv_doc || ' ' || amount, ';' order by inv_doc) from HCBItm where doc_no = 'P6-PV1'"));
+			Assert.Equal("I", Db.Value("select trx_type from CBBoth where doc_no = 'P6-PV1'"));
+		}
+			[Fact]
+		public void NoteMatchThatDoesNotTallyIsRefusedAndNothingIsSaved()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6T', 'Tally Vendor', '2000', 'MYR')");
+			Doc("T6-INV1", "V6T", "I", 100);
+			Doc("T6-CN1", "V6T", "C", -120);
+
+			frmMatching form = Hub.Press<frmMatching>(Hub.Open(), "butTransMatch");
+			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6T";
+			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
+			Hub.Tick(notes, Hub.Row(notes, "T6-CN1"), "Select");
+			Hub.Tick(invs, Hub.Row(invs, "T6-INV1"), "Select");
+			UltraGridCell tight = Hub.Row(invs, "T6-INV1").Cells["TightAmt"];
+			Ui.Run(() => tight.Value = -150.0);
+			Assert.Contains(Ui.Messages, m => m.Contains("Amount Exceed Balance. Changes is cancelled."));
+			Ui.Run(() => tight.Value = 50.0);
+			Assert.Contains(Ui.Messages, m => m.Contains("Tight Amount must be in negative. Changes is cancelled."));
+			Assert.Equal(0.0, tight.Value);
+			tight.Value = -100.0;
+			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Document being matched is not tally."));
+			Assert.DoesNotContain(Ui.Messages, m => m.Contains("saved"));
+			Hub.Main.Close();
+
+			Assert.Equal(0.0, Db.Value("select sum(note_amt) from DMAPBoth where vendor = 'V6T'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6T'"));
+		}
+
+		[Fact]
+		public void DeniedRightsOpenNeitherMatchingNorAdjustment()
+		{
+			Hub.Denied("APMatching", () => Hub.Denied("APAdjustment", () =>
+			{
+				frmUtility hub = Hub.Open();
+				Ui.Run(() => Assert.Null(Hub.Press<frmMatching>(hub, "butTransMatch")));
+				Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
+				Ui.Run(() => Assert.Null(Hub.Press<frmAPAdj>(hub, "butAdjustment")));
+				Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
+				Hub.Main.Close();
+			}));
+		}
 	}
 }
