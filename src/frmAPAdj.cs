@@ -1839,7 +1839,7 @@ namespace ra.ce.fin.ap
           if (!AppendDMAPBothTb (common.Profile.pBranch, invSource, invDoc)) return bRet;
         }
         System.Data.DataRow dr = null;
-        if (!common.DataUtil.FindRec(ref dr, ds, "DMAPBoth", 
+        if (!common.DataUtil.FindRec(ref dr, ds.Tables["DMAPBoth"], 
           "branch='" + common.Profile.pBranch +
           "' and source='" + invSource + "' and doc_no = '" + invDoc + "'"))
         {
@@ -1852,7 +1852,7 @@ namespace ra.ce.fin.ap
         if (dr == null)
         {
           if (!AppendDMAPBothTb (common.Profile.pBranch, invSource, invDoc)) return bRet;
-          if (!common.DataUtil.FindRec(ref dr, ds, "DMAPBoth", 
+          if (!common.DataUtil.FindRec(ref dr, ds.Tables["DMAPBoth"], 
             "branch='" + common.Profile.pBranch +
             "' and source='" + invSource + "' and doc_no = '" + invDoc + "'"))
           {
@@ -1907,7 +1907,7 @@ namespace ra.ce.fin.ap
       try
       {
         System.Data.DataRow dr = null;
-        if (!common.DataUtil.FindRec(ref dr, ds, "HAPHdr", 
+        if (!common.DataUtil.FindRec(ref dr, ds.Tables["HAPHdr"], 
           "branch='" + common.Profile.pBranch +
           "' and source='" + invSource + "' and doc_no = '" + invDoc  + "'"))
         {
@@ -1921,7 +1921,7 @@ namespace ra.ce.fin.ap
         {
           if (!AppendHAPHdrTb (common.Profile.pBranch, invSource, invDoc)) return bRet;
           
-          if (!common.DataUtil.FindRec(ref dr, ds, "HAPHdr", 
+          if (!common.DataUtil.FindRec(ref dr, ds.Tables["HAPHdr"], 
             "branch='" + common.Profile.pBranch +
             "' and source='" + invSource + "' and doc_no = '" + invDoc  + "'"))
           {
