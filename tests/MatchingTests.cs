@@ -42,6 +42,7 @@ namespace AP.Tests
 		/// <summary>Ticks or unticks a check box cell with the mouse: CellChange, then the value.</summary>
 		public static void Tick(UltraGrid grid, UltraGridRow row, string column)
 		{
+			Application.DoEvents();
 			foreach (Control c in grid.Controls)
 			{
 				DataGridView v = c as DataGridView;

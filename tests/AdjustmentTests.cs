@@ -1,0 +1,80 @@
+using System;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using ra.ce.fin.ap;
+using Xunit;
+
+namespace AP.Tests
+{
+	public class AdjustmentTests
+	{
+		public AdjustmentTests() { Db.Open(); }
+
+		/// <summary>A posted invoice: its history header and its open item.</summary>
+		static void Posted(string doc, string vendor, double amount, double paid = 0)
+		{
+			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, curr, rate, amount, paid_amt, fr_module) " +
+				"values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, 'MYR', 1, @p2, @p3, 'AP')", doc, vendor, amount, paid);
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, paid_amt, fr_module, ap_posted, status) " +
+				"values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, 'MYR', 1, @p2, @p3, 'AP', true, 'A')", doc, vendor, amount, paid);
+		}
+
+		[Fact]
+		public void AdjustmentIsSavedPostedToGLAndFoundInItsInquiry()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6A', 'Adjust Vendor', '2000', 'MYR')");
+			Posted("A6-INV1", "V6A", 100, 40);
+			Posted("A6-INV2", "V6A", 80);
+			double discount = Convert.ToDouble(Db.Value("select coalesce(sum(amount), 0) from GLChartSum where gl_code = '5900'"));
+
+			frmAPAdj form = Hub.Press<frmAPAdj>(Hub.Open(), "butAdjustment");
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Assert.NotEqual("", doc);
+			Ui.Run(() => Ui.Find<Button>(form, "butVen").PerformClick(), f => Ui.Pick(f, "code", "V6A"));
+			Ui.Find<TextBox>(form, "txtRemark").Text = "small balances";
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugDoc");
+			Hub.Tick(grid, Hub.Row(grid, "A6-INV1"), "Select");
+			Assert.Equal(60.0, Hub.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
+			Hub.Row(grid, "A6-INV2").Cells["MatchAmt"].Value = 30.0;
+			Assert.Equal("90.00", Ui.Find<Label>(form, "lblTtlAdj").Text);
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+
+			Assert.Equal("V6A|5900|small balances|true", Db.Value("select cust_code || '|' || adj_acct || '|' || remark || '|' || posted from AdjHdr where doc_no = @p0", doc));
+			Assert.Equal("A6-INV1 60 true;A6-INV2 30 true", Db.Value("select string_agg(ref_doc || ' ' || adj_amt || ' ' || posted, ';' order by ref_doc) from AdjItm where doc_no = @p0", doc));
+			Assert.Equal("100|true;30|false", Db.Value("select string_agg(paid_amt || '|' || paid, ';' order by doc_no) from DMAPBoth where vendor = 'V6A'"));
+			Assert.Equal("100|true;30|false", Db.Value("select string_agg(paid_amt || '|' || (full_paid_on is not null), ';' order by doc_no) from HAPHdr where vendor = 'V6A'"));
+			Assert.Equal("2000 -60;2000 -30;5900 90", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from HGLItm where doc_no = @p0", doc));
+			Assert.Equal(90.0, Db.Value("select amount from HGLHdr where doc_no = @p0", doc));
+			Assert.Equal(discount + 90, Db.Value("select sum(amount) from GLChartSum where gl_code = '5900'"));
+			Assert.Equal("A6-INV1 A -60;A6-INV2 A -30", Db.Value("select string_agg(inv_doc || ' ' || doc_type || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = @p0", doc));
+
+			Ui.Find<Button>(form, "butInquiry").PerformClick();
+			Ui.Find<TextBox>(form, "txtInqVen").Text = "V6A";
+			Ui.Find<Button>(form, "butInqFind").PerformClick();
+			UltraGrid inq = Ui.Find<UltraGrid>(form, "ugInq");
+			Assert.Equal(1, inq.Rows.Count);
+			Assert.Equal("small balances", Hub.Row(inq, doc).Cells["remark"].Value);
+			Hub.Main.Close();
+		}
+			[Fact]
+		public void AdjustmentOverTheBalanceOrWithNothingToAdjustIsRefused()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6B', 'Refused Vendor', '2000', 'MYR')");
+			Posted("B6-INV1", "V6B", 100, 40);
+
+			frmAPAdj form = Hub.Press<frmAPAdj>(Hub.Open(), "butAdjustment");
+			Ui.Find<TextBox>(form, "txtVen").Text = "V6B";
+			UltraGridCell amt = Hub.Row(Ui.Find<UltraGrid>(form, "ugDoc"), "B6-INV1").Cells["MatchAmt"];
+			Ui.Run(() => amt.Value = 70.0);
+			Assert.Equal(new[] { "Information: Amount Exceed Balance. Changes is cancelled." }, Ui.Messages);
+			Assert.Equal(0.0, amt.Value);
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Please select at least one document to do adjustment."));
+			Hub.Main.Close();
+
+			Assert.Equal(0L, Db.Value("select count(*) from AdjHdr where cust_code = 'V6B'"));
+			Assert.Equal(40.0, Db.Value("select paid_amt from DMAPBoth where doc_no = 'B6-INV1'"));
+		}
+	}
+}
