@@ -27,15 +27,15 @@ namespace AP.Tests
 			Posted("A6-INV2", "V6A", 80);
 			double discount = Convert.ToDouble(Db.Value("select coalesce(sum(amount), 0) from GLChartSum where gl_code = '5900'"));
 
-			frmAPAdj form = Hub.Press<frmAPAdj>(Hub.Open(), "butAdjustment");
+			frmAPAdj form = HubForms.Press<frmAPAdj>(HubForms.Open(), "butAdjustment");
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Assert.NotEqual("", doc);
 			Ui.Run(() => Ui.Find<Button>(form, "butVen").PerformClick(), f => Ui.Pick(f, "code", "V6A"));
 			Ui.Find<TextBox>(form, "txtRemark").Text = "small balances";
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugDoc");
-			Hub.Tick(grid, Hub.Row(grid, "A6-INV1"), "Select");
-			Assert.Equal(60.0, Hub.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
-			Hub.Row(grid, "A6-INV2").Cells["MatchAmt"].Value = 30.0;
+			HubForms.Tick(grid, HubForms.Row(grid, "A6-INV1"), "Select");
+			Assert.Equal(60.0, HubForms.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
+			HubForms.Row(grid, "A6-INV2").Cells["MatchAmt"].Value = 30.0;
 			Assert.Equal("90.00", Ui.Find<Label>(form, "lblTtlAdj").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
@@ -54,8 +54,8 @@ namespace AP.Tests
 			Ui.Find<Button>(form, "butInqFind").PerformClick();
 			UltraGrid inq = Ui.Find<UltraGrid>(form, "ugInq");
 			Assert.Equal(1, inq.Rows.Count);
-			Assert.Equal("small balances", Hub.Row(inq, doc).Cells["remark"].Value);
-			Hub.Main.Close();
+			Assert.Equal("small balances", HubForms.Row(inq, doc).Cells["remark"].Value);
+			HubForms.Main.Close();
 		}
 			[Fact]
 		public void AdjustmentOverTheBalanceOrWithNothingToAdjustIsRefused()
@@ -63,15 +63,15 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6B', 'Refused Vendor', '2000', 'MYR')");
 			Posted("B6-INV1", "V6B", 100, 40);
 
-			frmAPAdj form = Hub.Press<frmAPAdj>(Hub.Open(), "butAdjustment");
+			frmAPAdj form = HubForms.Press<frmAPAdj>(HubForms.Open(), "butAdjustment");
 			Ui.Find<TextBox>(form, "txtVen").Text = "V6B";
-			UltraGridCell amt = Hub.Row(Ui.Find<UltraGrid>(form, "ugDoc"), "B6-INV1").Cells["MatchAmt"];
+			UltraGridCell amt = HubForms.Row(Ui.Find<UltraGrid>(form, "ugDoc"), "B6-INV1").Cells["MatchAmt"];
 			Ui.Run(() => amt.Value = 70.0);
 			Assert.Equal(new[] { "Information: Amount Exceed Balance. Changes is cancelled." }, Ui.Messages);
 			Assert.Equal(0.0, amt.Value);
 			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Please select at least one document to do adjustment."));
-			Hub.Main.Close();
+			HubForms.Main.Close();
 
 			Assert.Equal(0L, Db.Value("select count(*) from AdjHdr where cust_code = 'V6B'"));
 			Assert.Equal(40.0, Db.Value("select paid_amt from DMAPBoth where doc_no = 'B6-INV1'"));

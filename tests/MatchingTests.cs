@@ -8,7 +8,7 @@ using Xunit;
 namespace AP.Tests
 {
 	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
-	public static class Hub
+	public static class HubForms
 	{
 		public static MainForm Main;
 
@@ -97,24 +97,24 @@ namespace AP.Tests
 			Doc("N6-CNOLD", "V6N", "C", -5, "current_date - 400");
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, doc_type, amount) values ('HQ', 'INV', 'N6-OLD', 'CN', 'N6-CN0', 'V6N', 'C', 10)");
 
-			frmMatching form = Hub.Press<frmMatching>(Hub.Open(), "butTransMatch");
+			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6N";
 			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
-			Assert.Null(Hub.Row(notes, "N6-CN0"));
-			Assert.NotNull(Hub.Row(notes, "N6-CNOLD"));
+			Assert.Null(HubForms.Row(notes, "N6-CN0"));
+			Assert.NotNull(HubForms.Row(notes, "N6-CNOLD"));
 			Ui.Find<CheckBox>(form, "chkNoteDate").Checked = true;
 			Ui.Find<Button>(form, "butFindNote").PerformClick();
-			Assert.Null(Hub.Row(notes, "N6-CNOLD"));
+			Assert.Null(HubForms.Row(notes, "N6-CNOLD"));
 
-			Hub.Tick(notes, Hub.Row(notes, "N6-CN1"), "Select");
-			Hub.Tick(invs, Hub.Row(invs, "N6-INV1"), "Select");
-			Hub.Tick(invs, Hub.Row(invs, "N6-INV2"), "Select");
-			Assert.Equal(-100.0, Hub.Row(invs, "N6-INV1").Cells["TightAmt"].Value);
-			Assert.Equal(-20.0, Hub.Row(invs, "N6-INV2").Cells["TightAmt"].Value);
+			HubForms.Tick(notes, HubForms.Row(notes, "N6-CN1"), "Select");
+			HubForms.Tick(invs, HubForms.Row(invs, "N6-INV1"), "Select");
+			HubForms.Tick(invs, HubForms.Row(invs, "N6-INV2"), "Select");
+			Assert.Equal(-100.0, HubForms.Row(invs, "N6-INV1").Cells["TightAmt"].Value);
+			Assert.Equal(-20.0, HubForms.Row(invs, "N6-INV2").Cells["TightAmt"].Value);
 			Assert.Equal("-120.00", Ui.Find<Label>(form, "lblTotalNoteMatch").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
-			Hub.Main.Close();
+			HubForms.Main.Close();
 
 			Assert.Equal("-100|true", Db.Value("select note_amt || '|' || paid from DMAPBoth where doc_no = 'N6-INV1'"));
 			Assert.Equal("-20|false", Db.Value("select note_amt || '|' || paid from DMAPBoth where doc_no = 'N6-INV2'"));
@@ -133,19 +133,19 @@ namespace AP.Tests
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'P6-PV1', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 500, true)");
 			Db.Exec("insert into HCBItm (branch, source, doc_no, cb_type, inv_source, inv_doc, amount) values ('HQ', 'PV', 'P6-PV1', 'P', 'INV', 'P6-OLD', 100)");
 
-			frmMatching form = Hub.Press<frmMatching>(Hub.Open(), "butTransMatch");
+			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
 			Ui.Find<Button>(form, "butInquiry").PerformClick();
 			Ui.Find<TextBox>(form, "txtOpenVen").Text = "V6P";
 			UltraGrid pays = Ui.Find<UltraGrid>(form, "ugOpen"), invs = Ui.Find<UltraGrid>(form, "ugOpenInv");
-			Assert.Equal(400.0, Hub.Row(pays, "P6-PV1").Cells["balance"].Value);
-			Hub.Tick(pays, Hub.Row(pays, "P6-PV1"), "Select");
-			Hub.Tick(invs, Hub.Row(invs, "P6-INV1"), "Select");
-			Hub.Tick(invs, Hub.Row(invs, "P6-INV2"), "Select");
-			Assert.Equal(100.0, Hub.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
+			Assert.Equal(400.0, HubForms.Row(pays, "P6-PV1").Cells["balance"].Value);
+			HubForms.Tick(pays, HubForms.Row(pays, "P6-PV1"), "Select");
+			HubForms.Tick(invs, HubForms.Row(invs, "P6-INV1"), "Select");
+			HubForms.Tick(invs, HubForms.Row(invs, "P6-INV2"), "Select");
+			Assert.Equal(100.0, HubForms.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
 			Assert.Equal("400.00", Ui.Find<Label>(form, "lblTtlOpen").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butOpenSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
-			Hub.Main.Close();
+			HubForms.Main.Close();
 
 			Assert.Equal("300|true", Db.Value("select paid_amt || '|' || paid from DMAPBoth where doc_no = 'P6-INV1'"));
 			Assert.Equal("100|false", Db.Value("select paid_amt || '|' || paid from DMAPBoth where doc_no = 'P6-INV2'"));
@@ -161,12 +161,12 @@ namespace AP.Tests
 			Doc("T6-INV1", "V6T", "I", 100);
 			Doc("T6-CN1", "V6T", "C", -120);
 
-			frmMatching form = Hub.Press<frmMatching>(Hub.Open(), "butTransMatch");
+			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6T";
 			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
-			Hub.Tick(notes, Hub.Row(notes, "T6-CN1"), "Select");
-			Hub.Tick(invs, Hub.Row(invs, "T6-INV1"), "Select");
-			UltraGridCell tight = Hub.Row(invs, "T6-INV1").Cells["TightAmt"];
+			HubForms.Tick(notes, HubForms.Row(notes, "T6-CN1"), "Select");
+			HubForms.Tick(invs, HubForms.Row(invs, "T6-INV1"), "Select");
+			UltraGridCell tight = HubForms.Row(invs, "T6-INV1").Cells["TightAmt"];
 			Ui.Run(() => tight.Value = -150.0);
 			Assert.Contains(Ui.Messages, m => m.Contains("Amount Exceed Balance. Changes is cancelled."));
 			Ui.Run(() => tight.Value = 50.0);
@@ -176,7 +176,7 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Document being matched is not tally."));
 			Assert.DoesNotContain(Ui.Messages, m => m.Contains("saved"));
-			Hub.Main.Close();
+			HubForms.Main.Close();
 
 			Assert.Equal(0.0, Db.Value("select sum(note_amt) from DMAPBoth where vendor = 'V6T'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6T'"));
@@ -185,14 +185,14 @@ namespace AP.Tests
 		[Fact]
 		public void DeniedRightsOpenNeitherMatchingNorAdjustment()
 		{
-			Hub.Denied("APMatching", () => Hub.Denied("APAdjustment", () =>
+			HubForms.Denied("APMatching", () => HubForms.Denied("APAdjustment", () =>
 			{
-				frmUtility hub = Hub.Open();
-				Ui.Run(() => Assert.Null(Hub.Press<frmMatching>(hub, "butTransMatch")));
+				frmUtility hub = HubForms.Open();
+				Ui.Run(() => Assert.Null(HubForms.Press<frmMatching>(hub, "butTransMatch")));
 				Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
-				Ui.Run(() => Assert.Null(Hub.Press<frmAPAdj>(hub, "butAdjustment")));
+				Ui.Run(() => Assert.Null(HubForms.Press<frmAPAdj>(hub, "butAdjustment")));
 				Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
-				Hub.Main.Close();
+				HubForms.Main.Close();
 			}));
 		}
 	}

@@ -55,8 +55,8 @@ namespace AP.Tests
 			PostedInvoice("R6-INV1", "V6R", 3);
 			PostedInvoice("R6-INV2", "V6R", 3);
 
-			frmUtility hub = Hub.Open();
-			frmAPUnPstPV form = Hub.Press<frmAPUnPstPV>(hub, "butUnpstSI");
+			frmUtility hub = HubForms.Open();
+			frmAPUnPstPV form = HubForms.Press<frmAPUnPstPV>(hub, "butUnpstSI");
 			Ui.Find<TextBox>(form, "txtCustomer").Text = "V6R";
 			Ui.Find<Button>(form, "butFind").PerformClick();
 			Assert.NotNull(Row(form, "ugListing", "R6-INV2"));
@@ -78,12 +78,12 @@ namespace AP.Tests
 			Assert.Equal(false, Db.Value("select ap_posted from DMAPBoth where doc_no = 'R6-INV1'"));
 			Assert.Equal("I|wrong vendor invoice|admin", Db.Value("select doc_type || '|' || reversed_remark || '|' || reversed_by from ReversedPosting where doc_no = 'R6-INV1' and fr_module = 'AP'"));
 
-			frmReversedPostingList list = Hub.Press<frmReversedPostingList>(hub, "butReversedPostList");
+			frmReversedPostingList list = HubForms.Press<frmReversedPostingList>(hub, "butReversedPostList");
 			DataGridViewRow listed = null;
 			foreach (DataGridViewRow r in Ui.Find<DataGridView>(list).Rows)
 				if (r.Cells["Doc No"].Value.ToString() == "R6-INV1") listed = r;
 			Assert.Equal("wrong vendor invoice", listed.Cells["Remark"].Value);
-			Hub.Main.Close();
+			HubForms.Main.Close();
 		}
 			[Fact]
 		public void ReversalWithoutADocumentOrARemarkIsRefused()
@@ -91,7 +91,7 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6S', 'Kept Vendor', '2000', 'MYR')");
 			PostedInvoice("S6-INV1", "V6S", 4);
 
-			frmAPUnPstPV form = Hub.Press<frmAPUnPstPV>(Hub.Open(), "butUnpstSI");
+			frmAPUnPstPV form = HubForms.Press<frmAPUnPstPV>(HubForms.Open(), "butUnpstSI");
 			Ui.Find<TextBox>(form, "txtCustomer").Text = "V6S";
 			Ui.Find<Button>(form, "butFind").PerformClick();
 			Ui.Run(() => Ui.Find<Button>(form, "butConfirm").PerformClick());
@@ -103,7 +103,7 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Find<Button>(form, "butConfirm").PerformClick(), f => Remark(f, ""));
 			Assert.Contains(Ui.Messages, m => m.Contains("Please key in the reverse receipt Remark."));
 			Assert.DoesNotContain(Ui.Messages, m => m.Contains("Successfully Unpost"));
-			Hub.Main.Close();
+			HubForms.Main.Close();
 
 			Assert.Equal("1|1|true", Db.Value("select (select count(*) from HAPHdr where doc_no = 'S6-INV1') || '|' || (select count(*) from HGLHdr where doc_no = 'S6-INV1') || '|' || " +
 				"(select ap_posted from DMAPBoth where doc_no = 'S6-INV1')"));
