@@ -49,6 +49,10 @@ namespace AP.Tests
 			Assert.Equal(discount + 90, Db.Value("select sum(amount) from GLChartSum where gl_code = '5900'"));
 			Assert.Equal("A6-INV1 A -60;A6-INV2 A -30", Db.Value("select string_agg(inv_doc || ' ' || doc_type || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = @p0", doc));
 
+			Ui.Run(() => Ui.Find<Button>(form, "butLook").PerformClick(), f => Ui.Pick(f, "doc_no", doc));
+			Assert.Equal("V6A|small balances|False", Ui.Find<TextBox>(form, "txtVen").Text + "|" + Ui.Find<TextBox>(form, "txtRemark").Text + "|" + Ui.Find<Button>(form, "butSave").Enabled);
+			Assert.Equal(60.0, HubForms.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
+
 			Ui.Find<Button>(form, "butInquiry").PerformClick();
 			Ui.Find<TextBox>(form, "txtInqVen").Text = "V6A";
 			Ui.Find<Button>(form, "butInqFind").PerformClick();
