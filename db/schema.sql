@@ -86,8 +86,7 @@ create table APBatch (branchid varchar, batchno varchar, financeperiod varchar, 
   datecreated timestamp, postedyn varchar default 'N', posteddate timestamp, postedby varchar,
   primary key (branchid, batchno, financeperiod));
 create table GLBatch (branchid varchar, batchno varchar, financeperiod varchar, description varchar,
-  batchtotalamt double precision, totaltrx integer, createdby varchar, datecreated timestamp, postedyn varchar,
-  primary key (branchid, batchno, financeperiod));
+  batchtotalamt double precision, totaltrx integer, createdby varchar, datecreated timestamp, postedyn varchar);
 create table AdjHdr (branch varchar, source varchar, doc_no varchar, type varchar, cust_code varchar, trx_date timestamp,
   doc_date timestamp, remark varchar, is_cust boolean default false, adj_acct varchar, created_by varchar,
   batch_no varchar, posted boolean default false, primary key (branch, source, doc_no, type));

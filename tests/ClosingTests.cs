@@ -98,7 +98,7 @@ namespace AP.Tests
 		}
 
 		[Fact]
-		public void BatchWithPendingDocumentsIsClosedOnlyWhenTheUserProceedsAndStaysOpen()
+		public void BatchWithPendingDocumentsIsClosedOnlyWhenTheUserProceedsAndStaysOpenUntilTheyArePosted()
 		{
 			Batch("T-B2");
 			Invoice("T-BP1", "V001", "T-B2");
@@ -124,7 +124,16 @@ namespace AP.Tests
 				Assert.Equal(1L, Db.Value("select count(*) from HAPHdr where doc_no = 'T-BP1'"));
 				Assert.Equal("Nadmin", Db.Value("select postedyn || coalesce(postedby, '') from APBatch where batchno = 'T-B2'"));
 				Assert.Equal(1L, Db.Value("select count(*) from GLBatch where batchno = 'T-B2'"));
-				Assert.NotNull(Batch(grid, "T-B2"));
+
+				Db.Exec("update APHdr set completed = true where doc_no = 'T-BP2'");
+				Utility.Click(form, "butFilter");
+				Batch(grid, "T-B2").Cells["Select"].Value = true;
+				Ui.Run(() => Utility.Click(form, "butOK"));
+				Assert.Equal(new[] { "Information: Transfering process completed." }, Ui.Messages);
+				Assert.Equal(0L, Db.Value("select count(*) from APHdr where batch_no = 'T-B2'"));
+				Assert.Equal("Yadmin", Db.Value("select postedyn || coalesce(postedby, '') from APBatch where batchno = 'T-B2'"));
+				Assert.Equal(2L, Db.Value("select count(*) from GLBatch where batchno = 'T-B2'"));
+				Assert.Null(Batch(grid, "T-B2"));
 				hub.MdiParent.Close();
 			}
 			finally { DefaultAP.APPostingMethod = method; }
