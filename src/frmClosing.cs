@@ -717,9 +717,7 @@ namespace ra.ce.fin.ap
                         #region
                         string branch = drAp[i]["branch"].ToString();
                         string source = drAp[i]["source"].ToString();
-                        // Quotes in doc_no are doubled before it is passed to posting, so the
-                        // error list also records the escaped form.
-                        string doc_no = drAp[i]["doc_no"].ToString().Replace("'", "''");
+                        string doc_no = drAp[i]["doc_no"].ToString();
                         string vencode = drAp[i]["vencode"].ToString();
 
                         //Start.PostGLProcess

@@ -667,9 +667,7 @@ namespace ra.ce.fin.ap
 						string recBranch = drSelDoc[i]["branch"].ToString();
 						string recSource = drSelDoc[i]["source"].ToString();
 
-						// The document number is quote-doubled before PostGL sees it, and the same
-						// escaped text is stored in the error list.
-						string recDocNo = drSelDoc[i]["doc_no"].ToString().Replace("'", "''");
+						string recDocNo = drSelDoc[i]["doc_no"].ToString();
                         string recVendor = drSelDoc[i]["vencode"].ToString();
 						PostGL postGL = new PostGL();
 						// A failure on one document is recorded and the loop goes on, so one bad

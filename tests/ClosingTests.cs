@@ -16,23 +16,23 @@ namespace AP.Tests
 		public void ClosingPostsTheMarkedDocumentsToGLAndListsTheFailures()
 		{
 			Db.Exec("insert into Vendor (branch, code, name) values ('HQ', 'T-CLNOGL', 'No account')");
-			Invoice("T-CL1", "V001", null);
+			Invoice("T-CL'1", "V001", null);
 			Invoice("T-CL2", "T-CLNOGL", null);
 			frmUtility hub = Utility.Open();
 			Utility.Click(hub, "butPosting");
 			frmClosing form = Utility.Opened<frmClosing>();
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			Row(grid, "T-CL1").Cells["Select"].Value = true;
+			Row(grid, "T-CL'1").Cells["Select"].Value = true;
 			Row(grid, "T-CL2").Cells["Select"].Value = true;
 			Ui.Run(() => Utility.Click(form, "butOK"));
 			Assert.Contains("Transfering process completed.", string.Join("|", Ui.Messages));
 
-			Assert.Equal(0L, Db.Value("select count(*) from APHdr where doc_no = 'T-CL1'"));
-			Assert.Equal(300.0, Db.Value("select amount from HAPHdr where doc_no = 'T-CL1'"));
-			Assert.Equal("2000 -300;5000 200;5100 100", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by gl_code) from HGLItm where doc_no = 'T-CL1'"));
-			Assert.Equal(true, Db.Value("select ap_posted from DMAPBoth where doc_no = 'T-CL1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from APHdr where doc_no = @p0", "T-CL'1"));
+			Assert.Equal(300.0, Db.Value("select amount from HAPHdr where doc_no = @p0", "T-CL'1"));
+			Assert.Equal("2000 -300;5000 200;5100 100", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by gl_code) from HGLItm where doc_no = @p0", "T-CL'1"));
+			Assert.Equal(true, Db.Value("select ap_posted from DMAPBoth where doc_no = @p0", "T-CL'1"));
 			Assert.Equal(1L, Db.Value("select count(*) from APHdr where doc_no = 'T-CL2'"));
-			Assert.Null(Row(grid, "T-CL1"));
+			Assert.Null(Row(grid, "T-CL'1"));
 			Assert.Contains("There are 1 documents encountered error", Ui.Find<Label>(form, "lblTxt").Text);
 
 			Utility.Click(form, "butPrint");
@@ -48,7 +48,7 @@ namespace AP.Tests
 		public void BatchClosingPostsTheMarkedBatchAndFlagsItPosted()
 		{
 			Batch("T-B1");
-			Invoice("T-BC1", "V001", "T-B1");
+			Invoice("T-BC'1", "V001", "T-B1");
 			Invoice("T-BC2", "V002", "T-B1");
 			string method = DefaultAP.APPostingMethod;
 			DefaultAP.APPostingMethod = "1";
@@ -65,7 +65,7 @@ namespace AP.Tests
 				Assert.Equal("Batch T-B1 N", Db.Value("select description || ' ' || postedyn from GLBatch where batchno = 'T-B1'"));
 				Assert.Equal(0L, Db.Value("select count(*) from APHdr where batch_no = 'T-B1'"));
 				Assert.Equal(2L, Db.Value("select count(*) from HAPHdr where batch_no = 'T-B1'"));
-				Assert.Equal(0.0, Db.Value("select sum(amount) from HGLItm where doc_no in ('T-BC1', 'T-BC2')"));
+				Assert.Equal(0.0, Db.Value("select sum(amount) from HGLItm where doc_no in (@p0, 'T-BC2')", "T-BC'1"));
 				Assert.Null(Batch(grid, "T-B1"));
 				hub.MdiParent.Close();
 			}
