@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
@@ -23,6 +24,7 @@ namespace AP.Tests
 
 		public void Dispose()
 		{
+			foreach (Form f in Application.OpenForms.Cast<Form>().ToArray()) f.Close();
 			SystemSetting.bJobRelated = jobRelated;
 			SystemSetting.sOpLink = opLink;
 		}
@@ -38,7 +40,6 @@ namespace AP.Tests
 			frmAPEntries_NewCC form = Opened<frmAPEntries_NewCC>();
 			Assert.Equal("INV", Ui.Find<TextBox>(form, "txtSource").Text);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Assert.Equal((Convert.ToInt32(Db.Value("select coalesce(max(last_no), 0) from SourceAutoNo where branch = 'HQ' and code = 'INV'")) + 1).ToString("000000"), doc);
 			Ui.Run(() => Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
 			Ui.Run(() => Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "COD"));
@@ -54,6 +55,7 @@ namespace AP.Tests
 			Assert.Equal("V002|COD|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || term_code || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("5000 100;5100 25.5", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("I|125.5|A", Db.Value("select doc_type || '|' || amount || '|' || status from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(doc, Convert.ToInt32(Db.Value("select last_no from SourceAutoNo where branch = 'HQ' and code = 'INV'")).ToString("000000"));
 
 			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal("V002", Ui.Find<TextBox>(form, "txtVen").Text);
@@ -67,7 +69,167 @@ namespace AP.Tests
 			main.Close();
 		}
 
+		[Fact]
+		public void CreditNoteTiedToAnInvoiceLowersItsOutstanding()
+		{
+			Invoice("C-INV1", "V001", 200);
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5900", 30);
+			Tab(form, "orgDoc");
+			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "C-INV1", "30"));
+			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugOrgDoc").Rows.Count);
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal("C|-30|30|true", Db.Value("select doc_type || '|' || amount || '|' || note_amt || '|' || paid from DMAPBoth where source = 'CN' and doc_no = @p0", doc));
+			Assert.Equal("C-INV1|C|-30", Db.Value("select inv_doc || '|' || doc_type || '|' || amount from DMAPNote where note_source = 'CN' and note_doc = @p0", doc));
+			Assert.Equal(170.0, Db.Value("select amount + note_amt - paid_amt from DMAPBoth where source = 'INV' and doc_no = 'C-INV1'"));
+		}
+
+		[Fact]
+		public void CargoCareJobsAreAttachedSavedAndShownAgain()
+		{
+			Db.Exec("insert into JCOMBINE values ('C-JOB1', '00', '1', '2026-03-01'), ('C-JOB2', '00', '2', '2026-03-02')");
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5000", 70);
+			Tab(form, "jobinfo");
+			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB1"));
+			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB2"));
+			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("C-JOB1 00;C-JOB2 00", Db.Value("select string_agg(job_no || ' ' || sub_job, ';' order by job_no) from DMAPJob where source = 'INV' and doc_no = @p0", doc));
+
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
+			UltraGrid jobs = Ui.Find<UltraGrid>(form, "ugJobInfo");
+			Assert.Equal("C-JOB1 IMPORT;C-JOB2 EXPORT", string.Join(";", new[] { jobs.Rows[0], jobs.Rows[1] }.Select(r => r.Cells["job_no"].Text + " " + r.Cells["trx_type"].Text)));
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal(2L, Db.Value("select count(*) from DMAPJob where source = 'INV' and doc_no = @p0", doc));
+			form.Close();
+		}
+
+		[Fact]
+		public void RequestForPaymentTiedAddsItsLinesAndJobsAndPaysTheInvoice()
+		{
+			Db.Exec("insert into JCOMBINE values ('C-JOB3', '00', '2', '2026-03-03')");
+			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, trx_date, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'C-RP1', 'P', '999', current_date, current_date, 'R', 'V003', 'MYR', 1, 90, true)");
+			Db.Exec("insert into HCBItmReqPayment values ('HQ', 'PV', 'C-RP1', 1, 'C-JOB3', '5000', 'Haulage', 60), ('HQ', 'PV', 'C-RP1', 2, 'C-JOB3', '5100', 'Handling', 30)");
+			frmAPEntries_NewCC form = NewEntry();
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Tab(form, "request");
+			Ui.Run(() => Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP1"));
+			Assert.Equal("V003", Ui.Find<TextBox>(form, "txtVen").Text);
+			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
+			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal("5000 Haulage 60;5100 Handling 30", Db.Value("select string_agg(gl_code || ' ' || gl_desc || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("C-JOB3", Db.Value("select string_agg(job_no, ';') from DMAPJob where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("PV C-RP1 P 90", Db.Value("select note_source || ' ' || note_doc || ' ' || doc_type || ' ' || amount from DMAPNote where inv_source = 'INV' and inv_doc = @p0", doc));
+			Assert.Equal("PV C-RP1 90", Db.Value("select source || ' ' || doc_no || ' ' || amount from HCBItm where inv_source = 'INV' and inv_doc = @p0", doc));
+			Assert.Equal("90|90|true", Db.Value("select amount || '|' || paid_amt || '|' || paid from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+		}
+
+		[Fact]
+		public void OtherJobInfoIsRecordedWithTheInvoice()
+		{
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5000", 45);
+			Tab(form, "jobinfo");
+			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = true;
+			Assert.True(Ui.Find<GroupBox>(form, "grpBoxOthers").Visible);
+			Ui.Find<TextBox>(form, "txtOtherJob").Text = "OJ-77";
+			Ui.Find<TextBox>(form, "txtCustRefNo").Text = "REF-9";
+			Ui.Find<TextBox>(form, "txtCargoDesc1").Text = "2 pallets";
+			Ui.Find<TextBox>(form, "txtCargoDesc2").Text = "fragile";
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("OJ-77|REF-9|2 pallets|fragile", Db.Value("select job_no || '|' || cust_ref_no || '|' || cargodesc1 || '|' || cargodesc2 from DMAPOtherJob where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(true, Db.Value("select job_related from APHdr where source = 'INV' and doc_no = @p0", doc));
+
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
+			Assert.True(Ui.Find<CheckBox>(form, "chkOtherJob").Checked);
+			Assert.Equal("REF-9", Ui.Find<TextBox>(form, "txtCustRefNo").Text);
+			form.Close();
+		}
+
+		[Fact]
+		public void DocumentWithJobsIsDeletedAndArchived()
+		{
+			Invoice("C-DEL1", "V001", 80);
+			Db.Exec("insert into DMAPJob values ('HQ', 'INV', 'C-DEL1', 'C-JOB9', '00')");
+			Db.Exec("insert into DMAPOtherJob values ('HQ', 'INV', 'C-DEL1', 'OJ-1', 'R-1', 'crates', '')");
+			Db.Exec("update APHdr set job_related = true where doc_no = 'C-DEL1'");
+			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
+			UltraGrid grid = Ui.Find<UltraGrid>(list, "ugList");
+			foreach (UltraGridRow row in grid.Rows) if (row.Cells["doc_no"].Value.ToString() == "C-DEL1") grid.ActiveRow = row;
+			Click(list, "butEdit");
+			frmAPEntries_NewCC form = Opened<frmAPEntries_NewCC>();
+			Assert.Equal("C-DEL1", Ui.Find<TextBox>(form, "txtDoc").Text);
+			Ui.Run(() => Click(form, "butDelete"));
+			Assert.Contains("Delete: Record deleted.", Ui.Messages);
+			form.Close();
+			list.Close();
+			Assert.Equal(0L, Db.Value("select count(*) from APHdr where doc_no = 'C-DEL1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from APItm where doc_no = 'C-DEL1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPJob where doc_no = 'C-DEL1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPOtherJob where doc_no = 'C-DEL1'"));
+			Assert.Equal("80|Administrator", Db.Value("select amount || '|' || del_by from APHdrC where doc_no = 'C-DEL1'"));
+			Assert.Equal("5000 80", Db.Value("select gl_code || ' ' || amount from APItmC where doc_no = 'C-DEL1'"));
+			Assert.Equal("C-JOB9", Db.Value("select job_no from DMAPJobC where doc_no = 'C-DEL1'"));
+			Assert.Equal("OJ-1 crates", Db.Value("select job_no || ' ' || cargodesc1 from DMAPOtherJobC where doc_no = 'C-DEL1'"));
+			Assert.Equal("R", Db.Value("select status from DMAPBoth where doc_no = 'C-DEL1'"));
+		}
+
+		[Fact]
+		public void LinesAreImportedFromADeliveryOrder()
+		{
+			Db.Exec("insert into PRCost (branch, source, doc_no, prod_code, line_no, vendor, curr, rate, unit_price, amount, approved_status, po_source, po_no) values ('HQ', 'PR', 'C-PR1', 'P02', 1, 'V003', 'MYR', 1, 180, 360, 'A', 'PO', 'C-PO1')");
+			Db.Exec("insert into DOHdr values ('HQ', 'V003', 'C-DO1', current_date)");
+			Db.Exec("insert into DOItm (branch, vendor, do_no, line_no, po_source, po_doc, ref_no, prod_code, del_qty, unit_price) values ('HQ', 'V003', 'C-DO1', 1, 'PO', 'C-PO1', 1, 'P02', 2, 180)");
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Find<TextBox>(form, "txtVen").Text = "V003";
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Ui.Run(() => Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "C-DO1"));
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal("5000 Purchases 360 C-DO1 1", Db.Value("select gl_code || ' ' || gl_desc || ' ' || amount || ' ' || do_no || ' ' || ref_no from APItm where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(true, Db.Value("select doc_related from APHdr where source = 'INV' and doc_no = @p0", doc));
+		}
+
 		// ---- helpers
+
+		static frmAPEntries_NewCC NewEntry()
+		{
+			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
+			Click(list, "butNew");
+			return Opened<frmAPEntries_NewCC>();
+		}
+
+		static void Invoice(string doc, string vendor, double amount)
+		{
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
+				" values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, current_date, 'MYR', 1, @p2, 0, 0, false, 'AP', false, 'A')", doc, vendor, amount);
+			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module, created_by)" +
+				" values ('HQ', '999', 'INV', @p0, @p1, 'I', current_date, current_date, current_date, 'C30', 'MYR', 1, @p2, 0, true, 'AP', 'admin')", doc, vendor, amount);
+			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, @p1, '5000', 'Purchases', 'MYR', 1, @p2)", doc, vendor, amount);
+		}
+
+		/// <summary>Chooses the invoice in frmOrgDoc, enters the amount to tie and presses OK.</summary>
+		static bool Tie(Form orgDoc, string invoice, string amount)
+		{
+			DataGridView grid = Ui.Find<DataGridView>(orgDoc);
+			foreach (DataGridViewRow row in grid.Rows)
+				if (((DataRowView)row.DataBoundItem)["doc_no"].ToString() == invoice) grid.CurrentCell = row.Cells[0];
+			Ui.Find<TextBox>(orgDoc, "txtAmt").Text = amount;
+			((Button)orgDoc.AcceptButton).PerformClick();
+			return true;
+		}
+
 
 		static ToolStripMenuItem MenuItem(MainForm main, string menu, string caption)
 		{
