@@ -201,7 +201,93 @@ namespace AP.Tests
 			Assert.Equal(true, Db.Value("select doc_related from APHdr where source = 'INV' and doc_no = @p0", doc));
 		}
 
+		[Fact]
+		public void MistakesAreRefusedWithTheCodesMessageAndNothingIsWritten()
+		{
+			Invoice("C-REF1", "V003", 100);
+			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, trx_date, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'C-RP2', 'P', '999', current_date, current_date, 'R', 'V003', 'MYR', 1, 40, true)");
+			Db.Exec("insert into HCBItmReqPayment values ('HQ', 'PV', 'C-RP2', 1, '', '5000', 'Haulage', 40)");
+			frmAPEntries_NewCC form = NewEntry();
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5000", 50);
+			Ui.Run(() => Click(form, "butSave"), f => Answer(f, "not complete", DialogResult.No));
+			Assert.Contains(Ui.Messages, m => m.Contains("Vendor is mandatory"));
+
+			Tab(form, "request");
+			Ui.Run(() => Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP2"));
+			Ui.Run(() => Click(form, "butSave"), f => Answer(f, "not tally", DialogResult.No) || Answer(f, "not complete", DialogResult.No));
+			Assert.Contains(Ui.Messages, m => m.Contains("The total amount:90 is not tally with the  total amount:40 you tigh with."));
+
+			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
+			string note = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Tab(form, "orgDoc");
+			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "C-REF1", "30"));
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Contains(Ui.Messages, m => m.Contains("Total note amount must be tally with total tight amount"));
+			form.Close();
+
+			Assert.Equal(0L, Db.Value("select count(*) from APHdr where (source = 'INV' and doc_no = @p0) or (source = 'CN' and doc_no = @p1)", doc, note));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPBoth where (source = 'INV' and doc_no = @p0) or (source = 'CN' and doc_no = @p1)", doc, note));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where inv_doc in ('C-REF1', @p0)", doc));
+			Assert.Equal(0L, Db.Value("select count(*) from HCBItm where doc_no = 'C-RP2'"));
+		}
+
+		[Fact]
+		public void AJobIsListedOnceAndOneRemovedFromTheListIsNotSaved()
+		{
+			Db.Exec("insert into JCOMBINE values ('C-JOB5', '00', '1', '2026-03-05'), ('C-JOB6', '00', '5', '2026-03-06')");
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Line(form, "5000", 20);
+			Tab(form, "jobinfo");
+			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB5"));
+			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Text(f).StartsWith("Cargo Care") && Ui.Pick(f, "job_no", "C-JOB5"));
+			Assert.Contains(Ui.Messages, m => m.Contains("Job no : C-JOB5 already exist in the job list."));
+			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB6"));
+			UltraGrid jobs = Ui.Find<UltraGrid>(form, "ugJobInfo");
+			Assert.Equal(2, jobs.Rows.Count);
+			jobs.Rows[0].Cells["select"].Value = true;
+			Click(form, "butDelJob");
+			Assert.Equal(1, jobs.Rows.Count);
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal("C-JOB6", Db.Value("select string_agg(job_no, ';') from DMAPJob where source = 'INV' and doc_no = @p0", doc));
+		}
+
+		[Fact]
+		public void OtherJobInfoReplacesTheJobListAndUncheckingItDropsTheRecord()
+		{
+			Invoice("C-OJ1", "V001", 60);
+			Db.Exec("insert into DMAPJob values ('HQ', 'INV', 'C-OJ1', 'C-JOB7', '00')");
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
+			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
+			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = true;
+			Ui.Find<TextBox>(form, "txtOtherJob").Text = "OJ-8";
+			Ui.Run(() => Click(form, "butSave"));
+			Assert.Equal("true|OJ-8|0", Db.Value("select h.job_related || '|' || o.job_no || '|' || (select count(*) from DMAPJob j where j.doc_no = h.doc_no) from APHdr h join DMAPOtherJob o on o.source = h.source and o.doc_no = h.doc_no where h.doc_no = 'C-OJ1'"));
+
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
+			Assert.Equal("OJ-8", Ui.Find<TextBox>(form, "txtOtherJob").Text);
+			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = false;
+			Ui.Run(() => Click(form, "butSave"));
+			form.Close();
+			Assert.Equal(false, Db.Value("select job_related from APHdr where doc_no = 'C-OJ1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPOtherJob where doc_no = 'C-OJ1'"));
+		}
+
 		// ---- helpers
+
+		/// <summary>Answers the message box whose text holds words with answer; other dialogs get the default.</summary>
+		static bool Answer(Form f, string words, DialogResult answer)
+		{
+			if (!Ui.Text(f).Contains(words)) return false;
+			f.DialogResult = answer;
+			f.Close();
+			return true;
+		}
+
 
 		static frmAPEntries_NewCC NewEntry()
 		{
