@@ -202,6 +202,35 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void AdjustmentHistoryOfATiedInvoiceOpensFromTheNote()
+		{
+			Invoice("C-ADJ1", "V001", 300);
+			Db.Exec("update DMAPBoth set note_amt = -20, paid_amt = 100 where doc_no = 'C-ADJ1'");
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
+				" values ('HQ', 'CN', 'C-ADJC', '999', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 20, 0, true, 'AP', false, 'A')");
+			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, curr, rate, amount, paid_amt, completed, fr_module)" +
+				" values ('HQ', '999', 'CN', 'C-ADJC', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 0, true, 'AP')");
+			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values" +
+				" ('HQ', 'INV', 'C-ADJ1', 'CN', 'C-ADJC', 'V001', current_date, 1, 'C', -20, false), ('HQ', 'INV', 'C-ADJ1', 'PV', 'C-PAY1', 'V001', current_date, 1, 'P', 100, false)");
+			frmAPEntries_NewCC form = NewEntry();
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-ADJC"));
+			Tab(form, "orgDoc");
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugOrgDoc");
+			Assert.Equal(1, grid.Rows.Count);
+			string opened = "";
+			int adj = -1, assoc = -1;
+			Ui.Run(() => ClickCell(grid, 0, "Info"), f =>
+			{
+				opened = f.GetType().Name;
+				adj = Ui.Find<UltraGrid>(f, "ugAdjDoc").Rows.Count;
+				assoc = Ui.Find<UltraGrid>(f, "ugAssocDoc").Rows.Count;
+				f.Close();
+				return true;
+			});
+			Assert.Equal("frmAdjDoc 1 1", opened + " " + adj + " " + assoc);
+		}
+
+		[Fact]
 		public void MistakesAreRefusedWithTheCodesMessageAndNothingIsWritten()
 		{
 			Invoice("C-REF1", "V003", 100);
@@ -288,6 +317,26 @@ namespace AP.Tests
 			return true;
 		}
 
+
+		/// <summary>Clicks the cell of a top-band row, as on a cell button.</summary>
+		static void ClickCell(UltraGrid grid, int index, string key)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				foreach (DataGridViewColumn col in v.Columns)
+					if (((UltraGridColumn)col.Tag).Key == key)
+					{
+						v.CurrentCell = v.Rows[index].Cells[col.Index];
+						typeof(DataGridView).GetMethod("OnCellMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+							.Invoke(v, new object[] { new DataGridViewCellMouseEventArgs(col.Index, index, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+						Application.DoEvents();
+						return;
+					}
+			}
+			throw new Exception(key + " is not a column of the grid");
+		}
 
 		static frmAPEntries_NewCC NewEntry()
 		{
