@@ -44,6 +44,50 @@ namespace AP.Tests
 			form.Close();
 		}
 
+		[Fact]
+		public void AssociatedDocumentsOfAnInvoiceShowItsTiedNotes()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5A', 'Associated Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values " +
+				"('HQ', 'INV', 'A5-INV1', '999', 'V5A', 'I', current_date, current_date, 'MYR', 1, 100, -30, 0, 'AP', true, 'A'), ('HQ', 'CN', 'A5-CN1', '999', 'V5A', 'C', current_date, current_date, 'MYR', 1, -30, 0, 0, 'AP', true, 'A')");
+			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount) values ('HQ', 'INV', 'A5-INV1', 'CN', 'A5-CN1', 'V5A', current_date, 1, 'C', -30)");
+			frmInqMain form = Ui.Open(new frmInqMain());
+			PurchasingTests.Click(form, "butAscDoc");
+			Assert.EndsWith("<Associated Document Inquiry>", form.Text);
+			Ui.Find<ComboBox>(form, "cboTypeAsc").SelectedIndex = 0;
+			Ui.Run(() => PurchasingTests.Click(form, "butAscDocNo"), f => Ui.Pick(f, "doc_no", "A5-INV1"));
+			Assert.Equal("A5-INV1", Ui.Find<TextBox>(form, "txtAscDoc").Text);
+			PurchasingTests.Click(form, "butAscFind");
+
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugAscDoc");
+			Assert.Equal(1, grid.Rows.Count);
+			Assert.Equal("100.00", Ui.Find<Label>(form, "lblAscTtlAmt").Text);
+			UltraGridRow[] notes = PurchasingTests.Items(grid, grid.Rows[0]);
+			Assert.Equal("CN A5-CN1 -30", string.Join(";", Array.ConvertAll(notes, n => n.Cells["note_source"].Value + " " + n.Cells["note_doc"].Value + " " + n.Cells["amount"].Value)));
+			form.Close();
+		}
+
+		[Fact]
+		public void FilterValueIsLookedUpAsVendorOrDocument()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5L', 'Lookup Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values " +
+				"('HQ', 'INV', 'L5-INV1', '999', 'V5L', 'I', current_date, current_date, 'MYR', 1, 40, 0, 0, 'AP', true, 'A')");
+			frmInqMain form = Ui.Open(new frmInqMain());
+			Ui.Find<ComboBox>(form, "cboType").SelectedIndex = 1;
+			Ui.Run(() => PurchasingTests.Click(form, "butLookFilter"), f => Ui.Pick(f, "code", "V5L"));
+			Assert.Equal("V5L Lookup Vendor", Ui.Find<TextBox>(form, "txtFilter").Text + " " + Ui.Find<Label>(form, "lblFilter").Text);
+			Ui.Find<ComboBox>(form, "cboType").SelectedIndex = 0;
+			Assert.Equal("", Ui.Find<TextBox>(form, "txtFilter").Text);
+			Ui.Run(() => PurchasingTests.Click(form, "butLookFilter"), f => Ui.Pick(f, "doc_no", "L5-INV1"));
+			Assert.Equal("L5-INV1 INV", Ui.Find<TextBox>(form, "txtFilter").Text + " " + Ui.Find<Label>(form, "lblFilter").Text);
+			PurchasingTests.Click(form, "butFind");
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			Assert.Equal(1, grid.Rows.Count);
+			Assert.Equal("L5-INV1", grid.Rows[0].Cells["doc_no"].Value);
+			form.Close();
+		}
+
 		static void Doc(string doc, string type, string date, string status)
 		{
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +

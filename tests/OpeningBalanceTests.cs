@@ -77,5 +77,49 @@ namespace AP.Tests
 			Assert.Equal(0L, Db.Value("select count(*) from HAPHdr where vendor = 'V8O'"));
 			Assert.Equal(80.0, Db.Value("select open_bal from OpenBal where cust_code = 'V8O' and transfer is not true"));
 		}
+
+		[Fact]
+		public void TransferredBalanceIsEditedIntoItsDocument()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8E', 'Edit Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into OpenBal values ('HQ', 'V', 'V8E', now(), now(), 'MYR', 1, 100, true, 'OB', 'E8-OB1')");
+			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, curr, rate, amount, paid_amt, fr_module) values ('HQ', 'OB', 'E8-OB1', '999', 'V8E', 'I', now(), now(), 'MYR', 1, 100, 0, 'AP')");
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values ('HQ', 'OB', 'E8-OB1', '999', 'V8E', 'I', now(), now(), 'MYR', 1, 100, 0, 0, 'AP', true, 'A')");
+			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
+			UltraGridRow row = Row(form, "V8E");
+			Ui.Run(() => row.Cells["open_bal"].Value = 150.0);
+			Assert.Contains(Ui.Messages, m => m.Contains("This opening balance has been transfered. Cannot change."));
+			Ui.Find<Button>(form, "butEdit").PerformClick();
+			Assert.False(Ui.Find<Button>(form, "butUpdate").Enabled);
+			row.Cells["open_bal"].Value = 150.0;
+			row.Cells["Select"].Value = true;
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
+			Assert.True(Ui.Find<Button>(form, "butUpdate").Enabled);
+			form.Close();
+
+			Assert.Equal(150.0, Db.Value("select amount from DMAPBoth where source = 'OB' and doc_no = 'E8-OB1'"));
+			Assert.Equal(150.0, Db.Value("select amount from HAPHdr where source = 'OB' and doc_no = 'E8-OB1'"));
+			Assert.Equal(150.0, Db.Value("select open_bal from OpenBal where cust_code = 'V8E'"));
+		}
+
+		[Fact]
+		public void EditedBalanceBelowWhatIsPaidIsRefused()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8F', 'Floor Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into OpenBal values ('HQ', 'V', 'V8F', now(), now(), 'MYR', 1, 100, true, 'OB', 'F8-OB1')");
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values ('HQ', 'OB', 'F8-OB1', '999', 'V8F', 'I', now(), now(), 'MYR', 1, 100, -10, 70, 'AP', true, 'A')");
+			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
+			Ui.Find<Button>(form, "butEdit").PerformClick();
+			UltraGridRow row = Row(form, "V8F");
+			Ui.Run(() => row.Cells["open_bal"].Value = 50.0);
+			Assert.Contains(Ui.Messages, m => m.Contains("This opening balance could not less than 60"));
+			Assert.Equal(100.0, row.Cells["open_bal"].Value);
+			row.Cells["Select"].Value = true;
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			form.Close();
+			Assert.Equal(100.0, Db.Value("select amount from DMAPBoth where source = 'OB' and doc_no = 'F8-OB1'"));
+			Assert.Equal(100.0, Db.Value("select open_bal from OpenBal where cust_code = 'V8F'"));
+		}
 	}
 }

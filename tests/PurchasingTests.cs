@@ -230,6 +230,71 @@ namespace AP.Tests
 			form.Close();
 		}
 
+		[Fact]
+		public void RequisitionFoundInTheFormIsDeletedWithItsLines()
+		{
+			NewPR("T-DEL1", "P", false, false, "P01:V001", "P02:V002");
+			frmPR form = Ui.Open(new frmPR("", "", "", false));
+			Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", "T-DEL1"));
+			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ugItm").Rows.Count);
+			Ui.Run(() => Click(form, "butDelete"), f => { f.DialogResult = DialogResult.No; f.Close(); return true; });
+			Assert.Equal(2L, Db.Value("select count(*) from PRItm where doc_no = 'T-DEL1'"));
+			Ui.Run(() => Click(form, "butDelete"));
+			Assert.Equal(0L, Db.Value("select count(*) from PRHdr where doc_no = 'T-DEL1'"));
+			Assert.Equal(0L, Db.Value("select count(*) from PRItm where doc_no = 'T-DEL1'"));
+			Assert.NotEqual("T-DEL1", Ui.Find<TextBox>(form, "txtDoc").Text);
+			form.Close();
+		}
+
+		[Fact]
+		public void CeoWritesAnItemRemarkReadsTheSectionHeadsAndOpensAnotherRequisition()
+		{
+			NewPR("T-REM1", "A", true, false, "P01:V002");
+			NewPR("T-REM2", "A", true, false, "P01:V001", "P02:V001");
+			Db.Exec("update PRHdr set approved_remark = 'urgent' where doc_no = 'T-REM1'");
+			Cost("T-REM1", "P01", "V002", 11.9, 2, "P");
+			frmCEOApproval list = Ui.Open(new frmCEOApproval());
+			DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-REM1"));
+			frmPRAcct form = Opened<frmPRAcct>();
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
+			Ui.Run(() => DoubleClick(grid, grid.Rows[0]), f =>
+			{
+				Ui.Find<RichTextBox>(f, "rtbRemark").Text = "cheaper elsewhere";
+				Ui.Find<Button>(f, "butSave").PerformClick();
+				return true;
+			});
+			Assert.Equal("cheaper elsewhere", grid.Rows[0].Cells["approved_remark"].Value);
+			string shown = null;
+			Ui.Run(() => Click(form, "butRemark"), f => { shown = Ui.Find<RichTextBox>(f, "rtbRemark").Text + "|" + Ui.Find<RichTextBox>(f, "rtbRemark").ReadOnly; return false; });
+			Assert.Equal("urgent|True", shown);
+
+			Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", "T-REM2"));
+			Assert.Equal("T-REM2", Ui.Find<TextBox>(form, "txtDoc").Text);
+			Assert.Equal(2, grid.Rows.Count);
+			form.Close();
+			list.Close();
+		}
+
+		[Fact]
+		public void AnotherPurchaseOrderIsFoundFromThePOForm()
+		{
+			Db.Exec("insert into POHdr (branch, source, doc_no, vendor, trx_date, doc_date, req_date, curr, rate, amount, remark) values " +
+				"('HQ', 'PO', 'T-PO1', 'V001', now(), now(), now(), 'MYR', 1, 25, 'first'), ('HQ', 'PO', 'T-PO2', 'V002', now(), now(), now(), 'MYR', 1, 36, 'second')");
+			NewPR("T-POR", "A", true, true, "P01:V001", "P02:V002", "P03:V002");
+			Db.Exec("insert into Product values ('HQ', 'P03', 'Stapler', '5000') on conflict do nothing");
+			Cost("T-POR", "P01", "V001", 12.5, 2, "A");
+			Cost("T-POR", "P02", "V002", 10, 3, "A");
+			Cost("T-POR", "P03", "V002", 2, 3, "A");
+			Db.Exec("update PRCost set po_source = 'PO', po_no = case vendor when 'V001' then 'T-PO1' else 'T-PO2' end where doc_no = 'T-POR'");
+			frmPO form = Ui.Open(new frmPO("HQ", "PO", "T-PO1"));
+			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
+			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-PO2"));
+			Assert.Equal("T-PO2 V002 second", Ui.Find<TextBox>(form, "txtPONo").Text + " " + Ui.Find<TextBox>(form, "txtVen").Text + " " + Ui.Find<TextBox>(form, "txtRemark").Text);
+			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
+			Assert.Equal("36.00", Ui.Find<Label>(form, "lblTotal").Text);
+			form.Close();
+		}
+
 		// ---- test data: a requisition of the user's department at a given stage, with lines "product:vendor"
 
 		static void NewPR(string doc, string status, bool ready, bool process, params string[] lines)
@@ -251,7 +316,7 @@ namespace AP.Tests
 		}
 
 		/// <summary>The top row of a grid whose doc_no is doc.</summary>
-		static UltraGridRow Row(UltraGrid grid, string doc)
+		internal static UltraGridRow Row(UltraGrid grid, string doc)
 		{
 			foreach (UltraGridRow row in grid.Rows)
 				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
@@ -260,13 +325,13 @@ namespace AP.Tests
 
 		// ---- helpers: what a user does with the mouse
 
-		static void Click(Form form, string button)
+		internal static void Click(Form form, string button)
 		{
 			Ui.Find<Button>(form, button).PerformClick();
 			Application.DoEvents();
 		}
 
-		static T Opened<T>() where T : Form
+		internal static T Opened<T>() where T : Form
 		{
 			Application.DoEvents();
 			foreach (Form f in Application.OpenForms) if (f is T && f.Visible) return (T)f;
@@ -288,7 +353,7 @@ namespace AP.Tests
 		}
 
 		/// <summary>Clicks a top row so that the grid shows its item rows, and returns them.</summary>
-		static UltraGridRow[] Items(UltraGrid grid, UltraGridRow row)
+		internal static UltraGridRow[] Items(UltraGrid grid, UltraGridRow row)
 		{
 			int i;
 			DataGridView v = ViewOf(grid, row, out i);
@@ -306,11 +371,13 @@ namespace AP.Tests
 		}
 
 		/// <summary>Double-clicks a row of the grid.</summary>
-		static void DoubleClick(UltraGrid grid, UltraGridRow row)
+		internal static void DoubleClick(UltraGrid grid, UltraGridRow row)
 		{
 			int i;
 			DataGridView v = ViewOf(grid, row, out i);
 			v.FirstDisplayedScrollingRowIndex = i;
+			// Mono's grid ignores its scrolling when it finds a row's place: a row below the view is reached by enlarging the window.
+			for (Form form = grid.FindForm(); v.GetRowDisplayRectangle(i, false).Bottom > v.Height && form.Height < 4000; form.Height += 200) Application.DoEvents();
 			System.Drawing.Rectangle r = v.GetRowDisplayRectangle(i, true);
 			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, v.Left + 40, v.Top + r.Top + r.Height / 2, 0);
 			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
