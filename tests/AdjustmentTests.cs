@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.fin.ap;
+using ra.ce.fin.apRpt;
 using Xunit;
 
 namespace AP.Tests
@@ -79,6 +81,36 @@ namespace AP.Tests
 
 			Assert.Equal(0L, Db.Value("select count(*) from AdjHdr where cust_code = 'V6B'"));
 			Assert.Equal(40.0, Db.Value("select paid_amt from DMAPBoth where doc_no = 'B6-INV1'"));
+		}
+
+		[Fact]
+		public void BothAdjustmentReportsRunFromTheReportButtonsMenu()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6J', 'Report Adj Vendor', '2000', 'MYR')");
+			Db.Exec("insert into AdjHdr (branch, source, doc_no, type, cust_code, trx_date, doc_date, adj_acct, remark) values ('HQ', 'ADJ', 'R6-ADJ1', 'AP', 'V6J', current_date, current_date, '5900', 'menu')");
+			Db.Exec("insert into AdjItm (branch, source, doc_no, type, ref_source, ref_doc, adj_amt) values ('HQ', 'ADJ', 'R6-ADJ1', 'AP', 'INV', 'R6-X1', 12), ('HQ', 'ADJ', 'R6-ADJ1', 'AP', 'INV', 'R6-X2', 8)");
+			frmAPAdj form = HubForms.Press<frmAPAdj>(HubForms.Open(), "butAdjustment");
+			try
+			{
+			foreach (MenuItem item in Ui.Find<Button>(form, "butReport").ContextMenu.MenuItems)
+			{
+				Ui.Run(() => item.PerformClick(), f =>
+				{
+					f.Controls.Find("cboVendFr", true)[0].Text = "V6J";
+					f.Controls.Find("cboVendTo", true)[0].Text = "V6J";
+					return false;
+				});
+				Form report = APRptMaster.fReport;
+				Assert.True(report != null, string.Join("|", Ui.Messages));
+				Assert.Equal(item.Text, report.Controls.Find("lblTitle", true)[0].Text);
+				Assert.Same(HubForms.Main, report.MdiParent);
+				DataGridView rows = (DataGridView)report.Controls.Find("tabTables", true)[0].Controls[0].Controls[0];
+				Assert.Equal(item.Index == 0 ? "R6-ADJ1 20" : "R6-X1 12;R6-X2 8", string.Join(";", rows.Rows.Cast<DataGridViewRow>().Select(r =>
+					item.Index == 0 ? r.Cells["doc_no"].Value + " " + r.Cells["adj_total"].Value : r.Cells["ref_doc"].Value + " " + r.Cells["adj_amt"].Value)));
+				report.Close();
+			}
+			}
+			finally { HubForms.Main.Close(); }
 		}
 	}
 }
