@@ -150,7 +150,7 @@ namespace ra.ce.fin.ap
                 // second payment was just ticked, and that tick is reverted.
                 int rowscount = 0;
 
-                foreach (UltraGridRow row in ugOpen.Rows)
+                foreach (UltraGridRow row in ugReqPayment.Rows)
                 {
                     if (ConvertUtil.ConvertObjToBool(row.Cells["Select"].Text) == true) rowscount = rowscount + 1;
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
+using ra.ce.common;
 using ra.ce.fin.ap;
 using Xunit;
 
@@ -180,6 +181,93 @@ namespace AP.Tests
 
 			Assert.Equal(0.0, Db.Value("select sum(note_amt) from DMAPBoth where vendor = 'V6T'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6T'"));
+		}
+
+		[Fact]
+		public void RequestPaymentMatchedToTwoInvoicesInCargoCareMode()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6Q', 'Request Vendor', '2000', 'MYR')");
+			Doc("Q6-INV1", "V6Q", "I", 300);
+			Doc("Q6-INV2", "V6Q", "I", 250);
+			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, curr, rate, amount, paid_amt) values ('HQ', 'INV', 'Q6-INV1', '999', 'V6Q', 'I', 'MYR', 1, 300, 0)");
+			Request("Q6-RP1", "V6Q", 500, "R");
+			Request("Q6-RP0", "V6Q", 50, "R");
+			Request("Q6-PV1", "V6Q", 80, "O");
+			Db.Exec("insert into HCBItm (branch, source, doc_no, cb_type, batch_no, trx_type, inv_source, inv_doc, amount) values ('HQ', 'PV', 'Q6-RP1', 'P', '999', 'R', 'INV', 'Q6-OLD', 100), ('HQ', 'PV', 'Q6-RP0', 'P', '999', 'R', 'INV', 'Q6-OLD', 50)");
+
+			CargoCare(() =>
+			{
+				frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
+				Assert.True(Ui.Find<Button>(form, "btnReqPayment").Visible);
+				Ui.Find<Button>(form, "btnReqPayment").PerformClick();
+				Ui.Find<TextBox>(form, "txtReqVendor").Text = "V6Q";
+				Assert.Equal("Request Vendor", Ui.Find<Label>(form, "lblReqVendor").Text);
+				Ui.Find<Button>(form, "butReqFind").PerformClick();
+				UltraGrid reqs = Ui.Find<UltraGrid>(form, "ugReqPayment"), invs = Ui.Find<UltraGrid>(form, "ugReqInvoice");
+				Assert.Equal(1, reqs.Rows.Count);
+				Assert.Equal(400.0, HubForms.Row(reqs, "Q6-RP1").Cells["balance"].Value);
+				HubForms.Tick(reqs, HubForms.Row(reqs, "Q6-RP1"), "Select");
+				HubForms.Tick(invs, HubForms.Row(invs, "Q6-INV1"), "Select");
+				HubForms.Tick(invs, HubForms.Row(invs, "Q6-INV2"), "Select");
+				Assert.Equal(100.0, HubForms.Row(invs, "Q6-INV2").Cells["MatchAmt"].Value);
+				Assert.Equal("400.00", Ui.Find<Label>(form, "lblTotalReq").Text);
+				Ui.Run(() => Ui.Find<Button>(form, "butReqSave").PerformClick());
+				Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+				Assert.Null(HubForms.Row(reqs, "Q6-RP1"));
+				HubForms.Main.Close();
+			});
+
+			Assert.Equal("300|true", Db.Value("select paid_amt || '|' || paid from DMAPBoth where doc_no = 'Q6-INV1'"));
+			Assert.Equal("100|false", Db.Value("select paid_amt || '|' || paid from DMAPBoth where doc_no = 'Q6-INV2'"));
+			Assert.Equal("300|true", Db.Value("select paid_amt || '|' || (full_paid_on is not null) from HAPHdr where doc_no = 'Q6-INV1'"));
+			Assert.Equal("Q6-INV1 P 300;Q6-INV2 P 100", Db.Value("select string_agg(inv_doc || ' ' || doc_type || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = 'Q6-RP1'"));
+			Assert.Equal("Q6-INV1 R 300;Q6-INV2 R 100;Q6-OLD R 100", Db.Value("select string_agg(inv_doc || ' ' || trx_type || ' ' || amount, ';' order by inv_doc) from HCBItm where doc_no = 'Q6-RP1'"));
+		}
+
+		[Fact]
+		public void ASecondRequestPaymentCannotBeTickedAndAMatchOverTheOutstandingIsCancelled()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6S', 'Second Vendor', '2000', 'MYR')");
+			Doc("S6-INV1", "V6S", "I", 100);
+			Request("S6-RP1", "V6S", 500, "R");
+			Request("S6-RP2", "V6S", 200, "R");
+			CargoCare(() =>
+			{
+				frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
+				Ui.Find<Button>(form, "btnReqPayment").PerformClick();
+				Ui.Find<TextBox>(form, "txtReqVendor").Text = "V6S";
+				Ui.Find<Button>(form, "butReqFind").PerformClick();
+				UltraGrid reqs = Ui.Find<UltraGrid>(form, "ugReqPayment"), invs = Ui.Find<UltraGrid>(form, "ugReqInvoice");
+				HubForms.Tick(reqs, HubForms.Row(reqs, "S6-RP1"), "Select");
+				HubForms.Tick(invs, HubForms.Row(invs, "S6-INV1"), "Select");
+				UltraGridCell match = HubForms.Row(invs, "S6-INV1").Cells["MatchAmt"];
+				Assert.Equal(100.0, match.Value);
+				Ui.Run(() => match.Value = 150.0);
+				Assert.Equal(new[] { "Information: Paid Amount exceed outstanding amount.Changes is cancelled." }, Ui.Messages);
+				Assert.Equal(0.0, Convert.ToDouble(match.Value));
+				Ui.Run(() => HubForms.Tick(reqs, HubForms.Row(reqs, "S6-RP2"), "Select"));
+				Assert.Equal(new[] { "Information: Cannot select more than 1 Payment Voucher." }, Ui.Messages);
+				Assert.Equal(false, HubForms.Row(reqs, "S6-RP2").Cells["Select"].Value);
+				HubForms.Main.Close();
+			});
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6S'"));
+			Assert.Equal(0L, Db.Value("select count(*) from HCBItm where doc_no like 'S6-%'"));
+		}
+
+		static void Request(string doc, string vendor, double amount, string trxType)
+		{
+			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', @p0, 'P', '999', current_date, @p3, @p1, 'MYR', 1, @p2, true)", doc, vendor, amount, trxType);
+		}
+
+		/// <summary>Runs an action with the CargoCare settings (job related, operations link "CC").</summary>
+		static void CargoCare(Action action)
+		{
+			bool jobRelated = SystemSetting.bJobRelated;
+			string opLink = SystemSetting.sOpLink;
+			SystemSetting.bJobRelated = true;
+			SystemSetting.sOpLink = "CC";
+			try { action(); }
+			finally { SystemSetting.bJobRelated = jobRelated; SystemSetting.sOpLink = opLink; }
 		}
 
 		[Fact]
