@@ -266,7 +266,7 @@ namespace AP.Tests
 		}
 
 		/// <summary>Clicks the cell of a top-band row, as on a cell button.</summary>
-		static void ClickCell(UltraGrid grid, int index, string key)
+		internal static void ClickCell(UltraGrid grid, int index, string key)
 		{
 			foreach (Control c in grid.Controls)
 			{
@@ -311,7 +311,7 @@ namespace AP.Tests
 		}
 
 		/// <summary>Chooses the invoice in frmOrgDoc, enters the amount to tie and presses OK.</summary>
-		static bool Tie(Form orgDoc, string invoice, string amount)
+		internal static bool Tie(Form orgDoc, string invoice, string amount)
 		{
 			DataGridView grid = Ui.Find<DataGridView>(orgDoc);
 			foreach (DataGridViewRow row in grid.Rows)
