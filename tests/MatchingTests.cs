@@ -227,31 +227,31 @@ namespace AP.Tests
 		[Fact]
 		public void ASecondRequestPaymentCannotBeTickedAndAMatchOverTheOutstandingIsCancelled()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6S', 'Second Vendor', '2000', 'MYR')");
-			Doc("S6-INV1", "V6S", "I", 100);
-			Request("S6-RP1", "V6S", 500, "R");
-			Request("S6-RP2", "V6S", 200, "R");
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6W', 'Second Vendor', '2000', 'MYR')");
+			Doc("W6-INV1", "V6W", "I", 100);
+			Request("W6-RP1", "V6W", 500, "R");
+			Request("W6-RP2", "V6W", 200, "R");
 			CargoCare(() =>
 			{
 				frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
 				Ui.Find<Button>(form, "btnReqPayment").PerformClick();
-				Ui.Find<TextBox>(form, "txtReqVendor").Text = "V6S";
+				Ui.Find<TextBox>(form, "txtReqVendor").Text = "V6W";
 				Ui.Find<Button>(form, "butReqFind").PerformClick();
 				UltraGrid reqs = Ui.Find<UltraGrid>(form, "ugReqPayment"), invs = Ui.Find<UltraGrid>(form, "ugReqInvoice");
-				HubForms.Tick(reqs, HubForms.Row(reqs, "S6-RP1"), "Select");
-				HubForms.Tick(invs, HubForms.Row(invs, "S6-INV1"), "Select");
-				UltraGridCell match = HubForms.Row(invs, "S6-INV1").Cells["MatchAmt"];
+				HubForms.Tick(reqs, HubForms.Row(reqs, "W6-RP1"), "Select");
+				HubForms.Tick(invs, HubForms.Row(invs, "W6-INV1"), "Select");
+				UltraGridCell match = HubForms.Row(invs, "W6-INV1").Cells["MatchAmt"];
 				Assert.Equal(100.0, match.Value);
 				Ui.Run(() => match.Value = 150.0);
 				Assert.Equal(new[] { "Information: Paid Amount exceed outstanding amount.Changes is cancelled." }, Ui.Messages);
 				Assert.Equal(0.0, Convert.ToDouble(match.Value));
-				Ui.Run(() => HubForms.Tick(reqs, HubForms.Row(reqs, "S6-RP2"), "Select"));
+				Ui.Run(() => HubForms.Tick(reqs, HubForms.Row(reqs, "W6-RP2"), "Select"));
 				Assert.Equal(new[] { "Information: Cannot select more than 1 Payment Voucher." }, Ui.Messages);
-				Assert.Equal(false, HubForms.Row(reqs, "S6-RP2").Cells["Select"].Value);
+				Assert.Equal(false, HubForms.Row(reqs, "W6-RP2").Cells["Select"].Value);
 				HubForms.Main.Close();
 			});
-			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6S'"));
-			Assert.Equal(0L, Db.Value("select count(*) from HCBItm where doc_no like 'S6-%'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6W'"));
+			Assert.Equal(0L, Db.Value("select count(*) from HCBItm where doc_no like 'W6-%'"));
 		}
 
 		static void Request(string doc, string vendor, double amount, string trxType)
