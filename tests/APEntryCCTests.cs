@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
@@ -35,35 +34,35 @@ namespace AP.Tests
 			MainForm main = Ui.Open(new MainForm());
 			MenuItem(main, "&Payables", "&Supplier Invoices").PerformClick();
 			Application.DoEvents();
-			frmAPList list = Opened<frmAPList>();
-			Click(list, "butNew");
-			frmAPEntries_NewCC form = Opened<frmAPEntries_NewCC>();
+			frmAPList list = Ui.Opened<frmAPList>();
+			Ui.Click(list, "butNew");
+			frmAPEntries_NewCC form = Ui.Opened<frmAPEntries_NewCC>();
 			Assert.Equal("INV", Ui.Find<TextBox>(form, "txtSource").Text);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Ui.Run(() => Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
+			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
-			Ui.Run(() => Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "COD"));
+			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "COD"));
 			Assert.Equal("Cash on delivery", Ui.Find<Label>(form, "lblTerm").Text);
 			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 3, 10);
-			Tab(form, "payment");
-			Ui.Run(() => Click(form, "butLookCurrency"), f => Ui.Pick(f, "code", "USD"));
+			Ui.Tab(form, "payment");
+			Ui.Run(() => Ui.Click(form, "butLookCurrency"), f => Ui.Pick(f, "code", "USD"));
 			Assert.Equal("4.5", Ui.Find<TextBox>(form, "NumRate").Text);
-			Line(form, "5000", 100);
-			Line(form, "5100", 25.5);
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Line(form, "5000", 100);
+			Ui.Line(form, "5100", 25.5);
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
 			Assert.Equal("V002|COD|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || term_code || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("5000 100;5100 25.5", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("I|125.5|A", Db.Value("select doc_type || '|' || amount || '|' || status from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(doc, Convert.ToInt32(Db.Value("select last_no from SourceAutoNo where branch = 'HQ' and code = 'INV'")).ToString("000000"));
 
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal("V002", Ui.Find<TextBox>(form, "txtVen").Text);
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Assert.Equal(2, grid.Rows.Count);
 			grid.Rows[1].Cells["amount"].Value = 50.0;
 			Ui.Find<TextBox>(form, "txtNarra").Text = "freight corrected";
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("150|freight corrected", Db.Value("select amount || '|' || remark from APHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(150.0, Db.Value("select amount from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
 			main.Close();
@@ -72,16 +71,16 @@ namespace AP.Tests
 		[Fact]
 		public void CreditNoteTiedToAnInvoiceLowersItsOutstanding()
 		{
-			Invoice("C-INV1", "V001", 200);
+			Ui.Invoice("C-INV1", "V001", 200);
 			frmAPEntries_NewCC form = NewEntry();
 			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Line(form, "5900", 30);
-			Tab(form, "orgDoc");
-			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "C-INV1", "30"));
+			Ui.Line(form, "5900", 30);
+			Ui.Tab(form, "orgDoc");
+			Ui.Run(() => Ui.Click(form, "butNewOrgDoc"), f => Ui.Tie(f, "C-INV1", "30"));
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugOrgDoc").Rows.Count);
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.Close();
 			Assert.Equal("C|-30|30|true", Db.Value("select doc_type || '|' || amount || '|' || note_amt || '|' || paid from DMAPBoth where source = 'CN' and doc_no = @p0", doc));
 			Assert.Equal("C-INV1|C|-30", Db.Value("select inv_doc || '|' || doc_type || '|' || amount from DMAPNote where note_source = 'CN' and note_doc = @p0", doc));
@@ -95,18 +94,18 @@ namespace AP.Tests
 			frmAPEntries_NewCC form = NewEntry();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Line(form, "5000", 70);
-			Tab(form, "jobinfo");
-			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB1"));
-			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB2"));
+			Ui.Line(form, "5000", 70);
+			Ui.Tab(form, "jobinfo");
+			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB1"));
+			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB2"));
 			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("C-JOB1 00;C-JOB2 00", Db.Value("select string_agg(job_no || ' ' || sub_job, ';' order by job_no) from DMAPJob where source = 'INV' and doc_no = @p0", doc));
 
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
 			UltraGrid jobs = Ui.Find<UltraGrid>(form, "ugJobInfo");
 			Assert.Equal("C-JOB1 IMPORT;C-JOB2 EXPORT", string.Join(";", new[] { jobs.Rows[0], jobs.Rows[1] }.Select(r => r.Cells["job_no"].Text + " " + r.Cells["trx_type"].Text)));
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal(2L, Db.Value("select count(*) from DMAPJob where source = 'INV' and doc_no = @p0", doc));
 			form.Close();
 		}
@@ -119,12 +118,12 @@ namespace AP.Tests
 			Db.Exec("insert into HCBItmReqPayment values ('HQ', 'PV', 'C-RP1', 1, 'C-JOB3', '5000', 'Haulage', 60), ('HQ', 'PV', 'C-RP1', 2, 'C-JOB3', '5100', 'Handling', 30)");
 			frmAPEntries_NewCC form = NewEntry();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Tab(form, "request");
-			Ui.Run(() => Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP1"));
+			Ui.Tab(form, "request");
+			Ui.Run(() => Ui.Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP1"));
 			Assert.Equal("V003", Ui.Find<TextBox>(form, "txtVen").Text);
 			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.Close();
 			Assert.Equal("5000 Haulage 60;5100 Handling 30", Db.Value("select string_agg(gl_code || ' ' || gl_desc || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("C-JOB3", Db.Value("select string_agg(job_no, ';') from DMAPJob where source = 'INV' and doc_no = @p0", doc));
@@ -139,19 +138,19 @@ namespace AP.Tests
 			frmAPEntries_NewCC form = NewEntry();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Line(form, "5000", 45);
-			Tab(form, "jobinfo");
+			Ui.Line(form, "5000", 45);
+			Ui.Tab(form, "jobinfo");
 			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = true;
 			Assert.True(Ui.Find<GroupBox>(form, "grpBoxOthers").Visible);
 			Ui.Find<TextBox>(form, "txtOtherJob").Text = "OJ-77";
 			Ui.Find<TextBox>(form, "txtCustRefNo").Text = "REF-9";
 			Ui.Find<TextBox>(form, "txtCargoDesc1").Text = "2 pallets";
 			Ui.Find<TextBox>(form, "txtCargoDesc2").Text = "fragile";
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("OJ-77|REF-9|2 pallets|fragile", Db.Value("select job_no || '|' || cust_ref_no || '|' || cargodesc1 || '|' || cargodesc2 from DMAPOtherJob where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(true, Db.Value("select job_related from APHdr where source = 'INV' and doc_no = @p0", doc));
 
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
 			Assert.True(Ui.Find<CheckBox>(form, "chkOtherJob").Checked);
 			Assert.Equal("REF-9", Ui.Find<TextBox>(form, "txtCustRefNo").Text);
 			form.Close();
@@ -160,17 +159,17 @@ namespace AP.Tests
 		[Fact]
 		public void DocumentWithJobsIsDeletedAndArchived()
 		{
-			Invoice("C-DEL1", "V001", 80);
+			Ui.Invoice("C-DEL1", "V001", 80);
 			Db.Exec("insert into DMAPJob values ('HQ', 'INV', 'C-DEL1', 'C-JOB9', '00')");
 			Db.Exec("insert into DMAPOtherJob values ('HQ', 'INV', 'C-DEL1', 'OJ-1', 'R-1', 'crates', '')");
 			Db.Exec("update APHdr set job_related = true where doc_no = 'C-DEL1'");
 			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
 			UltraGrid grid = Ui.Find<UltraGrid>(list, "ugList");
 			foreach (UltraGridRow row in grid.Rows) if (row.Cells["doc_no"].Value.ToString() == "C-DEL1") grid.ActiveRow = row;
-			Click(list, "butEdit");
-			frmAPEntries_NewCC form = Opened<frmAPEntries_NewCC>();
+			Ui.Click(list, "butEdit");
+			frmAPEntries_NewCC form = Ui.Opened<frmAPEntries_NewCC>();
 			Assert.Equal("C-DEL1", Ui.Find<TextBox>(form, "txtDoc").Text);
-			Ui.Run(() => Click(form, "butDelete"));
+			Ui.Run(() => Ui.Click(form, "butDelete"));
 			Assert.Contains("Delete: Record deleted.", Ui.Messages);
 			form.Close();
 			list.Close();
@@ -194,8 +193,8 @@ namespace AP.Tests
 			frmAPEntries_NewCC form = NewEntry();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V003";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Ui.Run(() => Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "C-DO1"));
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "C-DO1"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.Close();
 			Assert.Equal("5000 Purchases 360 C-DO1 1", Db.Value("select gl_code || ' ' || gl_desc || ' ' || amount || ' ' || do_no || ' ' || ref_no from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(true, Db.Value("select doc_related from APHdr where source = 'INV' and doc_no = @p0", doc));
@@ -204,7 +203,7 @@ namespace AP.Tests
 		[Fact]
 		public void AdjustmentHistoryOfATiedInvoiceOpensFromTheNote()
 		{
-			Invoice("C-ADJ1", "V001", 300);
+			Ui.Invoice("C-ADJ1", "V001", 300);
 			Db.Exec("update DMAPBoth set note_amt = -20, paid_amt = 100 where doc_no = 'C-ADJ1'");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
 				" values ('HQ', 'CN', 'C-ADJC', '999', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 20, 0, true, 'AP', false, 'A')");
@@ -213,13 +212,13 @@ namespace AP.Tests
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values" +
 				" ('HQ', 'INV', 'C-ADJ1', 'CN', 'C-ADJC', 'V001', current_date, 1, 'C', -20, false), ('HQ', 'INV', 'C-ADJ1', 'PV', 'C-PAY1', 'V001', current_date, 1, 'P', 100, false)");
 			frmAPEntries_NewCC form = NewEntry();
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-ADJC"));
-			Tab(form, "orgDoc");
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-ADJC"));
+			Ui.Tab(form, "orgDoc");
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugOrgDoc");
 			Assert.Equal(1, grid.Rows.Count);
 			string opened = "";
 			int adj = -1, assoc = -1;
-			Ui.Run(() => ClickCell(grid, 0, "Info"), f =>
+			Ui.Run(() => Ui.ClickCell(grid, 0, "Info"), f =>
 			{
 				opened = f.GetType().Name;
 				adj = Ui.Find<UltraGrid>(f, "ugAdjDoc").Rows.Count;
@@ -233,25 +232,25 @@ namespace AP.Tests
 		[Fact]
 		public void MistakesAreRefusedWithTheCodesMessageAndNothingIsWritten()
 		{
-			Invoice("C-REF1", "V003", 100);
+			Ui.Invoice("C-REF1", "V003", 100);
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, trx_date, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'C-RP2', 'P', '999', current_date, current_date, 'R', 'V003', 'MYR', 1, 40, true)");
 			Db.Exec("insert into HCBItmReqPayment values ('HQ', 'PV', 'C-RP2', 1, '', '5000', 'Haulage', 40)");
 			frmAPEntries_NewCC form = NewEntry();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Line(form, "5000", 50);
-			Ui.Run(() => Click(form, "butSave"), f => Answer(f, "not complete", DialogResult.No));
+			Ui.Line(form, "5000", 50);
+			Ui.Run(() => Ui.Click(form, "butSave"), f => Ui.Answer(f, "not complete", DialogResult.No));
 			Assert.Contains(Ui.Messages, m => m.Contains("Vendor is mandatory"));
 
-			Tab(form, "request");
-			Ui.Run(() => Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP2"));
-			Ui.Run(() => Click(form, "butSave"), f => Answer(f, "not tally", DialogResult.No) || Answer(f, "not complete", DialogResult.No));
+			Ui.Tab(form, "request");
+			Ui.Run(() => Ui.Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP2"));
+			Ui.Run(() => Ui.Click(form, "butSave"), f => Ui.Answer(f, "not tally", DialogResult.No) || Ui.Answer(f, "not complete", DialogResult.No));
 			Assert.Contains(Ui.Messages, m => m.Contains("The total amount:90 is not tally with the  total amount:40 you tigh with."));
 
 			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
 			string note = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Tab(form, "orgDoc");
-			Ui.Run(() => Click(form, "butNewOrgDoc"), f => Tie(f, "C-REF1", "30"));
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Tab(form, "orgDoc");
+			Ui.Run(() => Ui.Click(form, "butNewOrgDoc"), f => Ui.Tie(f, "C-REF1", "30"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("Total note amount must be tally with total tight amount"));
 			form.Close();
 
@@ -268,18 +267,18 @@ namespace AP.Tests
 			frmAPEntries_NewCC form = NewEntry();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Line(form, "5000", 20);
-			Tab(form, "jobinfo");
-			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB5"));
-			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Text(f).StartsWith("Cargo Care") && Ui.Pick(f, "job_no", "C-JOB5"));
+			Ui.Line(form, "5000", 20);
+			Ui.Tab(form, "jobinfo");
+			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB5"));
+			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Text(f).StartsWith("Cargo Care") && Ui.Pick(f, "job_no", "C-JOB5"));
 			Assert.Contains(Ui.Messages, m => m.Contains("Job no : C-JOB5 already exist in the job list."));
-			Ui.Run(() => Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB6"));
+			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB6"));
 			UltraGrid jobs = Ui.Find<UltraGrid>(form, "ugJobInfo");
 			Assert.Equal(2, jobs.Rows.Count);
 			jobs.Rows[0].Cells["select"].Value = true;
-			Click(form, "butDelJob");
+			Ui.Click(form, "butDelJob");
 			Assert.Equal(1, jobs.Rows.Count);
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.Close();
 			Assert.Equal("C-JOB6", Db.Value("select string_agg(job_no, ';') from DMAPJob where source = 'INV' and doc_no = @p0", doc));
 		}
@@ -287,20 +286,20 @@ namespace AP.Tests
 		[Fact]
 		public void OtherJobInfoReplacesTheJobListAndUncheckingItDropsTheRecord()
 		{
-			Invoice("C-OJ1", "V001", 60);
+			Ui.Invoice("C-OJ1", "V001", 60);
 			Db.Exec("insert into DMAPJob values ('HQ', 'INV', 'C-OJ1', 'C-JOB7', '00')");
 			frmAPEntries_NewCC form = NewEntry();
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
 			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = true;
 			Ui.Find<TextBox>(form, "txtOtherJob").Text = "OJ-8";
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("true|OJ-8|0", Db.Value("select h.job_related || '|' || o.job_no || '|' || (select count(*) from DMAPJob j where j.doc_no = h.doc_no) from APHdr h join DMAPOtherJob o on o.source = h.source and o.doc_no = h.doc_no where h.doc_no = 'C-OJ1'"));
 
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
 			Assert.Equal("OJ-8", Ui.Find<TextBox>(form, "txtOtherJob").Text);
 			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = false;
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.Close();
 			Assert.Equal(false, Db.Value("select job_related from APHdr where doc_no = 'C-OJ1'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPOtherJob where doc_no = 'C-OJ1'"));
@@ -308,61 +307,11 @@ namespace AP.Tests
 
 		// ---- helpers
 
-		/// <summary>Answers the message box whose text holds words with answer; other dialogs get the default.</summary>
-		static bool Answer(Form f, string words, DialogResult answer)
-		{
-			if (!Ui.Text(f).Contains(words)) return false;
-			f.DialogResult = answer;
-			f.Close();
-			return true;
-		}
-
-
-		/// <summary>Clicks the cell of a top-band row, as on a cell button.</summary>
-		static void ClickCell(UltraGrid grid, int index, string key)
-		{
-			foreach (Control c in grid.Controls)
-			{
-				DataGridView v = c as DataGridView;
-				if (v == null) continue;
-				foreach (DataGridViewColumn col in v.Columns)
-					if (((UltraGridColumn)col.Tag).Key == key)
-					{
-						v.CurrentCell = v.Rows[index].Cells[col.Index];
-						typeof(DataGridView).GetMethod("OnCellMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-							.Invoke(v, new object[] { new DataGridViewCellMouseEventArgs(col.Index, index, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
-						Application.DoEvents();
-						return;
-					}
-			}
-			throw new Exception(key + " is not a column of the grid");
-		}
-
 		static frmAPEntries_NewCC NewEntry()
 		{
 			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
-			Click(list, "butNew");
-			return Opened<frmAPEntries_NewCC>();
-		}
-
-		static void Invoice(string doc, string vendor, double amount)
-		{
-			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
-				" values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, current_date, 'MYR', 1, @p2, 0, 0, false, 'AP', false, 'A')", doc, vendor, amount);
-			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module, created_by)" +
-				" values ('HQ', '999', 'INV', @p0, @p1, 'I', current_date, current_date, current_date, 'C30', 'MYR', 1, @p2, 0, true, 'AP', 'admin')", doc, vendor, amount);
-			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, @p1, '5000', 'Purchases', 'MYR', 1, @p2)", doc, vendor, amount);
-		}
-
-		/// <summary>Chooses the invoice in frmOrgDoc, enters the amount to tie and presses OK.</summary>
-		static bool Tie(Form orgDoc, string invoice, string amount)
-		{
-			DataGridView grid = Ui.Find<DataGridView>(orgDoc);
-			foreach (DataGridViewRow row in grid.Rows)
-				if (((DataRowView)row.DataBoundItem)["doc_no"].ToString() == invoice) grid.CurrentCell = row.Cells[0];
-			Ui.Find<TextBox>(orgDoc, "txtAmt").Text = amount;
-			((Button)orgDoc.AcceptButton).PerformClick();
-			return true;
+			Ui.Click(list, "butNew");
+			return Ui.Opened<frmAPEntries_NewCC>();
 		}
 
 
@@ -372,35 +321,6 @@ namespace AP.Tests
 				if (top.Text == menu)
 					foreach (ToolStripItem i in top.DropDownItems) if (i.Text == caption) return (ToolStripMenuItem)i;
 			throw new Exception(caption + " is not on the menu");
-		}
-
-		static void Line(Form form, string gl, double amount)
-		{
-			Click(form, "butNew2");
-			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			UltraGridRow row = grid.Rows[grid.Rows.Count - 1];
-			row.Cells["gl_code"].Value = gl;
-			row.Cells["amount"].Value = amount;
-		}
-
-		static void Tab(Form form, string key)
-		{
-			Infragistics.Win.UltraWinTabControl.UltraTabControl tab = Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab");
-			tab.SelectedTab = tab.Tabs[key];
-			Application.DoEvents();
-		}
-
-		static void Click(Form form, string button)
-		{
-			Ui.Find<Button>(form, button).PerformClick();
-			Application.DoEvents();
-		}
-
-		static T Opened<T>() where T : Form
-		{
-			Application.DoEvents();
-			foreach (Form f in Application.OpenForms) if (f is T && f.Visible) return (T)f;
-			throw new Exception(typeof(T).Name + " is not open");
 		}
 	}
 }

@@ -35,9 +35,9 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Find<Button>(form, "butVen").PerformClick(), f => Ui.Pick(f, "code", "V6A"));
 			Ui.Find<TextBox>(form, "txtRemark").Text = "small balances";
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugDoc");
-			HubForms.Tick(grid, HubForms.Row(grid, "A6-INV1"), "Select");
-			Assert.Equal(60.0, HubForms.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
-			HubForms.Row(grid, "A6-INV2").Cells["MatchAmt"].Value = 30.0;
+			HubForms.Tick(grid, Ui.Row(grid, "A6-INV1"), "Select");
+			Assert.Equal(60.0, Ui.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
+			Ui.Row(grid, "A6-INV2").Cells["MatchAmt"].Value = 30.0;
 			Assert.Equal("90.00", Ui.Find<Label>(form, "lblTtlAdj").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
@@ -53,14 +53,14 @@ namespace AP.Tests
 
 			Ui.Run(() => Ui.Find<Button>(form, "butLook").PerformClick(), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal("V6A|small balances|False", Ui.Find<TextBox>(form, "txtVen").Text + "|" + Ui.Find<TextBox>(form, "txtRemark").Text + "|" + Ui.Find<Button>(form, "butSave").Enabled);
-			Assert.Equal(60.0, HubForms.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
+			Assert.Equal(60.0, Ui.Row(grid, "A6-INV1").Cells["MatchAmt"].Value);
 
 			Ui.Find<Button>(form, "butInquiry").PerformClick();
 			Ui.Find<TextBox>(form, "txtInqVen").Text = "V6A";
 			Ui.Find<Button>(form, "butInqFind").PerformClick();
 			UltraGrid inq = Ui.Find<UltraGrid>(form, "ugInq");
 			Assert.Equal(1, inq.Rows.Count);
-			Assert.Equal("small balances", HubForms.Row(inq, doc).Cells["remark"].Value);
+			Assert.Equal("small balances", Ui.Row(inq, doc).Cells["remark"].Value);
 			HubForms.Main.Close();
 		}
 			[Fact]
@@ -71,7 +71,7 @@ namespace AP.Tests
 
 			frmAPAdj form = HubForms.Press<frmAPAdj>(HubForms.Open(), "butAdjustment");
 			Ui.Find<TextBox>(form, "txtVen").Text = "V6B";
-			UltraGridCell amt = HubForms.Row(Ui.Find<UltraGrid>(form, "ugDoc"), "B6-INV1").Cells["MatchAmt"];
+			UltraGridCell amt = Ui.Row(Ui.Find<UltraGrid>(form, "ugDoc"), "B6-INV1").Cells["MatchAmt"];
 			Ui.Run(() => amt.Value = 70.0);
 			Assert.Equal(new[] { "Information: Amount Exceed Balance. Changes is cancelled." }, Ui.Messages);
 			Assert.Equal(0.0, amt.Value);

@@ -19,12 +19,12 @@ namespace AP.Tests
 			Invoice("T-CL'1", "V001", null);
 			Invoice("T-CL2", "T-CLNOGL", null);
 			frmUtility hub = Utility.Open();
-			Utility.Click(hub, "butPosting");
-			frmClosing form = Utility.Opened<frmClosing>();
+			Ui.Click(hub, "butPosting");
+			frmClosing form = Ui.Opened<frmClosing>();
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			Row(grid, "T-CL'1").Cells["Select"].Value = true;
-			Row(grid, "T-CL2").Cells["Select"].Value = true;
-			Ui.Run(() => Utility.Click(form, "butOK"));
+			Ui.Row(grid, "T-CL'1").Cells["Select"].Value = true;
+			Ui.Row(grid, "T-CL2").Cells["Select"].Value = true;
+			Ui.Run(() => Ui.Click(form, "butOK"));
 			Assert.Contains("Transfering process completed.", string.Join("|", Ui.Messages));
 
 			Assert.Equal(0L, Db.Value("select count(*) from APHdr where doc_no = @p0", "T-CL'1"));
@@ -32,11 +32,11 @@ namespace AP.Tests
 			Assert.Equal("2000 -300;5000 200;5100 100", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by gl_code) from HGLItm where doc_no = @p0", "T-CL'1"));
 			Assert.Equal(true, Db.Value("select ap_posted from DMAPBoth where doc_no = @p0", "T-CL'1"));
 			Assert.Equal(1L, Db.Value("select count(*) from APHdr where doc_no = 'T-CL2'"));
-			Assert.Null(Row(grid, "T-CL'1"));
+			Assert.Null(Ui.Row(grid, "T-CL'1"));
 			Assert.Contains("There are 1 documents encountered error", Ui.Find<Label>(form, "lblTxt").Text);
 
-			Utility.Click(form, "butPrint");
-			frmClosingErr errors = Utility.Opened<frmClosingErr>();
+			Ui.Click(form, "butPrint");
+			frmClosingErr errors = Ui.Opened<frmClosingErr>();
 			DataGridView list = Ui.Find<DataGridView>(errors);
 			Assert.Equal(1, list.Rows.Count);
 			Assert.Equal("T-CL2", list.Rows[0].Cells[1].Value);
@@ -55,11 +55,11 @@ namespace AP.Tests
 			try
 			{
 				frmUtility hub = Utility.Open();
-				Utility.Click(hub, "butPosting");
-				frmClosingPRByBatch form = Utility.Opened<frmClosingPRByBatch>();
+				Ui.Click(hub, "butPosting");
+				frmClosingPRByBatch form = Ui.Opened<frmClosingPRByBatch>();
 				UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 				Batch(grid, "T-B1").Cells["Select"].Value = true;
-				Ui.Run(() => Utility.Click(form, "butOK"));
+				Ui.Run(() => Ui.Click(form, "butOK"));
 				Assert.Contains("Transfering process completed.", string.Join("|", Ui.Messages));
 				Assert.Equal("Y admin", Db.Value("select postedyn || ' ' || postedby from APBatch where batchno = 'T-B1'"));
 				Assert.Equal("Batch T-B1 N", Db.Value("select description || ' ' || postedyn from GLBatch where batchno = 'T-B1'"));
@@ -81,16 +81,16 @@ namespace AP.Tests
 			Invoice("T-CLF3", "T-CLF", null);
 			Db.Exec("update APHdr set doc_date = doc_date - interval '3 months' where doc_no = 'T-CLF3'");
 			frmUtility hub = Utility.Open();
-			Utility.Click(hub, "butPosting");
-			frmClosing form = Utility.Opened<frmClosing>();
+			Ui.Click(hub, "butPosting");
+			frmClosing form = Ui.Opened<frmClosing>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "T-CLF";
 			Ui.Find<CheckBox>(form, "chkByDate").Checked = true;
-			Utility.Click(form, "butFilter");
+			Ui.Click(form, "butFilter");
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Assert.Equal(new[] { "T-CLF1" }, Docs(grid));
 			Assert.Equal("Total Amount     : 300", Ui.Find<Label>(form, "lblDAmount").Text);
 
-			Ui.Run(() => Utility.Click(form, "butOK"));
+			Ui.Run(() => Ui.Click(form, "butOK"));
 			Assert.Contains("No Document Selected.", string.Join("|", Ui.Messages));
 			Assert.Equal(3L, Db.Value("select count(*) from APHdr where vendor = 'T-CLF'"));
 			Assert.Equal(0L, Db.Value("select count(*) from HGLHdr where cust_ven = 'T-CLF'"));
@@ -108,27 +108,27 @@ namespace AP.Tests
 			try
 			{
 				frmUtility hub = Utility.Open();
-				Utility.Click(hub, "butPosting");
-				frmClosingPRByBatch form = Utility.Opened<frmClosingPRByBatch>();
+				Ui.Click(hub, "butPosting");
+				frmClosingPRByBatch form = Ui.Opened<frmClosingPRByBatch>();
 				UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 				Batch(grid, "T-B2").Cells["Select"].Value = true;
-				Ui.Run(() => Utility.Click(form, "butOK"), f => { if (!Ui.Text(f).Contains("pending")) return false; f.DialogResult = DialogResult.No; f.Close(); return true; });
+				Ui.Run(() => Ui.Click(form, "butOK"), f => { if (!Ui.Text(f).Contains("pending")) return false; f.DialogResult = DialogResult.No; f.Close(); return true; });
 				Assert.Contains("Batch No :T-B2  still have 1 pending document to be approved.Do you still want to proceed?", string.Join("|", Ui.Messages));
 				Assert.Equal(2L, Db.Value("select count(*) from APHdr where batch_no = 'T-B2'"));
 				Assert.Equal("N", Db.Value("select postedyn || coalesce(postedby, '') from APBatch where batchno = 'T-B2'"));
 				Assert.Equal(0L, Db.Value("select count(*) from GLBatch where batchno = 'T-B2'"));
 
 				Batch(grid, "T-B2").Cells["Select"].Value = true;
-				Ui.Run(() => Utility.Click(form, "butOK"));
+				Ui.Run(() => Ui.Click(form, "butOK"));
 				Assert.Equal("T-BP2", Db.Value("select string_agg(doc_no, ';') from APHdr where batch_no = 'T-B2'"));
 				Assert.Equal(1L, Db.Value("select count(*) from HAPHdr where doc_no = 'T-BP1'"));
 				Assert.Equal("Nadmin", Db.Value("select postedyn || coalesce(postedby, '') from APBatch where batchno = 'T-B2'"));
 				Assert.Equal(1L, Db.Value("select count(*) from GLBatch where batchno = 'T-B2'"));
 
 				Db.Exec("update APHdr set completed = true where doc_no = 'T-BP2'");
-				Utility.Click(form, "butFilter");
+				Ui.Click(form, "butFilter");
 				Batch(grid, "T-B2").Cells["Select"].Value = true;
-				Ui.Run(() => Utility.Click(form, "butOK"));
+				Ui.Run(() => Ui.Click(form, "butOK"));
 				Assert.Equal(new[] { "Information: Transfering process completed." }, Ui.Messages);
 				Assert.Equal(0L, Db.Value("select count(*) from APHdr where batch_no = 'T-B2'"));
 				Assert.Equal("Yadmin", Db.Value("select postedyn || coalesce(postedby, '') from APBatch where batchno = 'T-B2'"));
@@ -168,13 +168,6 @@ namespace AP.Tests
 			var docs = new System.Collections.Generic.List<string>();
 			foreach (UltraGridRow row in grid.Rows) docs.Add(row.Cells["doc_no"].Value.ToString());
 			return docs.ToArray();
-		}
-
-		internal static UltraGridRow Row(UltraGrid grid, string doc)
-		{
-			foreach (UltraGridRow row in grid.Rows)
-				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
-			return null;
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using DevExpress.XtraGrid;
 using ra.ce.fin.ap;
 using Xunit;
 
@@ -10,13 +9,6 @@ namespace AP.Tests
 	public class DocMatchingTests
 	{
 		public DocMatchingTests() { Db.Open(); }
-
-		static DataRowView Row(Form form, string grid, string docNo)
-		{
-			foreach (DataGridViewRow r in Ui.Find<DataGridView>(Ui.Find<GridControl>(form, grid)).Rows)
-				if (((DataRowView)r.DataBoundItem)["doc_no"].ToString() == docNo) return (DataRowView)r.DataBoundItem;
-			return null;
-		}
 
 		[Fact]
 		public void CreditNoteMatchedToInvoiceIsSaved()
@@ -31,9 +23,9 @@ namespace AP.Tests
 			Ui.Find<ComboBoxEdit>(form, "cmbDocType").EditValue = "Credit Note";
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V8M";
 
-			DataRowView note = Row(form, "gridNoteList", "M8-CN1"), inv = Row(form, "gridInvoiceList", "M8-INV1");
+			DataRowView note = Ui.Row(form, "gridNoteList", "M8-CN1"), inv = Ui.Row(form, "gridInvoiceList", "M8-INV1");
 			Assert.NotNull(note);
-			Assert.Null(Row(form, "gridNoteList", "M8-CN0"));
+			Assert.Null(Ui.Row(form, "gridNoteList", "M8-CN0"));
 			Assert.NotNull(inv);
 			inv["SELECT"] = true;
 			inv["note_amt"] = -30.0;

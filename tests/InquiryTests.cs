@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.fin.ap;
@@ -33,7 +32,7 @@ namespace AP.Tests
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Assert.Equal(1, grid.Rows.Count);
 			Assert.Equal("Q5-INV1", grid.Rows[0].Cells["doc_no"].Value.ToString());
-			DoubleClick(grid, grid.Rows[0]);
+			Ui.DoubleClick(grid, grid.Rows[0]);
 			frmAPEntries entry = null;
 			foreach (Form f in Application.OpenForms) if (f is frmAPEntries && f.Visible) entry = (frmAPEntries)f;
 			Assert.NotNull(entry);
@@ -52,12 +51,12 @@ namespace AP.Tests
 				"('HQ', 'INV', 'A5-INV1', '999', 'V5A', 'I', current_date, current_date, 'MYR', 1, 100, -30, 0, 'AP', true, 'A'), ('HQ', 'CN', 'A5-CN1', '999', 'V5A', 'C', current_date, current_date, 'MYR', 1, -30, 0, 0, 'AP', true, 'A')");
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount) values ('HQ', 'INV', 'A5-INV1', 'CN', 'A5-CN1', 'V5A', current_date, 1, 'C', -30)");
 			frmInqMain form = Ui.Open(new frmInqMain());
-			PurchasingTests.Click(form, "butAscDoc");
+			Ui.Click(form, "butAscDoc");
 			Assert.EndsWith("<Associated Document Inquiry>", form.Text);
 			Ui.Find<ComboBox>(form, "cboTypeAsc").SelectedIndex = 0;
-			Ui.Run(() => PurchasingTests.Click(form, "butAscDocNo"), f => Ui.Pick(f, "doc_no", "A5-INV1"));
+			Ui.Run(() => Ui.Click(form, "butAscDocNo"), f => Ui.Pick(f, "doc_no", "A5-INV1"));
 			Assert.Equal("A5-INV1", Ui.Find<TextBox>(form, "txtAscDoc").Text);
-			PurchasingTests.Click(form, "butAscFind");
+			Ui.Click(form, "butAscFind");
 
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugAscDoc");
 			Assert.Equal(1, grid.Rows.Count);
@@ -75,13 +74,13 @@ namespace AP.Tests
 				"('HQ', 'INV', 'L5-INV1', '999', 'V5L', 'I', current_date, current_date, 'MYR', 1, 40, 0, 0, 'AP', true, 'A')");
 			frmInqMain form = Ui.Open(new frmInqMain());
 			Ui.Find<ComboBox>(form, "cboType").SelectedIndex = 1;
-			Ui.Run(() => PurchasingTests.Click(form, "butLookFilter"), f => Ui.Pick(f, "code", "V5L"));
+			Ui.Run(() => Ui.Click(form, "butLookFilter"), f => Ui.Pick(f, "code", "V5L"));
 			Assert.Equal("V5L Lookup Vendor", Ui.Find<TextBox>(form, "txtFilter").Text + " " + Ui.Find<Label>(form, "lblFilter").Text);
 			Ui.Find<ComboBox>(form, "cboType").SelectedIndex = 0;
 			Assert.Equal("", Ui.Find<TextBox>(form, "txtFilter").Text);
-			Ui.Run(() => PurchasingTests.Click(form, "butLookFilter"), f => Ui.Pick(f, "doc_no", "L5-INV1"));
+			Ui.Run(() => Ui.Click(form, "butLookFilter"), f => Ui.Pick(f, "doc_no", "L5-INV1"));
 			Assert.Equal("L5-INV1 INV", Ui.Find<TextBox>(form, "txtFilter").Text + " " + Ui.Find<Label>(form, "lblFilter").Text);
-			PurchasingTests.Click(form, "butFind");
+			Ui.Click(form, "butFind");
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Assert.Equal(1, grid.Rows.Count);
 			Assert.Equal("L5-INV1", grid.Rows[0].Cells["doc_no"].Value);
@@ -95,28 +94,6 @@ namespace AP.Tests
 			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module)" +
 				" values ('HQ', '999', 'INV', @p0, 'V5Q', @p1, @p2::timestamp, @p2::timestamp, @p2::timestamp, 'C30', 'MYR', 1, 75, 0, true, 'AP')", doc, type, date);
 			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, 'V5Q', '5000', 'Purchases', 'MYR', 1, 75)", doc);
-		}
-
-		/// <summary>Double-clicks a row of the grid.</summary>
-		static void DoubleClick(UltraGrid grid, UltraGridRow row)
-		{
-			foreach (Control c in grid.Controls)
-			{
-				DataGridView v = c as DataGridView;
-				if (v == null) continue;
-				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
-				for (int i = 0; i < v.RowCount; i++)
-					if (rowAt.Invoke(v, new object[] { i }) == row)
-					{
-						v.FirstDisplayedScrollingRowIndex = i;
-						System.Drawing.Rectangle r = v.GetRowDisplayRectangle(i, true);
-						MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, v.Left + 40, v.Top + r.Top + r.Height / 2, 0);
-						typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
-						Application.DoEvents();
-						return;
-					}
-			}
-			throw new Exception("row not shown");
 		}
 	}
 }

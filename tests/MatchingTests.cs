@@ -59,13 +59,6 @@ namespace AP.Tests
 			throw new Exception("row not shown");
 		}
 
-		public static UltraGridRow Row(UltraGrid grid, string doc)
-		{
-			foreach (UltraGridRow row in grid.Rows)
-				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
-			return null;
-		}
-
 		/// <summary>Sets a user's right to a menu key for the duration of an action.</summary>
 		public static void Denied(string key, Action action)
 		{
@@ -101,17 +94,17 @@ namespace AP.Tests
 			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6N";
 			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
-			Assert.Null(HubForms.Row(notes, "N6-CN0"));
-			Assert.NotNull(HubForms.Row(notes, "N6-CNOLD"));
+			Assert.Null(Ui.Row(notes, "N6-CN0"));
+			Assert.NotNull(Ui.Row(notes, "N6-CNOLD"));
 			Ui.Find<CheckBox>(form, "chkNoteDate").Checked = true;
 			Ui.Find<Button>(form, "butFindNote").PerformClick();
-			Assert.Null(HubForms.Row(notes, "N6-CNOLD"));
+			Assert.Null(Ui.Row(notes, "N6-CNOLD"));
 
-			HubForms.Tick(notes, HubForms.Row(notes, "N6-CN1"), "Select");
-			HubForms.Tick(invs, HubForms.Row(invs, "N6-INV1"), "Select");
-			HubForms.Tick(invs, HubForms.Row(invs, "N6-INV2"), "Select");
-			Assert.Equal(-100.0, HubForms.Row(invs, "N6-INV1").Cells["TightAmt"].Value);
-			Assert.Equal(-20.0, HubForms.Row(invs, "N6-INV2").Cells["TightAmt"].Value);
+			HubForms.Tick(notes, Ui.Row(notes, "N6-CN1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "N6-INV1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "N6-INV2"), "Select");
+			Assert.Equal(-100.0, Ui.Row(invs, "N6-INV1").Cells["TightAmt"].Value);
+			Assert.Equal(-20.0, Ui.Row(invs, "N6-INV2").Cells["TightAmt"].Value);
 			Assert.Equal("-120.00", Ui.Find<Label>(form, "lblTotalNoteMatch").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
@@ -138,11 +131,11 @@ namespace AP.Tests
 			Ui.Find<Button>(form, "butInquiry").PerformClick();
 			Ui.Find<TextBox>(form, "txtOpenVen").Text = "V6P";
 			UltraGrid pays = Ui.Find<UltraGrid>(form, "ugOpen"), invs = Ui.Find<UltraGrid>(form, "ugOpenInv");
-			Assert.Equal(400.0, HubForms.Row(pays, "P6-PV1").Cells["balance"].Value);
-			HubForms.Tick(pays, HubForms.Row(pays, "P6-PV1"), "Select");
-			HubForms.Tick(invs, HubForms.Row(invs, "P6-INV1"), "Select");
-			HubForms.Tick(invs, HubForms.Row(invs, "P6-INV2"), "Select");
-			Assert.Equal(100.0, HubForms.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
+			Assert.Equal(400.0, Ui.Row(pays, "P6-PV1").Cells["balance"].Value);
+			HubForms.Tick(pays, Ui.Row(pays, "P6-PV1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "P6-INV1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "P6-INV2"), "Select");
+			Assert.Equal(100.0, Ui.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
 			Assert.Equal("400.00", Ui.Find<Label>(form, "lblTtlOpen").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butOpenSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
@@ -165,9 +158,9 @@ namespace AP.Tests
 			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6T";
 			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
-			HubForms.Tick(notes, HubForms.Row(notes, "T6-CN1"), "Select");
-			HubForms.Tick(invs, HubForms.Row(invs, "T6-INV1"), "Select");
-			UltraGridCell tight = HubForms.Row(invs, "T6-INV1").Cells["TightAmt"];
+			HubForms.Tick(notes, Ui.Row(notes, "T6-CN1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "T6-INV1"), "Select");
+			UltraGridCell tight = Ui.Row(invs, "T6-INV1").Cells["TightAmt"];
 			Ui.Run(() => tight.Value = -150.0);
 			Assert.Contains(Ui.Messages, m => m.Contains("Amount Exceed Balance. Changes is cancelled."));
 			Ui.Run(() => tight.Value = 50.0);
@@ -205,15 +198,15 @@ namespace AP.Tests
 				Ui.Find<Button>(form, "butReqFind").PerformClick();
 				UltraGrid reqs = Ui.Find<UltraGrid>(form, "ugReqPayment"), invs = Ui.Find<UltraGrid>(form, "ugReqInvoice");
 				Assert.Equal(1, reqs.Rows.Count);
-				Assert.Equal(400.0, HubForms.Row(reqs, "Q6-RP1").Cells["balance"].Value);
-				HubForms.Tick(reqs, HubForms.Row(reqs, "Q6-RP1"), "Select");
-				HubForms.Tick(invs, HubForms.Row(invs, "Q6-INV1"), "Select");
-				HubForms.Tick(invs, HubForms.Row(invs, "Q6-INV2"), "Select");
-				Assert.Equal(100.0, HubForms.Row(invs, "Q6-INV2").Cells["MatchAmt"].Value);
+				Assert.Equal(400.0, Ui.Row(reqs, "Q6-RP1").Cells["balance"].Value);
+				HubForms.Tick(reqs, Ui.Row(reqs, "Q6-RP1"), "Select");
+				HubForms.Tick(invs, Ui.Row(invs, "Q6-INV1"), "Select");
+				HubForms.Tick(invs, Ui.Row(invs, "Q6-INV2"), "Select");
+				Assert.Equal(100.0, Ui.Row(invs, "Q6-INV2").Cells["MatchAmt"].Value);
 				Assert.Equal("400.00", Ui.Find<Label>(form, "lblTotalReq").Text);
 				Ui.Run(() => Ui.Find<Button>(form, "butReqSave").PerformClick());
 				Assert.Contains(Ui.Messages, m => m.Contains("saved"));
-				Assert.Null(HubForms.Row(reqs, "Q6-RP1"));
+				Assert.Null(Ui.Row(reqs, "Q6-RP1"));
 				HubForms.Main.Close();
 			});
 
@@ -238,16 +231,16 @@ namespace AP.Tests
 				Ui.Find<TextBox>(form, "txtReqVendor").Text = "V6W";
 				Ui.Find<Button>(form, "butReqFind").PerformClick();
 				UltraGrid reqs = Ui.Find<UltraGrid>(form, "ugReqPayment"), invs = Ui.Find<UltraGrid>(form, "ugReqInvoice");
-				HubForms.Tick(reqs, HubForms.Row(reqs, "W6-RP1"), "Select");
-				HubForms.Tick(invs, HubForms.Row(invs, "W6-INV1"), "Select");
-				UltraGridCell match = HubForms.Row(invs, "W6-INV1").Cells["MatchAmt"];
+				HubForms.Tick(reqs, Ui.Row(reqs, "W6-RP1"), "Select");
+				HubForms.Tick(invs, Ui.Row(invs, "W6-INV1"), "Select");
+				UltraGridCell match = Ui.Row(invs, "W6-INV1").Cells["MatchAmt"];
 				Assert.Equal(100.0, match.Value);
 				Ui.Run(() => match.Value = 150.0);
 				Assert.Equal(new[] { "Information: Paid Amount exceed outstanding amount.Changes is cancelled." }, Ui.Messages);
 				Assert.Equal(0.0, Convert.ToDouble(match.Value));
-				Ui.Run(() => HubForms.Tick(reqs, HubForms.Row(reqs, "W6-RP2"), "Select"));
+				Ui.Run(() => HubForms.Tick(reqs, Ui.Row(reqs, "W6-RP2"), "Select"));
 				Assert.Equal(new[] { "Information: Cannot select more than 1 Payment Voucher." }, Ui.Messages);
-				Assert.Equal(false, HubForms.Row(reqs, "W6-RP2").Cells["Select"].Value);
+				Assert.Equal(false, Ui.Row(reqs, "W6-RP2").Cells["Select"].Value);
 				HubForms.Main.Close();
 			});
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6W'"));

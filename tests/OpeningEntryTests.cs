@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.fin.ap;
@@ -16,20 +15,20 @@ namespace AP.Tests
 		{
 			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPV', 'Opening Vendor', 'C30', '2000', 'MYR', 100)");
 			frmUtility hub = Utility.Open();
-			Utility.Click(hub, "butAPEntry");
-			frmAPEntriesUnClose form = Utility.Opened<frmAPEntriesUnClose>();
+			Ui.Click(hub, "butAPEntry");
+			frmAPEntriesUnClose form = Ui.Opened<frmAPEntriesUnClose>();
 			Assert.Equal("INV", Ui.Find<TextBox>(form, "txtSource").Text);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Ui.Run(() => Utility.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "T-OPV"));
+			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "T-OPV"));
 			Assert.Equal("C30", Ui.Find<TextBox>(form, "txtTerm").Text);
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			Utility.Click(form, "butNew2");
-			PickList(grid, grid.Rows[0], "Gl_Code", "5000");
+			Ui.Click(form, "butNew2");
+			Ui.PickList(grid, grid.Rows[0], "Gl_Code", "5000");
 			grid.Rows[0].Cells["amount"].Value = 400;
-			Utility.Click(form, "butNew2");
-			PickList(grid, grid.Rows[1], "Gl_Code", "5100");
+			Ui.Click(form, "butNew2");
+			Ui.PickList(grid, grid.Rows[1], "Gl_Code", "5100");
 			grid.Rows[1].Cells["amount"].Value = 50;
-			Ui.Run(() => Utility.Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Are you sure you want to save, once saved data is not allow to edit?", Ui.Messages[0]);
 
 			Assert.Equal("T-OPV 450 C30 admin", Db.Value("select vendor || ' ' || amount || ' ' || term_code || ' ' || created_by from HAPHdr where source = 'INV' and doc_no = @p0", doc));
@@ -47,14 +46,14 @@ namespace AP.Tests
 		{
 			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPR', 'Refused Vendor', 'C30', '2000', 'MYR', 100)");
 			frmUtility hub = Utility.Open();
-			Utility.Click(hub, "butAPEntry");
-			frmAPEntriesUnClose form = Utility.Opened<frmAPEntriesUnClose>();
+			Ui.Click(hub, "butAPEntry");
+			frmAPEntriesUnClose form = Ui.Opened<frmAPEntriesUnClose>();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			Utility.Click(form, "butNew2");
-			PickList(grid, grid.Rows[0], "Gl_Code", "5000");
+			Ui.Click(form, "butNew2");
+			Ui.PickList(grid, grid.Rows[0], "Gl_Code", "5000");
 			grid.Rows[0].Cells["amount"].Value = 80;
-			Ui.Run(() => Utility.Click(form, "butSave"), f =>
+			Ui.Run(() => Ui.Click(form, "butSave"), f =>
 			{
 				if (!Ui.Text(f).Contains("not complete")) return false;
 				f.DialogResult = DialogResult.No;
@@ -67,7 +66,7 @@ namespace AP.Tests
 			Ui.Find<TextBox>(form, "txtVen").Text = "T-OPR";
 			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2024, 2, 10);
 			Db.Exec("update Period set closed = true where branch = 'HQ' and module = 'AP' and year = 2024 and period = 2");
-			try { Ui.Run(() => Utility.Click(form, "butSave")); }
+			try { Ui.Run(() => Ui.Click(form, "butSave")); }
 			finally { Db.Exec("update Period set closed = false where branch = 'HQ' and module = 'AP' and year = 2024 and period = 2"); }
 			Assert.Contains("Period Feb 2024 of AP is closed.", string.Join("|", Ui.Messages));
 
@@ -84,7 +83,7 @@ namespace AP.Tests
 		{
 			Opening("INV", "T-OPF1", "I", 250);
 			frmAPEntriesUnClose form = OpenForm();
-			Ui.Run(() => Utility.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-OPF1"));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-OPF1"));
 			Assert.Equal("V001", Ui.Find<TextBox>(form, "txtVen").Text);
 			Assert.Equal("Alpha Supplies", Ui.Find<Label>(form, "lblVen").Text);
 			Assert.Equal("opening balance", Ui.Find<TextBox>(form, "txtNarra").Text);
@@ -104,10 +103,10 @@ namespace AP.Tests
 			Opening("CN", "T-OPD2", "C", -40);
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values ('HQ', 'INV', 'T-OPD1', 'CN', 'T-OPD2', 'V001', current_date, 1, 'C', -40, false)");
 			frmAPEntriesUnClose form = OpenForm();
-			Ui.Run(() => Utility.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-OPD2"));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-OPD2"));
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugOrgDoc").Rows.Count);
 			Assert.False(Ui.Find<Button>(form, "butDelete").Enabled);
-			Ui.Run(() => Utility.Click(form, "butDelete"));
+			Ui.Run(() => Ui.Click(form, "butDelete"));
 			Assert.Empty(Ui.Messages);
 			form.MdiParent.Close();
 			Assert.Equal("1 1 1 1", Db.Value("select (select count(*) from HAPHdr where doc_no = 'T-OPD2') || ' ' || (select count(*) from HAPItm where doc_no = 'T-OPD2') || ' ' ||" +
@@ -123,13 +122,13 @@ namespace AP.Tests
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			Utility.Click(form, "butNew2");
-			PickList(grid, grid.Rows[0], "Gl_Code", "5900");
+			Ui.Click(form, "butNew2");
+			Ui.PickList(grid, grid.Rows[0], "Gl_Code", "5900");
 			grid.Rows[0].Cells["amount"].Value = 70;
-			Tab(form, "orgDoc");
-			Ui.Run(() => Utility.Click(form, "butNewOrgDoc"), f => APEntryTests.Tie(f, "T-OPT1", "70"));
+			Ui.Tab(form, "orgDoc");
+			Ui.Run(() => Ui.Click(form, "butNewOrgDoc"), f => Ui.Tie(f, "T-OPT1", "70"));
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugOrgDoc").Rows.Count);
-			Ui.Run(() => Utility.Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.MdiParent.Close();
 
 			Assert.Equal("C|-70|70|true|true", Db.Value("select doc_type || '|' || amount || '|' || note_amt || '|' || paid || '|' || ap_posted from DMAPBoth where source = 'CN' and doc_no = @p0", doc));
@@ -147,19 +146,19 @@ namespace AP.Tests
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug"), tied = Ui.Find<UltraGrid>(form, "ugOrgDoc");
-			Utility.Click(form, "butNew2");
-			PickList(grid, grid.Rows[0], "Gl_Code", "5900");
+			Ui.Click(form, "butNew2");
+			Ui.PickList(grid, grid.Rows[0], "Gl_Code", "5900");
 			grid.Rows[0].Cells["amount"].Value = 60;
-			Tab(form, "orgDoc");
-			Ui.Run(() => Utility.Click(form, "butNewOrgDoc"), f => APEntryTests.Tie(f, "T-OPX1", "40"));
-			Ui.Run(() => Utility.Click(form, "butNewOrgDoc"), f => Ui.Text(f).StartsWith("Existing Data") ? false : APEntryTests.Tie(f, "T-OPX1", "20"));
+			Ui.Tab(form, "orgDoc");
+			Ui.Run(() => Ui.Click(form, "butNewOrgDoc"), f => Ui.Tie(f, "T-OPX1", "40"));
+			Ui.Run(() => Ui.Click(form, "butNewOrgDoc"), f => Ui.Text(f).StartsWith("Existing Data") ? false : Ui.Tie(f, "T-OPX1", "20"));
 			Assert.Contains(Ui.Messages, m => m.Contains("The selected Invoice is already existed in the list"));
 			Assert.Equal(1, tied.Rows.Count);
-			Ui.Run(() => Utility.Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("Total note amount must be tally with total tight amount."));
 			grid.Rows[0].Cells["amount"].Value = 150;
 			tied.Rows[0].Cells["amount"].Value = -150.0;
-			Ui.Run(() => Utility.Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("Tigh amount limit more than actual amount limit"));
 			form.MdiParent.Close();
 
@@ -177,10 +176,10 @@ namespace AP.Tests
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values" +
 				" ('HQ', 'INV', 'T-OPA1', 'CN', 'T-OPA2', 'V001', current_date, 1, 'C', -20, false), ('HQ', 'INV', 'T-OPA1', 'PV', 'T-OPAP', 'V001', current_date, 1, 'P', 100, false)");
 			frmAPEntriesUnClose form = OpenForm();
-			Ui.Run(() => Utility.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-OPA2"));
-			Tab(form, "orgDoc");
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-OPA2"));
+			Ui.Tab(form, "orgDoc");
 			string shown = "";
-			Ui.Run(() => APEntryTests.ClickCell(Ui.Find<UltraGrid>(form, "ugOrgDoc"), 0, "Info"), f =>
+			Ui.Run(() => Ui.ClickCell(Ui.Find<UltraGrid>(form, "ugOrgDoc"), 0, "Info"), f =>
 			{
 				shown = f.GetType().Name + " " + Ui.Find<UltraGrid>(f, "ugAdjDoc").Rows.Count + " " + Ui.Find<UltraGrid>(f, "ugAssocDoc").Rows.Count;
 				f.Close();
@@ -198,10 +197,10 @@ namespace AP.Tests
 			Db.Exec("insert into DOItm (branch, vendor, do_no, line_no, po_source, po_doc, ref_no, prod_code, del_qty, unit_price) values ('HQ', 'V001', 'T-OPDO1', 1, 'PO', 'T-OPPO1', 1, 'P01', 4, 7.5)");
 			frmAPEntriesUnClose form = OpenForm();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
-			Ui.Run(() => Utility.Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "T-OPDO1"));
+			Ui.Run(() => Ui.Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "T-OPDO1"));
 			Assert.Equal("30.00", Ui.Find<Label>(form, "lblTotal").Text.Trim());
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Ui.Run(() => Utility.Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.MdiParent.Close();
 			Assert.Equal("5000 Purchases 30 T-OPDO1 1", Db.Value("select gl_code || ' ' || gl_desc || ' ' || amount || ' ' || do_no || ' ' || ref_no from HAPItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("30|true", Db.Value("select amount || '|' || doc_related from HAPHdr where source = 'INV' and doc_no = @p0", doc));
@@ -219,47 +218,8 @@ namespace AP.Tests
 
 		static frmAPEntriesUnClose OpenForm()
 		{
-			Utility.Click(Utility.Open(), "butAPEntry");
-			return Utility.Opened<frmAPEntriesUnClose>();
-		}
-
-		static void Tab(Form form, string key)
-		{
-			Infragistics.Win.UltraWinTabControl.UltraTabControl tab = Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab");
-			tab.SelectedTab = tab.Tabs[key];
-			Application.DoEvents();
-		}
-
-		/// <summary>Opens the drop-down list of a grid cell and chooses the entry holding value.</summary>
-		static void PickList(UltraGrid grid, UltraGridRow row, string key, string value)
-		{
-			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
-			foreach (Control c in grid.Controls)
-			{
-				DataGridView v = c as DataGridView;
-				if (v == null) continue;
-				MethodInfo rowAt = v.GetType().GetMethod("RowAt", any);
-				for (int i = 0; i < v.RowCount; i++)
-				{
-					if (rowAt.Invoke(v, new object[] { i }) != row) continue;
-					int col = 0;
-					while (!string.Equals(((UltraGridColumn)v.Columns[col].Tag).Key, key, StringComparison.OrdinalIgnoreCase)) col++;
-					v.GetType().GetMethod("OpenList", any).Invoke(v, new object[] { i, col });
-					ToolStripDropDown popup = (ToolStripDropDown)v.GetType().GetField("openPopup", any).GetValue(v);
-					DataGridView list = (DataGridView)((ToolStripControlHost)popup.Items[0]).Control;
-					foreach (DataGridViewRow r in list.Rows)
-						foreach (DataGridViewCell cell in r.Cells)
-							if (Convert.ToString(cell.Value) == value)
-							{
-								list.CurrentCell = r.Cells[0];
-								list.GetType().GetMethod("ProcessDialogKey", any).Invoke(list, new object[] { Keys.Enter });
-								Application.DoEvents();
-								return;
-							}
-					throw new Exception(value + " is not in the list of " + key);
-				}
-			}
-			throw new Exception("row not shown");
+			Ui.Click(Utility.Open(), "butAPEntry");
+			return Ui.Opened<frmAPEntriesUnClose>();
 		}
 	}
 }

@@ -16,23 +16,23 @@ namespace AP.Tests
 		public void RequisitionWithTwoProductsIsRaisedFoundAndOpenedFromItsSummary()
 		{
 			frmPR form = Ui.Open(new frmPR("", "", "", false));
-			Ui.Run(() => Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
+			Ui.Run(() => Ui.Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Assert.Equal(Convert.ToInt32(Db.Value("select coalesce(max(last_no), 0) + 1 from SourceAutoNo where branch = 'HQ' and code = 'PR'")).ToString("000000"), doc);
 			Ui.Find<RichTextBox>(form, "rtbRemark").Text = "office stock";
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
-			Click(form, "butAdd");
-			PickList(grid, grid.Rows[0], "prod_code", "P01");
+			Ui.Click(form, "butAdd");
+			Ui.PickList(grid, grid.Rows[0], "prod_code", "P01");
 			grid.Rows[0].Cells["qty"].Value = 5;
-			Click(form, "butAdd");
-			PickList(grid, grid.Rows[1], "prod_code", "P02");
-			PickList(grid, grid.Rows[1], "vendor", "V001");
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Click(form, "butAdd");
+			Ui.PickList(grid, grid.Rows[1], "prod_code", "P02");
+			Ui.PickList(grid, grid.Rows[1], "vendor", "V001");
+			Ui.Run(() => Ui.Click(form, "butSave"));
 
 			Assert.Equal("admin|ACC|P|U|office stock", Db.Value("select request_by || '|' || dept || '|' || approved_status || '|' || condition || '|' || remark from PRHdr where source = 'PR' and doc_no = @p0", doc));
 			Assert.Equal("P01 Printer paper 5 ;P02 Toner 1 V001", Db.Value("select string_agg(prod_code || ' ' || prod_descr || ' ' || qty || ' ' || coalesce(vendor, ''), ';' order by line_no) from PRItm where source = 'PR' and doc_no = @p0", doc));
 
-			Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", doc));
+			Ui.Run(() => Ui.Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal(doc, Ui.Find<TextBox>(form, "txtDoc").Text);
 			Assert.Equal("office stock", Ui.Find<RichTextBox>(form, "rtbRemark").Text);
 			Assert.Equal(2, grid.Rows.Count);
@@ -41,8 +41,8 @@ namespace AP.Tests
 			frmSumPR sum = Ui.Open(new frmSumPR("HQ", "PR", doc));
 			Assert.Equal(doc, Ui.Find<TextBox>(sum, "txtDoc").Text);
 			Assert.Equal(2, Ui.Find<UltraGrid>(sum, "ugItm").Rows.Count);
-			Click(sum, "butDetail");
-			frmPR detail = Opened<frmPR>();
+			Ui.Click(sum, "butDetail");
+			frmPR detail = Ui.Opened<frmPR>();
 			Assert.Equal(doc, Ui.Find<TextBox>(detail, "txtDoc").Text);
 			Assert.Equal(2, Ui.Find<UltraGrid>(detail, "ugItm").Rows.Count);
 			detail.Close();
@@ -68,13 +68,13 @@ namespace AP.Tests
 		{
 			NewPR("T-APP1", "P", false, false, "P01:V001", "P02:V001");
 			frmApproval form = Ui.Open(new frmApproval());
-			UltraGridRow row = Row(Ui.Find<UltraGrid>(form, "ugIncom"), "T-APP1");
+			UltraGridRow row = Ui.Row(Ui.Find<UltraGrid>(form, "ugIncom"), "T-APP1");
 			row.Cells["approved_remark"].Value = "ok, buy";
 			row.Cells["approved_status"].Value = "A";
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Purchase Requisition(s) successfully Approved", string.Join("|", Ui.Messages));
 			Assert.Equal("A|admin|ok, buy", Db.Value("select approved_status || '|' || approved_by || '|' || approved_remark from PRHdr where doc_no = 'T-APP1'"));
-			Assert.NotNull(Row(Ui.Find<UltraGrid>(form, "ugProcess"), "T-APP1"));
+			Assert.NotNull(Ui.Row(Ui.Find<UltraGrid>(form, "ugProcess"), "T-APP1"));
 			form.Close();
 		}
 
@@ -83,12 +83,12 @@ namespace AP.Tests
 		{
 			NewPR("T-APP2", "P", false, false, "P01:V001");
 			frmApproval list = Ui.Open(new frmApproval());
-			DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-APP2"));
-			frmPR form = Opened<frmPR>();
+			Ui.DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Ui.Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-APP2"));
+			frmPR form = Ui.Opened<frmPR>();
 			Assert.Equal("Administrator", Ui.Find<ComboBox>(form, "cboUser").Text);
 			Ui.Find<ComboBox>(form, "cboStatus").SelectedIndex = 1;
 			Ui.Find<RichTextBox>(form, "rtbAppRemark").Text = "approved in form";
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("A|admin|approved in form", Db.Value("select approved_status || '|' || approved_by || '|' || approved_remark from PRHdr where doc_no = 'T-APP2'"));
 			form.Close();
 			list.Close();
@@ -99,17 +99,17 @@ namespace AP.Tests
 		{
 			NewPR("T-PRC1", "A", false, false, "P01:V001", "P02:V001");
 			frmPRAcctLst list = Ui.Open(new frmPRAcctLst());
-			DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-PRC1"));
-			frmPRAcct form = Opened<frmPRAcct>();
+			Ui.DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Ui.Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-PRC1"));
+			frmPRAcct form = Ui.Opened<frmPRAcct>();
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
-			PickList(grid, grid.Rows[0], "vendor", "V002");
-			PickList(grid, grid.Rows[1], "vendor", "V001");
+			Ui.PickList(grid, grid.Rows[0], "vendor", "V002");
+			Ui.PickList(grid, grid.Rows[1], "vendor", "V001");
 			grid.Rows[0].Cells["quotation_no"].Value = "Q-17";
-			Ui.Run(() => Click(form, "butSubmit"));
+			Ui.Run(() => Ui.Click(form, "butSubmit"));
 			Assert.Equal("P01 V002 11.9 11.9 Q-17 P;P02 V001 180 540  P", Db.Value("select string_agg(prod_code || ' ' || vendor || ' ' || unit_price || ' ' || amount || ' ' || coalesce(quotation_no, '') || ' ' || approved_status, ';' order by prod_code) from PRCost where doc_no = 'T-PRC1'"));
 			Assert.Equal(true, Db.Value("select ready from PRHdr where doc_no = 'T-PRC1'"));
-			Click(form, "butExit");
-			Opened<frmPRAcctLst>().Close();
+			Ui.Click(form, "butExit");
+			Ui.Opened<frmPRAcctLst>().Close();
 		}
 
 		[Fact]
@@ -120,13 +120,13 @@ namespace AP.Tests
 			Cost("T-CEO1", "P02", "V001", 180, 1, "P");
 			frmCEOApproval form = Ui.Open(new frmCEOApproval());
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugIncom");
-			UltraGridRow hdr = Row(grid, "T-CEO1");
+			UltraGridRow hdr = Ui.Row(grid, "T-CEO1");
 			foreach (UltraGridRow item in Items(grid, hdr))
 			{
 				item.Cells["approved_remark"].Value = "fine";
 				item.Cells["approved_status"].Value = "A";
 			}
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("A admin fine;A admin fine", Db.Value("select string_agg(approved_status || ' ' || approved_by || ' ' || approved_remark, ';') from PRCost where doc_no = 'T-CEO1'"));
 			Assert.Equal(true, Db.Value("select process from PRHdr where doc_no = 'T-CEO1'"));
 			form.Close();
@@ -143,13 +143,13 @@ namespace AP.Tests
 			frmGenPO form = Ui.Open(new frmGenPO());
 			foreach (UltraGridRow row in Ui.Find<UltraGrid>(form, "ugIncom").Rows)
 				if (!(row is UltraGridGroupByRow) && row.Cells["doc_no"].Value.ToString() == "T-GPO1") row.Cells["Select"].Value = true;
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Purchase Order successfully Generated", string.Join("|", Ui.Messages));
 			Assert.Equal("V001 205 2;V002 24 1", Db.Value("select string_agg(h.vendor || ' ' || h.amount || ' ' || (select count(*) from PRCost c where c.po_source = h.source and c.po_no = h.doc_no), ';' order by h.vendor) from POHdr h where h.doc_no in (select po_no from PRCost where doc_no = 'T-GPO1')"));
 			string po = (string)Db.Value("select po_no from PRCost where doc_no = 'T-GPO1' and prod_code = 'P01'");
 			Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab").SelectedTab = Ui.Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab").Tabs[1];
-			DoubleClick(Ui.Find<UltraGrid>(form, "ugProcess"), Row(Ui.Find<UltraGrid>(form, "ugProcess"), po));
-			frmPO order = Opened<frmPO>();
+			Ui.DoubleClick(Ui.Find<UltraGrid>(form, "ugProcess"), Ui.Row(Ui.Find<UltraGrid>(form, "ugProcess"), po));
+			frmPO order = Ui.Opened<frmPO>();
 			Assert.Equal(po, Ui.Find<TextBox>(order, "txtPONo").Text);
 			Assert.Equal("V001", Ui.Find<TextBox>(order, "txtVen").Text);
 			Assert.Equal(2, Ui.Find<UltraGrid>(order, "ug").Rows.Count);
@@ -164,10 +164,10 @@ namespace AP.Tests
 			NewPR("T-STA2", "A", true, false, "P01:V001");
 			frmPOStatusLst form = Ui.Open(new frmPOStatusLst());
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
-			Assert.Equal("Requisition", Row(grid, "T-STA1").Cells["approved_remark"].Text);
-			Assert.Equal("Pricing", Row(grid, "T-STA2").Cells["approved_remark"].Text);
-			DoubleClick(grid, Row(grid, "T-STA2"));
-			frmPR pr = Opened<frmPR>();
+			Assert.Equal("Requisition", Ui.Row(grid, "T-STA1").Cells["approved_remark"].Text);
+			Assert.Equal("Pricing", Ui.Row(grid, "T-STA2").Cells["approved_remark"].Text);
+			Ui.DoubleClick(grid, Ui.Row(grid, "T-STA2"));
+			frmPR pr = Ui.Opened<frmPR>();
 			Assert.Equal("T-STA2", Ui.Find<TextBox>(pr, "txtDoc").Text);
 			Assert.False(Ui.Find<Button>(pr, "butSave").Enabled);
 			pr.Close();
@@ -189,10 +189,10 @@ namespace AP.Tests
 		public void RequisitionLineWithoutProductIsRefusedAndNothingIsWritten()
 		{
 			frmPR form = Ui.Open(new frmPR("", "", "", false));
-			Ui.Run(() => Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
+			Ui.Run(() => Ui.Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Click(form, "butAdd");
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Click(form, "butAdd");
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Product Code", string.Join("|", Ui.Messages));
 			Assert.Equal(0L, Db.Value("select count(*) from PRItm where source = 'PR' and doc_no = @p0", doc));
 			Assert.Equal(0L, Db.Value("select count(*) from PRHdr where source = 'PR' and doc_no = @p0", doc));
@@ -205,8 +205,8 @@ namespace AP.Tests
 			NewPR("T-PRC2", "A", false, false, "P01:", "P02:");
 			frmPRAcct form = Ui.Open(new frmPRAcct("HQ", "PR", "T-PRC2", false));
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
-			PickList(grid, grid.Rows[0], "vendor", "V001");
-			Ui.Run(() => Click(form, "butSubmit"));
+			Ui.PickList(grid, grid.Rows[0], "vendor", "V001");
+			Ui.Run(() => Ui.Click(form, "butSubmit"));
 			Assert.Contains("Please check that all vendor has been selected accordingly", string.Join("|", Ui.Messages));
 			Assert.Equal(0L, Db.Value("select count(*) from PRCost where doc_no = 'T-PRC2'"));
 			Assert.Equal(false, Db.Value("select ready from PRHdr where doc_no = 'T-PRC2'"));
@@ -221,10 +221,10 @@ namespace AP.Tests
 			Cost("T-CEO2", "P02", "V001", 180, 1, "P");
 			frmCEOApproval form = Ui.Open(new frmCEOApproval());
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugIncom");
-			UltraGridRow[] items = Items(grid, Row(grid, "T-CEO2"));
+			UltraGridRow[] items = Items(grid, Ui.Row(grid, "T-CEO2"));
 			items[0].Cells["approved_status"].Value = "A";
 			items[1].Cells["approved_status"].Value = "R";
-			Ui.Run(() => Click(form, "butSave"));
+			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("P01 A;P02 R", Db.Value("select string_agg(prod_code || ' ' || approved_status, ';' order by prod_code) from PRCost where doc_no = 'T-CEO2'"));
 			Assert.Equal(false, Db.Value("select process from PRHdr where doc_no = 'T-CEO2'"));
 			form.Close();
@@ -235,11 +235,11 @@ namespace AP.Tests
 		{
 			NewPR("T-DEL1", "P", false, false, "P01:V001", "P02:V002");
 			frmPR form = Ui.Open(new frmPR("", "", "", false));
-			Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", "T-DEL1"));
+			Ui.Run(() => Ui.Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", "T-DEL1"));
 			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ugItm").Rows.Count);
-			Ui.Run(() => Click(form, "butDelete"), f => { f.DialogResult = DialogResult.No; f.Close(); return true; });
+			Ui.Run(() => Ui.Click(form, "butDelete"), f => { f.DialogResult = DialogResult.No; f.Close(); return true; });
 			Assert.Equal(2L, Db.Value("select count(*) from PRItm where doc_no = 'T-DEL1'"));
-			Ui.Run(() => Click(form, "butDelete"));
+			Ui.Run(() => Ui.Click(form, "butDelete"));
 			Assert.Equal(0L, Db.Value("select count(*) from PRHdr where doc_no = 'T-DEL1'"));
 			Assert.Equal(0L, Db.Value("select count(*) from PRItm where doc_no = 'T-DEL1'"));
 			Assert.NotEqual("T-DEL1", Ui.Find<TextBox>(form, "txtDoc").Text);
@@ -254,10 +254,10 @@ namespace AP.Tests
 			Db.Exec("update PRHdr set approved_remark = 'urgent' where doc_no = 'T-REM1'");
 			Cost("T-REM1", "P01", "V002", 11.9, 2, "P");
 			frmCEOApproval list = Ui.Open(new frmCEOApproval());
-			DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-REM1"));
-			frmPRAcct form = Opened<frmPRAcct>();
+			Ui.DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Ui.Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-REM1"));
+			frmPRAcct form = Ui.Opened<frmPRAcct>();
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
-			Ui.Run(() => DoubleClick(grid, grid.Rows[0]), f =>
+			Ui.Run(() => Ui.DoubleClick(grid, grid.Rows[0]), f =>
 			{
 				Ui.Find<RichTextBox>(f, "rtbRemark").Text = "cheaper elsewhere";
 				Ui.Find<Button>(f, "butSave").PerformClick();
@@ -265,10 +265,10 @@ namespace AP.Tests
 			});
 			Assert.Equal("cheaper elsewhere", grid.Rows[0].Cells["approved_remark"].Value);
 			string shown = null;
-			Ui.Run(() => Click(form, "butRemark"), f => { shown = Ui.Find<RichTextBox>(f, "rtbRemark").Text + "|" + Ui.Find<RichTextBox>(f, "rtbRemark").ReadOnly; return false; });
+			Ui.Run(() => Ui.Click(form, "butRemark"), f => { shown = Ui.Find<RichTextBox>(f, "rtbRemark").Text + "|" + Ui.Find<RichTextBox>(f, "rtbRemark").ReadOnly; return false; });
 			Assert.Equal("urgent|True", shown);
 
-			Ui.Run(() => Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", "T-REM2"));
+			Ui.Run(() => Ui.Click(form, "butLookup"), f => Ui.Pick(f, "doc_no", "T-REM2"));
 			Assert.Equal("T-REM2", Ui.Find<TextBox>(form, "txtDoc").Text);
 			Assert.Equal(2, grid.Rows.Count);
 			form.Close();
@@ -288,7 +288,7 @@ namespace AP.Tests
 			Db.Exec("update PRCost set po_source = 'PO', po_no = case vendor when 'V001' then 'T-PO1' else 'T-PO2' end where doc_no = 'T-POR'");
 			frmPO form = Ui.Open(new frmPO("HQ", "PO", "T-PO1"));
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
-			Ui.Run(() => Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-PO2"));
+			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "T-PO2"));
 			Assert.Equal("T-PO2 V002 second", Ui.Find<TextBox>(form, "txtPONo").Text + " " + Ui.Find<TextBox>(form, "txtVen").Text + " " + Ui.Find<TextBox>(form, "txtRemark").Text);
 			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
 			Assert.Equal("36.00", Ui.Find<Label>(form, "lblTotal").Text);
@@ -315,48 +315,13 @@ namespace AP.Tests
 				"values ('HQ', 'PR', @p0, @p1, @p2, 'MYR', 1, @p3, @p4, @p5)", doc, product, vendor, price, price * qty, status);
 		}
 
-		/// <summary>The top row of a grid whose doc_no is doc.</summary>
-		internal static UltraGridRow Row(UltraGrid grid, string doc)
-		{
-			foreach (UltraGridRow row in grid.Rows)
-				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
-			return null;
-		}
-
 		// ---- helpers: what a user does with the mouse
-
-		internal static void Click(Form form, string button)
-		{
-			Ui.Find<Button>(form, button).PerformClick();
-			Application.DoEvents();
-		}
-
-		internal static T Opened<T>() where T : Form
-		{
-			Application.DoEvents();
-			foreach (Form f in Application.OpenForms) if (f is T && f.Visible) return (T)f;
-			throw new Exception(typeof(T).Name + " is not open");
-		}
-
-		/// <summary>The grid's band view showing row, and the row's index in it.</summary>
-		static DataGridView ViewOf(UltraGrid grid, UltraGridRow row, out int index)
-		{
-			foreach (Control c in grid.Controls)
-			{
-				DataGridView v = c as DataGridView;
-				if (v == null) continue;
-				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
-				for (index = 0; index < v.RowCount; index++)
-					if (rowAt.Invoke(v, new object[] { index }) == row) return v;
-			}
-			throw new Exception("row not shown");
-		}
 
 		/// <summary>Clicks a top row so that the grid shows its item rows, and returns them.</summary>
 		internal static UltraGridRow[] Items(UltraGrid grid, UltraGridRow row)
 		{
 			int i;
-			DataGridView v = ViewOf(grid, row, out i);
+			DataGridView v = Ui.ViewOf(grid, row, out i);
 			foreach (DataGridViewColumn col in v.Columns) if (col.Visible) { v.CurrentCell = v.Rows[i].Cells[col.Index]; break; }
 			Application.DoEvents();
 			System.Collections.Generic.List<UltraGridRow> items = new System.Collections.Generic.List<UltraGridRow>();
@@ -368,43 +333,6 @@ namespace AP.Tests
 				for (int r = 0; r < child.RowCount; r++) if (rowAt.Invoke(child, new object[] { r }) != null) items.Add((UltraGridRow)rowAt.Invoke(child, new object[] { r }));
 			}
 			return items.ToArray();
-		}
-
-		/// <summary>Double-clicks a row of the grid.</summary>
-		internal static void DoubleClick(UltraGrid grid, UltraGridRow row)
-		{
-			int i;
-			DataGridView v = ViewOf(grid, row, out i);
-			v.FirstDisplayedScrollingRowIndex = i;
-			// Mono's grid ignores its scrolling when it finds a row's place: a row below the view is reached by enlarging the window.
-			for (Form form = grid.FindForm(); v.GetRowDisplayRectangle(i, false).Bottom > v.Height && form.Height < 4000; form.Height += 200) Application.DoEvents();
-			System.Drawing.Rectangle r = v.GetRowDisplayRectangle(i, true);
-			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, v.Left + 40, v.Top + r.Top + r.Height / 2, 0);
-			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
-			Application.DoEvents();
-		}
-
-		/// <summary>Opens the drop-down list of a cell and chooses the entry holding value.</summary>
-		static void PickList(UltraGrid grid, UltraGridRow row, string key, string value)
-		{
-			int i;
-			DataGridView v = ViewOf(grid, row, out i);
-			int c = 0;
-			while (((UltraGridColumn)v.Columns[c].Tag).Key != key) c++;
-			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
-			v.GetType().GetMethod("OpenList", any).Invoke(v, new object[] { i, c });
-			ToolStripDropDown popup = (ToolStripDropDown)v.GetType().GetField("openPopup", any).GetValue(v);
-			DataGridView list = (DataGridView)((ToolStripControlHost)popup.Items[0]).Control;
-			foreach (DataGridViewRow r in list.Rows)
-				foreach (DataGridViewCell cell in r.Cells)
-					if (Convert.ToString(cell.Value) == value)
-					{
-						list.CurrentCell = r.Cells[0];
-						list.GetType().GetMethod("ProcessDialogKey", any).Invoke(list, new object[] { Keys.Enter });
-						Application.DoEvents();
-						return;
-					}
-			throw new Exception(value + " is not in the list of " + key);
 		}
 	}
 }

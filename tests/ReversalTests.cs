@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using DevExpress.XtraGrid;
 using ra.ce.fin.ap;
 using Xunit;
 
@@ -31,13 +30,6 @@ namespace AP.Tests
 				"on conflict (branch, gl_code, year, period) do update set amount = GLChartSum.amount + excluded.amount", month);
 		}
 
-		static DataRowView Row(Form form, string grid, string docNo)
-		{
-			foreach (DataGridViewRow r in Ui.Find<DataGridView>(Ui.Find<GridControl>(form, grid)).Rows)
-				if (((DataRowView)r.DataBoundItem)["doc_no"].ToString() == docNo) return (DataRowView)r.DataBoundItem;
-			return null;
-		}
-
 		/// <summary>Types the remark into the reverse remark dialog and presses OK.</summary>
 		static bool Remark(Form dialog, string remark)
 		{
@@ -59,13 +51,13 @@ namespace AP.Tests
 			frmAPUnPstPV form = HubForms.Press<frmAPUnPstPV>(hub, "butUnpstSI");
 			Ui.Find<TextBox>(form, "txtCustomer").Text = "V6R";
 			Ui.Find<Button>(form, "butFind").PerformClick();
-			Assert.NotNull(Row(form, "ugListing", "R6-INV2"));
-			DataRowView row = Row(form, "ugListing", "R6-INV1");
+			Assert.NotNull(Ui.Row(form, "ugListing", "R6-INV2"));
+			DataRowView row = Ui.Row(form, "ugListing", "R6-INV1");
 			Assert.Equal("Supplier Invoice", row["doc_type"]);
 			row["SELECT"] = true;
 			row.EndEdit();
 			Ui.Find<Button>(form, "MoveRightButton").PerformClick();
-			Assert.NotNull(Row(form, "gridSelectionListing", "R6-INV1"));
+			Assert.NotNull(Ui.Row(form, "gridSelectionListing", "R6-INV1"));
 			Ui.Run(() => Ui.Find<Button>(form, "butConfirm").PerformClick(), f => Remark(f, "wrong vendor invoice"));
 			Assert.Contains(Ui.Messages, m => m.Contains("Successfully Unpost"));
 
@@ -96,7 +88,7 @@ namespace AP.Tests
 			Ui.Find<Button>(form, "butFind").PerformClick();
 			Ui.Run(() => Ui.Find<Button>(form, "butConfirm").PerformClick());
 			Assert.Equal(new[] { "Information: Please select doc to unpost!" }, Ui.Messages);
-			DataRowView row = Row(form, "ugListing", "S6-INV1");
+			DataRowView row = Ui.Row(form, "ugListing", "S6-INV1");
 			row["SELECT"] = true;
 			row.EndEdit();
 			Ui.Find<Button>(form, "MoveRightButton").PerformClick();

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using Infragistics.Win.UltraWinGrid;
 
 namespace AP.Tests
 {
@@ -83,6 +86,156 @@ namespace AP.Tests
 			form.Show();
 			Application.DoEvents();
 			return form;
+		}
+
+		/// <summary>Presses a button of the form by its field name.</summary>
+		public static void Click(Form form, string button)
+		{
+			Find<Button>(form, button).PerformClick();
+			Application.DoEvents();
+		}
+
+		/// <summary>The open, visible form of type T.</summary>
+		public static T Opened<T>() where T : Form
+		{
+			Application.DoEvents();
+			foreach (Form f in Application.OpenForms) if (f is T && f.Visible && !f.IsDisposed) return (T)f;
+			throw new Exception(typeof(T).Name + " is not open");
+		}
+
+		/// <summary>Answers the message box whose text holds words with answer; other dialogs get the default.</summary>
+		public static bool Answer(Form f, string words, DialogResult answer)
+		{
+			if (!Text(f).Contains(words)) return false;
+			f.DialogResult = answer;
+			f.Close();
+			return true;
+		}
+
+		/// <summary>Chooses the tab of the form's uTab by its key.</summary>
+		public static void Tab(Form form, string key)
+		{
+			Infragistics.Win.UltraWinTabControl.UltraTabControl tab = Find<Infragistics.Win.UltraWinTabControl.UltraTabControl>(form, "uTab");
+			tab.SelectedTab = tab.Tabs[key];
+			Application.DoEvents();
+		}
+
+		/// <summary>Chooses the invoice in frmOrgDoc, enters the amount to tie and presses OK.</summary>
+		public static bool Tie(Form orgDoc, string invoice, string amount)
+		{
+			DataGridView grid = Find<DataGridView>(orgDoc);
+			foreach (DataGridViewRow row in grid.Rows)
+				if (((DataRowView)row.DataBoundItem)["doc_no"].ToString() == invoice) grid.CurrentCell = row.Cells[0];
+			Find<TextBox>(orgDoc, "txtAmt").Text = amount;
+			((Button)orgDoc.AcceptButton).PerformClick();
+			return true;
+		}
+
+		/// <summary>A new line of the entry form's grid ug, on gl with amount.</summary>
+		public static void Line(Form form, string gl, double amount)
+		{
+			Click(form, "butNew2");
+			UltraGrid grid = Find<UltraGrid>(form, "ug");
+			UltraGridRow row = grid.Rows[grid.Rows.Count - 1];
+			row.Cells["gl_code"].Value = gl;
+			row.Cells["amount"].Value = amount;
+		}
+
+		/// <summary>An unposted AP invoice of one line (5000 Purchases), completed in batch 999.</summary>
+		public static void Invoice(string doc, string vendor, double amount)
+		{
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
+				" values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, current_date, 'MYR', 1, @p2, 0, 0, false, 'AP', false, 'A')", doc, vendor, amount);
+			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module, created_by)" +
+				" values ('HQ', '999', 'INV', @p0, @p1, 'I', current_date, current_date, current_date, 'C30', 'MYR', 1, @p2, 0, true, 'AP', 'admin')", doc, vendor, amount);
+			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, @p1, '5000', 'Purchases', 'MYR', 1, @p2)", doc, vendor, amount);
+		}
+
+		/// <summary>The top row of a grid whose doc_no is doc.</summary>
+		public static UltraGridRow Row(UltraGrid grid, string doc)
+		{
+			foreach (UltraGridRow row in grid.Rows)
+				if (row.Cells["doc_no"].Value.ToString() == doc) return row;
+			return null;
+		}
+
+		/// <summary>The row of the form's grid control whose doc_no is docNo.</summary>
+		public static DataRowView Row(Form form, string grid, string docNo)
+		{
+			foreach (DataGridViewRow r in Find<DataGridView>(Find<GridControl>(form, grid)).Rows)
+				if (((DataRowView)r.DataBoundItem)["doc_no"].ToString() == docNo) return (DataRowView)r.DataBoundItem;
+			return null;
+		}
+
+		/// <summary>Clicks the cell of a top-band row, as on a cell button.</summary>
+		public static void ClickCell(UltraGrid grid, int index, string key)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				foreach (DataGridViewColumn col in v.Columns)
+					if (((UltraGridColumn)col.Tag).Key == key)
+					{
+						v.CurrentCell = v.Rows[index].Cells[col.Index];
+						typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+							.Invoke(v, new object[] { new DataGridViewCellMouseEventArgs(col.Index, index, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+						Application.DoEvents();
+						return;
+					}
+			}
+			throw new Exception(key + " is not a column of the grid");
+		}
+
+		/// <summary>The grid's band view showing row, and the row's index in it.</summary>
+		public static DataGridView ViewOf(UltraGrid grid, UltraGridRow row, out int index)
+		{
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
+				for (index = 0; index < v.RowCount; index++)
+					if (rowAt.Invoke(v, new object[] { index }) == row) return v;
+			}
+			throw new Exception("row not shown");
+		}
+
+		/// <summary>Double-clicks a row of the grid.</summary>
+		public static void DoubleClick(UltraGrid grid, UltraGridRow row)
+		{
+			int i;
+			DataGridView v = ViewOf(grid, row, out i);
+			v.FirstDisplayedScrollingRowIndex = i;
+			// Mono's grid ignores its scrolling when it finds a row's place: a row below the view is reached by enlarging the window.
+			for (Form form = grid.FindForm(); v.GetRowDisplayRectangle(i, false).Bottom > v.Height && form.Height < 4000; form.Height += 200) Application.DoEvents();
+			System.Drawing.Rectangle r = v.GetRowDisplayRectangle(i, true);
+			MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 2, v.Left + 40, v.Top + r.Top + r.Height / 2, 0);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { e });
+			Application.DoEvents();
+		}
+
+		/// <summary>Opens the drop-down list of a grid cell (key in any case) and chooses the entry holding value.</summary>
+		public static void PickList(UltraGrid grid, UltraGridRow row, string key, string value)
+		{
+			int i;
+			DataGridView v = ViewOf(grid, row, out i);
+			int c = 0;
+			while (!string.Equals(((UltraGridColumn)v.Columns[c].Tag).Key, key, StringComparison.OrdinalIgnoreCase)) c++;
+			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+			v.GetType().GetMethod("OpenList", any).Invoke(v, new object[] { i, c });
+			ToolStripDropDown popup = (ToolStripDropDown)v.GetType().GetField("openPopup", any).GetValue(v);
+			DataGridView list = (DataGridView)((ToolStripControlHost)popup.Items[0]).Control;
+			foreach (DataGridViewRow r in list.Rows)
+				foreach (DataGridViewCell cell in r.Cells)
+					if (Convert.ToString(cell.Value) == value)
+					{
+						list.CurrentCell = r.Cells[0];
+						list.GetType().GetMethod("ProcessDialogKey", any).Invoke(list, new object[] { Keys.Enter });
+						Application.DoEvents();
+						return;
+					}
+			throw new Exception(value + " is not in the list of " + key);
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace AP.Tests
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, cust_code, amount) values ('HQ', 'PV', 'T-RCV1', 'P', 'T-RCV', 400)");
 			frmUtility hub = Utility.Open();
 			object shown = null;
-			Ui.Run(() => Utility.Click(hub, "butCalcVen"), f =>
+			Ui.Run(() => Ui.Click(hub, "butCalcVen"), f =>
 			{
 				if (!(f is RecalculateVendorOutstanding)) return false;
 				foreach (DataGridViewRow row in Ui.Find<DataGridView>(f).Rows)
@@ -43,8 +43,8 @@ namespace AP.Tests
 			{
 				frmUtility hub = Utility.Open();
 				Assert.True(Ui.Find<Button>(hub, "butARBatch").Visible);
-				Utility.Click(hub, "butARBatch");
-				NewBatchForm form = Utility.Opened<NewBatchForm>();
+				Ui.Click(hub, "butARBatch");
+				NewBatchForm form = Ui.Opened<NewBatchForm>();
 				string batch = Ui.Find<TextBox>(form, "txtBatchNo").Text;
 				Ui.Find<TextBox>(form, "txtDescr").Text = "December purchases";
 				Ui.Run(() => Click(form, "Save"));
@@ -64,13 +64,13 @@ namespace AP.Tests
 				"('HQ', 'INV', 'T-DL1', '999', 'T-DLV', 'I', now(), 75, now(), 'admin'), ('HQ', 'CN', 'T-DL2', '999', 'T-DLV', 'C', now(), 20, now(), 'admin')");
 			Db.Exec("insert into APItmC (branch, source, doc_no, line_no, batch_no, vendor, gl_code, amount, del_id) values ('HQ', 'INV', 'T-DL1', 1, '999', 'T-DLV', '5000', 75, now())");
 			frmUtility hub = Utility.Open();
-			Utility.Click(hub, "butDeletedDoc");
-			frmDeletedInvInquiry form = Utility.Opened<frmDeletedInvInquiry>();
-			Ui.Run(() => Utility.Click(form, "PrintButton"));
+			Ui.Click(hub, "butDeletedDoc");
+			frmDeletedInvInquiry form = Ui.Opened<frmDeletedInvInquiry>();
+			Ui.Run(() => Ui.Click(form, "PrintButton"));
 			Assert.Contains("No records found! Please search records before printing.", string.Join("|", Ui.Messages));
 			Assert.Null(APRptMaster.fReport);
 			Ui.Find<TextBox>(form, "txtVendor").Text = "T-DLV";
-			Ui.Run(() => Utility.Click(form, "SearchButton"));
+			Ui.Run(() => Ui.Click(form, "SearchButton"));
 			Assert.Empty(Ui.Messages);
 			DataGridView list = Ui.Find<DataGridView>(Ui.Find<DevExpress.XtraGrid.GridControl>(form, "ugListing"));
 			Assert.Equal(2, list.Rows.Count);
@@ -83,7 +83,7 @@ namespace AP.Tests
 			Assert.Contains("T-DL1 Invoice Deleted Vendor;", shown);
 			Assert.Contains("T-DL2 Credit Note Deleted Vendor;", shown);
 
-			Utility.Click(form, "PrintButton");
+			Ui.Click(form, "PrintButton");
 			Form report = APRptMaster.fReport;
 			Assert.Equal("Cancellation Account Payable Documents", report.Controls.Find("lblTitle", true)[0].Text);
 			Assert.Contains("DateRange = ALL Documents", report.Controls.Find("lblFormulas", true)[0].Text);
@@ -105,7 +105,7 @@ namespace AP.Tests
 				frmUtility hub = Utility.Open();
 				foreach (string button in new[] { "butPosting", "butCalcVen", "butTransMatch", "butAdjustment" })
 				{
-					Ui.Run(() => Utility.Click(hub, button));
+					Ui.Run(() => Ui.Click(hub, button));
 					Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
 				}
 				Assert.Equal(new[] { hub }, hub.MdiParent.MdiChildren);
@@ -133,20 +133,7 @@ namespace AP.Tests
 				foreach (ToolStripItem item in top.DropDownItems)
 					if (item.Text == "U&tilities") utilities = item;
 			utilities.PerformClick();
-			return Opened<frmUtility>();
-		}
-
-		public static void Click(Form form, string button)
-		{
-			Ui.Find<Button>(form, button).PerformClick();
-			Application.DoEvents();
-		}
-
-		public static T Opened<T>() where T : Form
-		{
-			Application.DoEvents();
-			foreach (Form f in Application.OpenForms) if (f is T && f.Visible && !f.IsDisposed) return (T)f;
-			throw new Exception(typeof(T).Name + " is not open");
+			return Ui.Opened<frmUtility>();
 		}
 	}
 }
