@@ -67,6 +67,25 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void ListShowsUnpostedDocumentsFilteredByVendorAndCompletion()
+		{
+			Db.Exec("insert into APHdr (branch, source, doc_no, vendor, doc_date, amount, completed) values " +
+				"('HQ', 'INV', 'L-1', 'T-LIST', now(), 120, true), ('HQ', 'INV', 'L-2', 'T-LIST', now(), 80, false)");
+			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
+			Ui.Find<ComboBox>(list, "cboFillerBy").SelectedIndex = 1;
+			Ui.Find<TextBox>(list, "txtFillter").Text = "T-LIST";
+			Ui.Click(list, "butFilter");
+			Assert.Equal("2", Ui.Find<Label>(list, "lblTtlRec").Text);
+			Assert.Equal("200.00", Ui.Find<Label>(list, "lblTtlAmt").Text);
+			Ui.Find<CheckBox>(list, "chkComplete").Checked = true;
+			Ui.Find<RadioButton>(list, "rbCompleteY").Checked = true;
+			Ui.Click(list, "butFilter");
+			Assert.Equal("1", Ui.Find<Label>(list, "lblTtlRec").Text);
+			Assert.Equal("120.00", Ui.Find<Label>(list, "lblTtlAmt").Text);
+			list.Close();
+		}
+
+		[Fact]
 		public void DocumentOpenedFromTheListIsDeletedAndArchived()
 		{
 			Ui.Invoice("E-DEL1", "V001", 80);
