@@ -83,6 +83,7 @@ namespace AP.Tests
 			Assert.Equal("1", Ui.Find<Label>(list, "lblTtlRec").Text);
 			Assert.Equal("120.00", Ui.Find<Label>(list, "lblTtlAmt").Text);
 			list.Close();
+			Db.Exec("delete from APHdr where vendor = 'T-LIST'");
 		}
 
 		[Fact]

@@ -46,10 +46,10 @@ namespace AP.Tests
 			Assert.Equal("A6-INV1 60 true;A6-INV2 30 true", Db.Value("select string_agg(ref_doc || ' ' || adj_amt || ' ' || posted, ';' order by ref_doc) from AdjItm where doc_no = @p0", doc));
 			Assert.Equal("100|true;30|false", Db.Value("select string_agg(paid_amt || '|' || paid, ';' order by doc_no) from DMAPBoth where vendor = 'V6A'"));
 			Assert.Equal("100|true;30|false", Db.Value("select string_agg(paid_amt || '|' || (full_paid_on is not null), ';' order by doc_no) from HAPHdr where vendor = 'V6A'"));
-			Assert.Equal("2000 -60;2000 -30;5900 90", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from HGLItm where doc_no = @p0", doc));
-			Assert.Equal(90.0, Db.Value("select amount from HGLHdr where doc_no = @p0", doc));
+			Assert.Equal("2000 -60;2000 -30;5900 90", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from HGLItm where source = 'ADJ' and doc_no = @p0", doc));
+			Assert.Equal(90.0, Db.Value("select amount from HGLHdr where source = 'ADJ' and doc_no = @p0", doc));
 			Assert.Equal(discount + 90, Db.Value("select sum(amount) from GLChartSum where gl_code = '5900'"));
-			Assert.Equal("A6-INV1 A -60;A6-INV2 A -30", Db.Value("select string_agg(inv_doc || ' ' || doc_type || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = @p0", doc));
+			Assert.Equal("A6-INV1 A -60;A6-INV2 A -30", Db.Value("select string_agg(inv_doc || ' ' || doc_type || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_source = 'ADJ' and note_doc = @p0", doc));
 
 			Ui.Run(() => Ui.Find<Button>(form, "butLook").PerformClick(), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal("V6A|small balances|False", Ui.Find<TextBox>(form, "txtVen").Text + "|" + Ui.Find<TextBox>(form, "txtRemark").Text + "|" + Ui.Find<Button>(form, "butSave").Enabled);

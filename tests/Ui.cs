@@ -99,7 +99,11 @@ namespace AP.Tests
 		public static T Opened<T>() where T : Form
 		{
 			Application.DoEvents();
-			foreach (Form f in Application.OpenForms) if (f is T && f.Visible && !f.IsDisposed) return (T)f;
+			for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+			{
+				Form f = Application.OpenForms[i];
+				if (f is T && f.Visible && !f.IsDisposed) return (T)f;
+			}
 			throw new Exception(typeof(T).Name + " is not open");
 		}
 

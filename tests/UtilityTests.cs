@@ -133,7 +133,9 @@ namespace AP.Tests
 				foreach (ToolStripItem item in top.DropDownItems)
 					if (item.Text == "U&tilities") utilities = item;
 			utilities.PerformClick();
-			return Ui.Opened<frmUtility>();
+			Application.DoEvents();
+			foreach (Form f in main.MdiChildren) if (f is frmUtility) return (frmUtility)f;
+			throw new Exception("frmUtility is not open");
 		}
 	}
 }
