@@ -32,7 +32,7 @@ namespace AP.Tests
 		public void NewInvoiceFromTheMenuIsSavedFoundAndEdited()
 		{
 			MainForm main = Ui.Open(new MainForm());
-			MenuItem(main, "&Payables", "&Supplier Invoices").PerformClick();
+			Ui.Menu(main, "&Supplier Invoices").PerformClick();
 			Application.DoEvents();
 			frmAPList list = Ui.Opened<frmAPList>();
 			Ui.Click(list, "butNew");
@@ -72,7 +72,7 @@ namespace AP.Tests
 		public void CreditNoteTiedToAnInvoiceLowersItsOutstanding()
 		{
 			Ui.Invoice("C-INV1", "V001", 200);
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
@@ -91,7 +91,7 @@ namespace AP.Tests
 		public void CargoCareJobsAreAttachedSavedAndShownAgain()
 		{
 			Db.Exec("insert into JCOMBINE values ('C-JOB1', '00', '1', '2026-03-01'), ('C-JOB2', '00', '2', '2026-03-02')");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Line(form, "5000", 70);
@@ -116,7 +116,7 @@ namespace AP.Tests
 			Db.Exec("insert into JCOMBINE values ('C-JOB3', '00', '2', '2026-03-03')");
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, trx_date, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'C-RP1', 'P', '999', current_date, current_date, 'R', 'V003', 'MYR', 1, 90, true)");
 			Db.Exec("insert into HCBItmReqPayment values ('HQ', 'PV', 'C-RP1', 1, 'C-JOB3', '5000', 'Haulage', 60), ('HQ', 'PV', 'C-RP1', 2, 'C-JOB3', '5100', 'Handling', 30)");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Tab(form, "request");
 			Ui.Run(() => Ui.Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP1"));
@@ -135,7 +135,7 @@ namespace AP.Tests
 		[Fact]
 		public void OtherJobInfoIsRecordedWithTheInvoice()
 		{
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Line(form, "5000", 45);
@@ -190,7 +190,7 @@ namespace AP.Tests
 			Db.Exec("insert into PRCost (branch, source, doc_no, prod_code, line_no, vendor, curr, rate, unit_price, amount, approved_status, po_source, po_no) values ('HQ', 'PR', 'C-PR1', 'P02', 1, 'V003', 'MYR', 1, 180, 360, 'A', 'PO', 'C-PO1')");
 			Db.Exec("insert into DOHdr values ('HQ', 'V003', 'C-DO1', current_date)");
 			Db.Exec("insert into DOItm (branch, vendor, do_no, line_no, po_source, po_doc, ref_no, prod_code, del_qty, unit_price) values ('HQ', 'V003', 'C-DO1', 1, 'PO', 'C-PO1', 1, 'P02', 2, 180)");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V003";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Run(() => Ui.Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "C-DO1"));
@@ -211,7 +211,7 @@ namespace AP.Tests
 				" values ('HQ', '999', 'CN', 'C-ADJC', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 0, true, 'AP')");
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values" +
 				" ('HQ', 'INV', 'C-ADJ1', 'CN', 'C-ADJC', 'V001', current_date, 1, 'C', -20, false), ('HQ', 'INV', 'C-ADJ1', 'PV', 'C-PAY1', 'V001', current_date, 1, 'P', 100, false)");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-ADJC"));
 			Ui.Tab(form, "orgDoc");
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugOrgDoc");
@@ -235,7 +235,7 @@ namespace AP.Tests
 			Ui.Invoice("C-REF1", "V003", 100);
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, trx_date, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'C-RP2', 'P', '999', current_date, current_date, 'R', 'V003', 'MYR', 1, 40, true)");
 			Db.Exec("insert into HCBItmReqPayment values ('HQ', 'PV', 'C-RP2', 1, '', '5000', 'Haulage', 40)");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Line(form, "5000", 50);
 			Ui.Run(() => Ui.Click(form, "butSave"), f => Ui.Answer(f, "not complete", DialogResult.No));
@@ -264,7 +264,7 @@ namespace AP.Tests
 		public void AJobIsListedOnceAndOneRemovedFromTheListIsNotSaved()
 		{
 			Db.Exec("insert into JCOMBINE values ('C-JOB5', '00', '1', '2026-03-05'), ('C-JOB6', '00', '5', '2026-03-06')");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Line(form, "5000", 20);
@@ -288,7 +288,7 @@ namespace AP.Tests
 		{
 			Ui.Invoice("C-OJ1", "V001", 60);
 			Db.Exec("insert into DMAPJob values ('HQ', 'INV', 'C-OJ1', 'C-JOB7', '00')");
-			frmAPEntries_NewCC form = NewEntry();
+			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "C-OJ1"));
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);
 			Ui.Find<CheckBox>(form, "chkOtherJob").Checked = true;
@@ -303,24 +303,6 @@ namespace AP.Tests
 			form.Close();
 			Assert.Equal(false, Db.Value("select job_related from APHdr where doc_no = 'C-OJ1'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPOtherJob where doc_no = 'C-OJ1'"));
-		}
-
-		// ---- helpers
-
-		static frmAPEntries_NewCC NewEntry()
-		{
-			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
-			Ui.Click(list, "butNew");
-			return Ui.Opened<frmAPEntries_NewCC>();
-		}
-
-
-		static ToolStripMenuItem MenuItem(MainForm main, string menu, string caption)
-		{
-			foreach (ToolStripMenuItem top in main.MainMenuStrip.Items)
-				if (top.Text == menu)
-					foreach (ToolStripItem i in top.DropDownItems) if (i.Text == caption) return (ToolStripMenuItem)i;
-			throw new Exception(caption + " is not on the menu");
 		}
 	}
 }

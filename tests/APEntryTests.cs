@@ -16,7 +16,7 @@ namespace AP.Tests
 		[Fact]
 		public void NewInvoiceWithTwoLinesIsSavedFoundAndEdited()
 		{
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
 			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "C30"));
@@ -50,7 +50,7 @@ namespace AP.Tests
 		public void CreditNoteTiedToAnInvoiceLowersItsOutstanding()
 		{
 			Ui.Invoice("E-INV1", "V001", 200);
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			Ui.Line(form, "5900", 30);
@@ -115,7 +115,7 @@ namespace AP.Tests
 			DefaultAP.APAutoUpdate = true;
 			try
 			{
-				frmAPEntries form = NewEntry();
+				frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 				Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 				Ui.Line(form, "5000", 60);
 				string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
@@ -136,7 +136,7 @@ namespace AP.Tests
 			Db.Exec("insert into PRCost (branch, source, doc_no, prod_code, line_no, vendor, curr, rate, unit_price, amount, approved_status, po_source, po_no) values ('HQ', 'PR', 'E-PR1', 'P01', 1, 'V001', 'MYR', 1, 12.5, 50, 'A', 'PO', 'E-PO1')");
 			Db.Exec("insert into DOHdr values ('HQ', 'V001', 'E-DO1', current_date)");
 			Db.Exec("insert into DOItm (branch, vendor, do_no, line_no, po_source, po_doc, ref_no, prod_code, del_qty, unit_price) values ('HQ', 'V001', 'E-DO1', 1, 'PO', 'E-PO1', 1, 'P01', 4, 12.5)");
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			Ui.Run(() => Ui.Click(form, "btnGetDO"), f => Ui.Pick(f, "do_no", "E-DO1"));
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
@@ -154,7 +154,7 @@ namespace AP.Tests
 			try
 			{
 				Db.Exec("insert into APBatch (branchid, batchno, financeperiod, description, postedyn) values ('HQ', 'E-B1', '202603', 'March batch', 'N')");
-				frmAPEntries form = NewEntry();
+				frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 				Ui.Run(() => Ui.Click(form, "butLookup"), f => Ui.Pick(f, "batchno", "E-B1"));
 				Assert.Equal("March batch", Ui.Find<Label>(form, "lblBatch").Text);
 				Ui.Find<TextBox>(form, "txtVen").Text = "V001";
@@ -179,7 +179,7 @@ namespace AP.Tests
 				" values ('HQ', '999', 'CN', 'E-ADJC', 'V001', 'C', current_date, current_date, current_date, 'MYR', 1, -20, 0, true, 'AP')");
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount, is_open) values" +
 				" ('HQ', 'INV', 'E-ADJ1', 'CN', 'E-ADJC', 'V001', current_date, 1, 'C', -20, false), ('HQ', 'INV', 'E-ADJ1', 'PV', 'E-PAY1', 'V001', current_date, 1, 'P', 100, false)");
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", "E-ADJC"));
 			Ui.Tab(form, "orgDoc");
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugOrgDoc");
@@ -205,7 +205,7 @@ namespace AP.Tests
 		{
 			Db.Exec("update Period set closed = true where branch = 'HQ' and module = 'AP' and year = 2024 and period = 5");
 			Ui.Invoice("E-REF1", "V001", 100);
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Line(form, "5000", 50);
 			Ui.Run(() => Ui.Click(form, "butSave"), f => Ui.Answer(f, "not complete", DialogResult.No));
@@ -234,7 +234,7 @@ namespace AP.Tests
 		[Fact]
 		public void ANumberTakenMeanwhileIsReplacedByTheNextFreeOne()
 		{
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			string taken = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Invoice(taken, "V002", 10);
 			string next = (int.Parse(taken) + 1).ToString("000000");
@@ -251,7 +251,7 @@ namespace AP.Tests
 		public void ANoteMayTieNoMoreThanTheOutstandingAndTyingAllOfItMarksTheInvoicePaid()
 		{
 			Ui.Invoice("E-OUT1", "V001", 50);
-			frmAPEntries form = NewEntry();
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Find<TextBox>(form, "txtSource").Text = "CN";
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 4, 2);
@@ -270,15 +270,6 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			form.Close();
 			Assert.Equal("-50|true|2026-04-02", Db.Value("select note_amt || '|' || paid || '|' || to_char(full_paid_on, 'YYYY-MM-DD') from DMAPBoth where source = 'INV' and doc_no = 'E-OUT1'"));
-		}
-
-		// ---- helpers
-
-		static frmAPEntries NewEntry()
-		{
-			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
-			Ui.Click(list, "butNew");
-			return Ui.Opened<frmAPEntries>();
 		}
 	}
 }

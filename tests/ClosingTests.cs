@@ -18,7 +18,7 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name) values ('HQ', 'T-CLNOGL', 'No account')");
 			Invoice("T-CL'1", "V001", null);
 			Invoice("T-CL2", "T-CLNOGL", null);
-			frmUtility hub = Utility.Open();
+			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butPosting");
 			frmClosing form = Ui.Opened<frmClosing>();
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
@@ -54,7 +54,7 @@ namespace AP.Tests
 			DefaultAP.APPostingMethod = "1";
 			try
 			{
-				frmUtility hub = Utility.Open();
+				frmUtility hub = HubForms.Open();
 				Ui.Click(hub, "butPosting");
 				frmClosingPRByBatch form = Ui.Opened<frmClosingPRByBatch>();
 				UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
@@ -80,7 +80,7 @@ namespace AP.Tests
 			Invoice("T-CLF2", "T-CLF", null, false);
 			Invoice("T-CLF3", "T-CLF", null);
 			Db.Exec("update APHdr set doc_date = doc_date - interval '3 months' where doc_no = 'T-CLF3'");
-			frmUtility hub = Utility.Open();
+			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butPosting");
 			frmClosing form = Ui.Opened<frmClosing>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "T-CLF";
@@ -107,7 +107,7 @@ namespace AP.Tests
 			DefaultAP.APPostingMethod = "1";
 			try
 			{
-				frmUtility hub = Utility.Open();
+				frmUtility hub = HubForms.Open();
 				Ui.Click(hub, "butPosting");
 				frmClosingPRByBatch form = Ui.Opened<frmClosingPRByBatch>();
 				UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");

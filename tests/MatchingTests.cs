@@ -8,66 +8,6 @@ using Xunit;
 
 namespace AP.Tests
 {
-	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
-	public static class HubForms
-	{
-		public static MainForm Main;
-
-		public static frmUtility Open()
-		{
-			Main = new MainForm();
-			Main.Show();
-			ToolStripItem utilities = null;
-			foreach (ToolStripMenuItem top in Main.MainMenuStrip.Items)
-				foreach (ToolStripItem item in top.DropDownItems)
-					if (item.Text == "U&tilities") utilities = item;
-			utilities.PerformClick();
-			Application.DoEvents();
-			return Child<frmUtility>();
-		}
-
-		/// <summary>Presses a button of the hub and returns the form it opened, or null.</summary>
-		public static T Press<T>(frmUtility hub, string button) where T : Form
-		{
-			Ui.Find<Button>(hub, button).PerformClick();
-			Application.DoEvents();
-			return Child<T>();
-		}
-
-		public static T Child<T>() where T : Form
-		{
-			foreach (Form f in Main.MdiChildren) if (f is T && !f.IsDisposed && f.Visible) return (T)f;
-			return null;
-		}
-
-		/// <summary>Ticks or unticks a check box cell with the mouse: CellChange, then the value.</summary>
-		public static void Tick(UltraGrid grid, UltraGridRow row, string column)
-		{
-			Application.DoEvents();
-			foreach (Control c in grid.Controls)
-			{
-				DataGridView v = c as DataGridView;
-				if (v == null) continue;
-				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
-				for (int i = 0; i < v.RowCount; i++)
-					if (rowAt.Invoke(v, new object[] { i }) == row)
-					{
-						v.GetType().GetMethod("Toggle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { i, row.Cells[column].Column });
-						return;
-					}
-			}
-			throw new Exception("row not shown");
-		}
-
-		/// <summary>Sets a user's right to a menu key for the duration of an action.</summary>
-		public static void Denied(string key, Action action)
-		{
-			Db.Exec("update MenuAccess set can_access = 0 where user_id = 'admin' and menu_key = @p0", key);
-			try { action(); }
-			finally { Db.Exec("update MenuAccess set can_access = 1 where user_id = 'admin' and menu_key = @p0", key); }
-		}
-	}
-
 	public class MatchingTests
 	{
 		public MatchingTests() { Db.Open(); }

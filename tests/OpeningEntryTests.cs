@@ -14,7 +14,7 @@ namespace AP.Tests
 		public void OpeningInvoiceIsSavedStraightIntoPostedHistory()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPV', 'Opening Vendor', 'C30', '2000', 'MYR', 100)");
-			frmUtility hub = Utility.Open();
+			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butAPEntry");
 			frmAPEntriesUnClose form = Ui.Opened<frmAPEntriesUnClose>();
 			Assert.Equal("INV", Ui.Find<TextBox>(form, "txtSource").Text);
@@ -45,7 +45,7 @@ namespace AP.Tests
 		public void OpeningEntryWithoutVendorOrInAClosedPeriodIsRefusedAndNothingIsWritten()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPR', 'Refused Vendor', 'C30', '2000', 'MYR', 100)");
-			frmUtility hub = Utility.Open();
+			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butAPEntry");
 			frmAPEntriesUnClose form = Ui.Opened<frmAPEntriesUnClose>();
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
@@ -218,7 +218,7 @@ namespace AP.Tests
 
 		static frmAPEntriesUnClose OpenForm()
 		{
-			Ui.Click(Utility.Open(), "butAPEntry");
+			Ui.Click(HubForms.Open(), "butAPEntry");
 			return Ui.Opened<frmAPEntriesUnClose>();
 		}
 	}

@@ -53,9 +53,7 @@ namespace AP.Tests
 		{
 			NewPR("T-SUMM", "P", false, false, "P01:V001", "P02:V002");
 			MainForm main = Ui.Open(new MainForm());
-			ToolStripMenuItem item = null;
-			foreach (ToolStripMenuItem top in main.MainMenuStrip.Items)
-				foreach (ToolStripItem i in top.DropDownItems) if (i.Text == "Requisition &Summary") item = (ToolStripMenuItem)i;
+			ToolStripItem item = Ui.Menu(main, "Requisition &Summary");
 			Ui.Run(() => item.PerformClick(), f => Ui.Pick(f, "doc_no", "T-SUMM"));
 			frmSumPR sum = (frmSumPR)main.ActiveMdiChild;
 			Assert.Equal("T-SUMM", Ui.Find<TextBox>(sum, "txtDoc").Text);

@@ -12,8 +12,6 @@ namespace AP.Tests
 	{
 		public SingleInvoiceTests() { Db.Open(); }
 
-		static T F<T>(Form f, string name) where T : Control { return Ui.Find<T>(f, name); }
-
 		static SingleEntryInvoice OpenEntry()
 		{
 			bool ok = false;
@@ -32,7 +30,7 @@ namespace AP.Tests
 
 		static DataRowView[] Rows(Form form, string grid)
 		{
-			DataGridView g = Ui.Find<DataGridView>(F<GridControl>(form, grid));
+			DataGridView g = Ui.Find<DataGridView>(Ui.Find<GridControl>(form, grid));
 			DataRowView[] rows = new DataRowView[g.Rows.Count];
 			for (int i = 0; i < rows.Length; i++) rows[i] = (DataRowView)g.Rows[i].DataBoundItem;
 			return rows;
@@ -44,7 +42,7 @@ namespace AP.Tests
 			DataRowView row = Array.Find(Rows(form, "gridListing"), r => r["singleinvno"].ToString() == singleInvNo);
 			row["SELECT"] = true;
 			row.EndEdit();
-			Ui.Run(() => F<SimpleButton>(form, button).PerformClick());
+			Ui.Run(() => Ui.Find<SimpleButton>(form, button).PerformClick());
 		}
 
 		/// <summary>A pending group of one document, as SingleEntryInvoice saves it.</summary>
@@ -59,17 +57,17 @@ namespace AP.Tests
 		public void DocumentsAreSavedAsOneGroupAndListedAsPending()
 		{
 			SingleEntryInvoice form = OpenEntry();
-			F<LookUpEdit>(form, "txtVendor").EditValue = "V001";
-			F<LookUpEdit>(form, "txtDocType").EditValue = "SI";
-			F<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
+			Ui.Find<LookUpEdit>(form, "txtVendor").EditValue = "V001";
+			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			Ui.Find<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
 			foreach (string[] doc in new[] { new[] { "SE8-001", "100" }, new[] { "SE8-002", "50" } })
 			{
-				F<TextEdit>(form, "txtDocNo").Text = doc[0];
-				F<TextEdit>(form, "txtAmount").Text = doc[1];
-				Ui.Run(() => F<SimpleButton>(form, "SaveButton").PerformClick());
+				Ui.Find<TextEdit>(form, "txtDocNo").Text = doc[0];
+				Ui.Find<TextEdit>(form, "txtAmount").Text = doc[1];
+				Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
 				Assert.Empty(Ui.Messages);
 			}
-			Ui.Run(() => F<SimpleButton>(form, "UpdateButton").PerformClick());
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			form.Close();
 
@@ -99,8 +97,8 @@ namespace AP.Tests
 			Assert.DoesNotContain(Rows(form, "gridListing"), r => r["singleinvno"].ToString() == "G8000001");
 
 			Ui.Find<DevExpress.XtraTab.XtraTabControl>(form, "xtraTabControl1").SelectedTabPage = Ui.Find<DevExpress.XtraTab.XtraTabPage>(form, "xtraTabPage2");
-			F<CheckEdit>(form, "chkTrxDate").Checked = true;
-			Ui.Run(() => F<SimpleButton>(form, "FilterButton").PerformClick());
+			Ui.Find<CheckEdit>(form, "chkTrxDate").Checked = true;
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "FilterButton").PerformClick());
 			Assert.Empty(Ui.Messages);
 			Assert.Contains(Rows(form, "gridGeneratedListing"), r => r["singleinvno"].ToString() == "G8000001");
 			form.Close();
@@ -125,14 +123,14 @@ namespace AP.Tests
 		{
 			object before = Db.Value("select count(*) from DMAPSingleInv");
 			SingleEntryInvoice form = OpenEntry();
-			F<LookUpEdit>(form, "txtDocType").EditValue = "SI";
-			F<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
-			Ui.Run(() => F<SimpleButton>(form, "UpdateButton").PerformClick());
+			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			Ui.Find<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Vendor cannot blank."));
 
-			F<LookUpEdit>(form, "txtVendor").EditValue = "V001";
-			F<LookUpEdit>(form, "txtExpensesType").EditValue = "";
-			Ui.Run(() => F<SimpleButton>(form, "UpdateButton").PerformClick());
+			Ui.Find<LookUpEdit>(form, "txtVendor").EditValue = "V001";
+			Ui.Find<LookUpEdit>(form, "txtExpensesType").EditValue = "";
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Expenses Code cannot blank."));
 			Assert.DoesNotContain(Ui.Messages, m => m.Contains("Record saved"));
 			form.Close();

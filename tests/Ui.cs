@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using Infragistics.Win.UltraWinGrid;
+using ra.ce.common;
+using ra.ce.fin.ap;
 
 namespace AP.Tests
 {
@@ -86,6 +88,22 @@ namespace AP.Tests
 			form.Show();
 			Application.DoEvents();
 			return form;
+		}
+
+		/// <summary>The item of the main window's menus with the caption.</summary>
+		public static ToolStripItem Menu(Form main, string caption)
+		{
+			foreach (ToolStripMenuItem top in main.MainMenuStrip.Items)
+				foreach (ToolStripItem item in top.DropDownItems) if (item.Text == caption) return item;
+			throw new Exception(caption + " is not on the menu");
+		}
+
+		/// <summary>A new document from the supplier invoice list, in the entry form T that its New opens.</summary>
+		public static T NewEntry<T>() where T : Form
+		{
+			frmAPList list = Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
+			Click(list, "butNew");
+			return Opened<T>();
 		}
 
 		/// <summary>Presses a button of the form by its field name.</summary>
@@ -240,6 +258,61 @@ namespace AP.Tests
 						return;
 					}
 			throw new Exception(value + " is not in the list of " + key);
+		}
+	}
+
+	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
+	public static class HubForms
+	{
+		public static MainForm Main;
+
+		public static frmUtility Open()
+		{
+			Main = Ui.Open(new MainForm());
+			Ui.Menu(Main, "U&tilities").PerformClick();
+			Application.DoEvents();
+			return Child<frmUtility>();
+		}
+
+		/// <summary>Presses a button of the hub and returns the form it opened, or null.</summary>
+		public static T Press<T>(frmUtility hub, string button) where T : Form
+		{
+			Ui.Find<Button>(hub, button).PerformClick();
+			Application.DoEvents();
+			return Child<T>();
+		}
+
+		public static T Child<T>() where T : Form
+		{
+			foreach (Form f in Main.MdiChildren) if (f is T && !f.IsDisposed && f.Visible) return (T)f;
+			return null;
+		}
+
+		/// <summary>Ticks or unticks a check box cell with the mouse: CellChange, then the value.</summary>
+		public static void Tick(UltraGrid grid, UltraGridRow row, string column)
+		{
+			Application.DoEvents();
+			foreach (Control c in grid.Controls)
+			{
+				DataGridView v = c as DataGridView;
+				if (v == null) continue;
+				MethodInfo rowAt = v.GetType().GetMethod("RowAt", BindingFlags.NonPublic | BindingFlags.Instance);
+				for (int i = 0; i < v.RowCount; i++)
+					if (rowAt.Invoke(v, new object[] { i }) == row)
+					{
+						v.GetType().GetMethod("Toggle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { i, row.Cells[column].Column });
+						return;
+					}
+			}
+			throw new Exception("row not shown");
+		}
+
+		/// <summary>Sets a user's right to a menu key for the duration of an action.</summary>
+		public static void Denied(string key, Action action)
+		{
+			Db.Exec("update MenuAccess set can_access = 0 where user_id = 'admin' and menu_key = @p0", key);
+			try { action(); }
+			finally { Db.Exec("update MenuAccess set can_access = 1 where user_id = 'admin' and menu_key = @p0", key); }
 		}
 	}
 }

@@ -20,7 +20,7 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, total_out) values ('HQ', 'T-RCV', 'Recalc Vendor', '2000', 99)");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, vendor, amount) values ('HQ', 'INV', 'T-RCV1', 'T-RCV', 1500), ('HQ', 'INV', 'T-RCV2', 'T-RCV', 250)");
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, cust_code, amount) values ('HQ', 'PV', 'T-RCV1', 'P', 'T-RCV', 400)");
-			frmUtility hub = Utility.Open();
+			frmUtility hub = HubForms.Open();
 			object shown = null;
 			Ui.Run(() => Ui.Click(hub, "butCalcVen"), f =>
 			{
@@ -41,7 +41,7 @@ namespace AP.Tests
 			DefaultAP.APPostingMethod = "1";
 			try
 			{
-				frmUtility hub = Utility.Open();
+				frmUtility hub = HubForms.Open();
 				Assert.True(Ui.Find<Button>(hub, "butARBatch").Visible);
 				Ui.Click(hub, "butARBatch");
 				NewBatchForm form = Ui.Opened<NewBatchForm>();
@@ -63,7 +63,7 @@ namespace AP.Tests
 			Db.Exec("insert into APHdrC (branch, source, doc_no, batch_no, vendor, doc_type, doc_date, amount, del_id, del_by) values " +
 				"('HQ', 'INV', 'T-DL1', '999', 'T-DLV', 'I', now(), 75, now(), 'admin'), ('HQ', 'CN', 'T-DL2', '999', 'T-DLV', 'C', now(), 20, now(), 'admin')");
 			Db.Exec("insert into APItmC (branch, source, doc_no, line_no, batch_no, vendor, gl_code, amount, del_id) values ('HQ', 'INV', 'T-DL1', 1, '999', 'T-DLV', '5000', 75, now())");
-			frmUtility hub = Utility.Open();
+			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butDeletedDoc");
 			frmDeletedInvInquiry form = Ui.Opened<frmDeletedInvInquiry>();
 			Ui.Run(() => Ui.Click(form, "PrintButton"));
@@ -102,7 +102,7 @@ namespace AP.Tests
 			Profile.pUser = "T-DENY";
 			try
 			{
-				frmUtility hub = Utility.Open();
+				frmUtility hub = HubForms.Open();
 				foreach (string button in new[] { "butPosting", "butCalcVen", "butTransMatch", "butAdjustment" })
 				{
 					Ui.Run(() => Ui.Click(hub, button));
@@ -119,23 +119,6 @@ namespace AP.Tests
 		{
 			foreach (Control c in form.Controls) if (c is Button && c.Text == caption) ((Button)c).PerformClick();
 			Application.DoEvents();
-		}
-	}
-
-	/// <summary>The AP utilities hub opened from the main window's menu, as the program opens it.</summary>
-	public static class Utility
-	{
-		public static frmUtility Open()
-		{
-			MainForm main = Ui.Open(new MainForm());
-			ToolStripItem utilities = null;
-			foreach (ToolStripMenuItem top in main.MainMenuStrip.Items)
-				foreach (ToolStripItem item in top.DropDownItems)
-					if (item.Text == "U&tilities") utilities = item;
-			utilities.PerformClick();
-			Application.DoEvents();
-			foreach (Form f in main.MdiChildren) if (f is frmUtility) return (frmUtility)f;
-			throw new Exception("frmUtility is not open");
 		}
 	}
 }
