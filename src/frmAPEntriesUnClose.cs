@@ -359,9 +359,10 @@ namespace ra.ce.fin.ap
             this.butDelOrgDoc.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.butDelOrgDoc.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butDelOrgDoc.Image = ((System.Drawing.Bitmap)(resources.GetObject("butDelOrgDoc.Image")));
-            this.butDelOrgDoc.Location = new System.Drawing.Point(608, 34);
+            this.butDelOrgDoc.Location = new System.Drawing.Point(602, 34);
             this.butDelOrgDoc.Name = "butDelOrgDoc";
-            this.butDelOrgDoc.Size = new System.Drawing.Size(24, 20);
+            this.butDelOrgDoc.Size = new System.Drawing.Size(48, 24);
+            this.butDelOrgDoc.Text = "Remove";
             this.butDelOrgDoc.TabIndex = 6;
             this.butDelOrgDoc.Click += new System.EventHandler(this.butDelOrgDoc_Click);
             // 
@@ -370,9 +371,10 @@ namespace ra.ce.fin.ap
             this.butNewOrgDoc.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
             this.butNewOrgDoc.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.butNewOrgDoc.Image = ((System.Drawing.Bitmap)(resources.GetObject("butNewOrgDoc.Image")));
-            this.butNewOrgDoc.Location = new System.Drawing.Point(608, 8);
+            this.butNewOrgDoc.Location = new System.Drawing.Point(602, 8);
             this.butNewOrgDoc.Name = "butNewOrgDoc";
-            this.butNewOrgDoc.Size = new System.Drawing.Size(24, 20);
+            this.butNewOrgDoc.Size = new System.Drawing.Size(48, 24);
+            this.butNewOrgDoc.Text = "Add";
             this.butNewOrgDoc.TabIndex = 5;
             this.butNewOrgDoc.Click += new System.EventHandler(this.butNewOrgDoc_Click);
             // 
@@ -855,6 +857,7 @@ namespace ra.ce.fin.ap
             this.butInsert.Location = new System.Drawing.Point(8, 48);
             this.butInsert.Name = "butInsert";
             this.butInsert.Size = new System.Drawing.Size(48, 40);
+            this.butInsert.Text = "Insert";
             this.butInsert.TabIndex = 68;
             this.butInsert.Click += new System.EventHandler(this.butInsert_Click);
             // 

@@ -26,7 +26,7 @@ namespace AP.Tests
 			Ui.PickList(grid, grid.Rows[0], "Gl_Code", "5000");
 			grid.Rows[0].Cells["amount"].Value = 400;
 			Ui.Click(form, "butNew2");
-			Ui.PickList(grid, grid.Rows[1], "Gl_Code", "5100");
+			Ui.PickList(grid, grid.Rows[1], "Gl_Code", "5100", true);
 			grid.Rows[1].Cells["amount"].Value = 50;
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Are you sure you want to save, once saved data is not allow to edit?", Ui.Messages[0]);

@@ -26,7 +26,7 @@ namespace AP.Tests
 			grid.Rows[0].Cells["qty"].Value = 5;
 			Ui.Click(form, "butAdd");
 			Ui.PickList(grid, grid.Rows[1], "prod_code", "P02");
-			Ui.PickList(grid, grid.Rows[1], "vendor", "V001");
+			Ui.PickList(grid, grid.Rows[1], "vendor", "V001", true);
 			Ui.Run(() => Ui.Click(form, "butSave"));
 
 			Assert.Equal("admin|ACC|P|U|office stock", Db.Value("select request_by || '|' || dept || '|' || approved_status || '|' || condition || '|' || remark from PRHdr where source = 'PR' and doc_no = @p0", doc));
@@ -68,7 +68,7 @@ namespace AP.Tests
 			frmApproval form = Ui.Open(new frmApproval());
 			UltraGridRow row = Ui.Row(Ui.Find<UltraGrid>(form, "ugIncom"), "T-APP1");
 			row.Cells["approved_remark"].Value = "ok, buy";
-			row.Cells["approved_status"].Value = "A";
+			Ui.PickList(Ui.Find<UltraGrid>(form, "ugIncom"), row, "approved_status", "Approve");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Purchase Requisition(s) successfully Approved", string.Join("|", Ui.Messages));
 			Assert.Equal("A|admin|ok, buy", Db.Value("select approved_status || '|' || approved_by || '|' || approved_remark from PRHdr where doc_no = 'T-APP1'"));

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.ap;
+using Xunit;
 
 namespace AP.Tests
 {
@@ -237,27 +239,47 @@ namespace AP.Tests
 			Application.DoEvents();
 		}
 
-		/// <summary>Opens the drop-down list of a grid cell (key in any case) and chooses the entry holding value.</summary>
-		public static void PickList(UltraGrid grid, UltraGridRow row, string key, string value)
+		/// <summary>Opens the drop-down list of a grid cell (key in any case) by a click on its button and picks the entry
+		/// holding value: by a mouse click on it, or byKeys, by Up/Down and Enter sent to the open drop-down as Mono's
+		/// message loop sends keys to it. The drop-down must then have let go of the keyboard, or the next click fails.</summary>
+		public static void PickList(UltraGrid grid, UltraGridRow row, string key, string value, bool byKeys = false)
 		{
 			int i;
 			DataGridView v = ViewOf(grid, row, out i);
 			int c = 0;
 			while (!string.Equals(((UltraGridColumn)v.Columns[c].Tag).Key, key, StringComparison.OrdinalIgnoreCase)) c++;
 			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
-			v.GetType().GetMethod("OpenList", any).Invoke(v, new object[] { i, c });
+			v.CurrentCell = v.Rows[i].Cells[c];
+			typeof(DataGridView).GetMethod("OnCellMouseClick", any).Invoke(v, new object[] { new DataGridViewCellMouseEventArgs(c, i, v.Columns[c].Width - 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
 			ToolStripDropDown popup = (ToolStripDropDown)v.GetType().GetField("openPopup", any).GetValue(v);
-			DataGridView list = (DataGridView)((ToolStripControlHost)popup.Items[0]).Control;
-			foreach (DataGridViewRow r in list.Rows)
-				foreach (DataGridViewCell cell in r.Cells)
-					if (Convert.ToString(cell.Value) == value)
-					{
-						list.CurrentCell = r.Cells[0];
-						list.GetType().GetMethod("ProcessDialogKey", any).Invoke(list, new object[] { Keys.Enter });
-						Application.DoEvents();
-						return;
-					}
-			throw new Exception(value + " is not in the list of " + key);
+			Control list = ((ToolStripControlHost)popup.Items[0]).Control;
+			ListBox box = list as ListBox;
+			DataGridView rows = list as DataGridView;
+			int count = box != null ? box.Items.Count : rows.RowCount, at = 0;
+			Func<int, bool> holds = n => box != null ? box.Items[n].ToString() == value : rows.Rows[n].Cells.Cast<DataGridViewCell>().Any(x => Convert.ToString(x.Value) == value);
+			while (at < count && !holds(at)) at++;
+			if (at == count) throw new Exception(value + " is not in the list of " + key);
+			if (byKeys)
+			{
+				int n = box != null ? box.SelectedIndex : rows.CurrentCell == null ? -1 : rows.CurrentCell.RowIndex;
+				for (; n != at; n += at > n ? 1 : -1) Key(popup, at > n ? Keys.Down : Keys.Up);
+				Key(popup, Keys.Enter);
+			}
+			else
+			{
+				System.Drawing.Rectangle r = box != null ? box.GetItemRectangle(at) : rows.GetCellDisplayRectangle(0, at, false);
+				MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, r.X + 5, r.Y + r.Height / 2, 0);
+				foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+					typeof(Control).GetMethod(m, any).Invoke(list, new object[] { e });
+			}
+			Application.DoEvents();
+			Assert.Null(typeof(Application).GetProperty("KeyboardCapture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+		}
+
+		static void Key(Control c, Keys k)
+		{
+			Message m = Message.Create(c.Handle, 0x100, (IntPtr)(int)k, IntPtr.Zero);
+			c.PreProcessControlMessage(ref m);
 		}
 	}
 

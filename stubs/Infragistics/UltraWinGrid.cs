@@ -12,6 +12,7 @@ using System.Data;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinMaskedEdit;
 
@@ -1187,6 +1188,22 @@ namespace Infragistics.Win.UltraWinGrid
         }
     }
 
+    /// <summary>The drop-down of a cell's list. Mono sends the keys to an open drop-down, which hands Up, Down and Enter
+    /// to its list; it lets go of the keyboard when dismissed (as by Escape), not on a plain Close.</summary>
+    internal sealed class ListPopup : ToolStripDropDown
+    {
+        internal Action<Keys> ListKey;
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData != Keys.Up && keyData != Keys.Down && keyData != Keys.Enter) return base.ProcessDialogKey(keyData);
+            ListKey(keyData);
+            return true;
+        }
+
+        internal void Dismiss() { if (Visible) base.ProcessDialogKey(Keys.Escape); }
+    }
+
     /// <summary>Shows one band's rows (a list of UltraGridRow) in a virtual-mode DataGridView and turns clicks and
     /// edits into the grid's cell updates and events. In list mode it is the pick list of an UltraDropDown.</summary>
     internal sealed class BandView : DataGridView
@@ -1200,7 +1217,7 @@ namespace Infragistics.Win.UltraWinGrid
         bool template, loading;
         TextBox editor;
         Font bold;
-        ToolStripDropDown openPopup;
+        ListPopup openPopup;
 
         internal BandView(UltraGridBase owner, bool listMode)
         {
@@ -1212,6 +1229,7 @@ namespace Infragistics.Win.UltraWinGrid
             AllowUserToResizeRows = false;
             RowHeadersWidth = 24;
             BackgroundColor = SystemColors.Window;
+            HorizontalScrollBar.Scroll += ScrolledToEnd;
             if (listMode)
             {
                 ReadOnly = true;
@@ -1474,12 +1492,13 @@ namespace Infragistics.Win.UltraWinGrid
             finally { owner.busy--; }
             if (ce.Cancel) return;
             ClosePopup();
-            var popup = new ToolStripDropDown { Padding = Padding.Empty, AutoClose = true };
+            var popup = new ListPopup { Padding = Padding.Empty, AutoClose = true, Font = Font };
             Control list;
             var rect = GetCellDisplayRectangle(c, r, false);
-            Action<object, UltraGridRow> pick = (value, ddRow) =>
+            // The pick runs after the list's own mouse or key handling, which must not find the list closed and disposed.
+            Action<object, UltraGridRow> pick = (value, ddRow) => BeginInvoke((Action)(() =>
             {
-                popup.Close();
+                popup.Dismiss();
                 owner.busy++;
                 try
                 {
@@ -1491,18 +1510,22 @@ namespace Infragistics.Win.UltraWinGrid
                 catch (Exception ex) { ShowError(ex); }
                 finally { owner.busy--; }
                 Invalidate();
-            };
+            }));
             var vl = col.ValueList as ValueList;
             var ddl = col.ValueList as UltraDropDown;
             if (vl != null)
             {
                 var items = vl.ValueListItems.list;
-                var lb = new ListBox { IntegralHeight = false, BorderStyle = BorderStyle.FixedSingle };
+                var lb = new ListBox { IntegralHeight = false, BorderStyle = BorderStyle.FixedSingle, Font = Font };
                 foreach (var it in items) lb.Items.Add(it.DisplayText);
                 lb.Size = new Size(Math.Max(rect.Width, 120), Math.Min(240, items.Count * lb.ItemHeight + 6));
                 lb.SelectedIndex = items.FindIndex(it => string.Equals(it.DisplayText, cell.Text, StringComparison.OrdinalIgnoreCase));
                 lb.MouseClick += delegate { if (lb.SelectedIndex >= 0) pick(items[lb.SelectedIndex].DataValue, null); };
-                lb.KeyDown += (s, ke) => { if (ke.KeyCode == Keys.Enter && lb.SelectedIndex >= 0) pick(items[lb.SelectedIndex].DataValue, null); };
+                popup.ListKey = k =>
+                {
+                    if (k != Keys.Enter) lb.SelectedIndex = Math.Max(0, Math.Min(lb.Items.Count - 1, lb.SelectedIndex + (k == Keys.Down ? 1 : -1)));
+                    else if (lb.SelectedIndex >= 0) pick(items[lb.SelectedIndex].DataValue, null);
+                };
                 list = lb;
             }
             else if (ddl != null)
@@ -1516,6 +1539,7 @@ namespace Infragistics.Win.UltraWinGrid
                 lv.Size = new Size(Math.Max(rect.Width, Math.Min(w, 640)), Math.Min(260, ddRows.Count * lv.RowTemplate.Height + lv.ColumnHeadersHeight + 6));
                 var vc = ddl.Member(ddl.ValueMember);
                 lv.Picked = x => pick(vc == null ? null : x.GetValue(vc), x);
+                popup.ListKey = k => { if (k == Keys.Enter) lv.ProcessDialogKey(k); else lv.ProcessDataGridViewKey(new KeyEventArgs(k)); };
                 int at = vc == null ? -1 : ddRows.FindIndex(x => Equals(x.GetValue(vc), cell.Value));
                 if (at >= 0 && lv.ColumnCount > 0) try { lv.CurrentCell = lv.Rows[at].Cells[0]; } catch (InvalidOperationException) { }
                 list = lv;
@@ -1523,10 +1547,22 @@ namespace Infragistics.Win.UltraWinGrid
             else return;
             var host = new ToolStripControlHost(list) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = list.Size };
             popup.Items.Add(host);
-            popup.Closed += delegate { if (openPopup == popup) openPopup = null; popup.Dispose(); };
             openPopup = popup;
             popup.Show(this, new Point(rect.Left, rect.Bottom));
             list.Focus();
+        }
+
+        /// <summary>Mono's grid shows the columns from the one holding the scroll bar's value, and the bar ends up to a
+        /// column short: at its end, the columns shown start from the first one from which the rest fit.</summary>
+        void ScrolledToEnd(object sender, ScrollEventArgs e)
+        {
+            var bar = HorizontalScrollBar;
+            if (e.NewValue < bar.Maximum - bar.LargeChange + 1) return;
+            int room = ClientSize.Width - RowHeadersWidth - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0), first = ColumnCount;
+            while (first > 0 && room >= Columns[first - 1].Width) room -= Columns[--first].Width;
+            var field = typeof(DataGridView).GetField("first_col_index", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (field != null) field.SetValue(this, first);
+            Invalidate();
         }
 
         protected override void OnCurrentCellChanged(EventArgs e)
@@ -1540,6 +1576,8 @@ namespace Infragistics.Win.UltraWinGrid
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
+            // After a dialog the form may still name this view its active control without its having the focus.
+            if (!Focused) Focus();
             if (listMode) return;
             var h = HitTest(e.X, e.Y);
             if (h.RowIndex >= 0 && (h.Type == DataGridViewHitTestType.Cell || h.Type == DataGridViewHitTestType.RowHeader))
@@ -1594,7 +1632,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             var p = openPopup;
             openPopup = null;
-            if (p != null && !p.IsDisposed) { p.Close(); p.Dispose(); }
+            if (p != null && !p.IsDisposed) { p.Dismiss(); p.Dispose(); }
         }
 
         protected override void Dispose(bool disposing)

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
@@ -20,7 +21,9 @@ namespace ra.ce.common
 			btn.ImageIndex = imageIndex;
 			btn.ImageAlign = ContentAlignment.TopCenter;
 			btn.TextAlign = ContentAlignment.BottomCenter;
-			// The images are blank placeholders, so an image-only button is captioned from its name.
+			// The images are blank placeholders, so an image-only button is captioned from its name; a small one, a lookup,
+			// as "..." on a face big enough for Mono to draw it.
+			if (btn.Text == "" && btn.Width < 30) { btn.Text = "..."; btn.Size = new Size(Math.Max(btn.Width, 22), Math.Max(btn.Height, 22)); }
 			if (btn.Text == "") btn.Text = System.Text.RegularExpressions.Regex.Replace(btn.Name, "^(but|btn|Button)", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 		}
 

@@ -79,6 +79,7 @@ namespace ra.ce.common
 				col.DataPropertyName = dt.Columns.Contains(c.Field) ? dt.Columns[c.Field].ColumnName : c.Field;
 				col.HeaderText = c.Caption;
 				col.Width = c.Width > 0 ? c.Width : 100;
+				col.FillWeight = col.Width;
 				col.Visible = c.Visible;
 				if (!string.IsNullOrEmpty(c.Format)) col.DefaultCellStyle.Format = c.Format;
 				grid.Columns.Add(col);
@@ -126,6 +127,7 @@ namespace ra.ce.common
 			this.title = title;
 			this.dt = dt;
 			this.filter = filter;
+			grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;  // the widths are shares of the list's width
 			string[] f = fields.Split(','), c = captions.Split(','), w = widths.Split(','), m = formats.Split(',');
 			for (int i = 0; i < f.Length; i++)
 				colList.Add(f[i].Trim(), i < c.Length ? c[i] : f[i], i < w.Length ? ConvertUtil.ConvertStrToInt(w[i]) : 100, i < m.Length ? m[i] : "", true, "");
