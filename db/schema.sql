@@ -9,6 +9,8 @@ create or replace function bool_ne_int(boolean, integer) returns boolean
   language sql immutable as 'select $1 <> ($2 <> 0)';
 create or replace function text_concat(text, text) returns text
   language sql immutable as 'select $1 || $2';
+create or replace function floor(text) returns numeric
+  language sql immutable as 'select floor($1::numeric)';
 create operator = (leftarg = boolean, rightarg = integer, function = bool_eq_int);
 create operator <> (leftarg = boolean, rightarg = integer, function = bool_ne_int);
 create operator + (leftarg = text, rightarg = text, function = text_concat);

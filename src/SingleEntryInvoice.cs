@@ -2296,7 +2296,7 @@ namespace ra.ce.fin.ap
 			sSQL = "Select * From " + TableName.DMAPSingleInv 
 				+" where branch='" + Profile.pBranch + "'" 
 				+"  AND SingleInvNo like '" + nowYear + nowMonth +"%' "
-				+" Order by floor(cast(SingleInvNo as numeric)) DESC ";	
+				+" Order by floor(SingleInvNo) DESC ";	
 
 			// The result goes into its own "SingleInvoiceNew" table so the DMAPSingleInv table
 			// bound to its adapter is left untouched. On failure an empty number is returned and

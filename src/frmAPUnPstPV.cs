@@ -924,8 +924,8 @@ namespace ra.ce.fin.ap
 				}
 			}
 
-			sql = "Select a.SOURCE,a.BRANCH,a.DOC_NO,a.TRX_DATE,a.DOC_DATE,a.vendor,t.NAME, a.CURRENCY,a.RATE, a.AMOUNT, " +
-				  "case a.DOC_TYPE when 'I' then 'Supplier Invoice'  when 'C' then 'Credit Note'  when 'D' then 'Debit Note'  else  'Payment' end AS DOC_TYPE" +
+			sql = "Select a.SOURCE,a.BRANCH,a.DOC_NO,a.TRX_DATE,a.DOC_DATE,a.vendor,t.NAME, a.CURRENCY,a.RATE, a.AMOUNT, DOC_TYPE =" +
+				  "case a.DOC_TYPE when 'I' then 'Supplier Invoice'  when 'C' then 'Credit Note'  when 'D' then 'Debit Note'  else  'Payment' end" +
 				  " from DMAPBOTH a" +
 				  " left outer join vendor t" +
 				  " on  t.branch = a.branch and t.code = a.vendor " +

@@ -189,11 +189,11 @@ namespace ra.ce.fin.ap
 
             // load header
             sql1 = "Select A.*,  " +
-                            "case A.doc_type " +
+                            "DocType =case A.doc_type " +
                             "when 'I' then 'Invoice' " +
                             " when 'C' then 'Credit Note' " +
                             " when 'D' then 'Debit Note' " +
-                            " else  '' end as DocType, " +
+                            " else  '' end, " +
                             "T.name as vend_name " +
                  " from APHdrC A " +
                  " left outer join Vendor T " +

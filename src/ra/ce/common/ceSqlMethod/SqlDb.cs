@@ -11,8 +11,8 @@ namespace ra.ce.common.ceSqlMethod
 {
 	/// <summary>
 	/// One database named in App.config's connectionStrings: one open connection, at most one open
-	/// transaction, and the last error text. Queries written for SQL Server get "top N" and
-	/// "[name]" rewritten before they are sent.
+	/// transaction, and the last error text. Queries written for SQL Server get "top N",
+	/// "[name]" and a select list's "name = case ... end" rewritten before they are sent.
 	/// </summary>
 	public class SqlDb
 	{
@@ -41,6 +41,7 @@ namespace ra.ce.common.ceSqlMethod
 			Match top = Regex.Match(sql, @"^\s*select\s+top\s+(\d+)\s+", RegexOptions.IgnoreCase);
 			if (top.Success)
 				sql = "Select " + sql.Substring(top.Length).TrimEnd().TrimEnd(';') + " limit " + top.Groups[1].Value;
+			sql = Regex.Replace(sql, @"^(\s*select\s[^=]*?,\s*)(\w+)\s*=\s*(case\s.*?\send)\b", "$1$3 as $2", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			return Regex.Replace(sql, @"\[(\w+)\]", "$1");
 		}
 
