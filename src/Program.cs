@@ -37,11 +37,11 @@ namespace ra.ce.fin.ap
 			Profile.pUser = ConfigurationManager.AppSettings["User"];
 			Profile.pBranch = ConfigurationManager.AppSettings["Branch"];
 			DataSet ds = new DataSet();
-			if (!sqlMaster.OpenTable("user_login", "select * from user_login where user_id = '" + Profile.pUser.Replace("'", "''") + "'", ref ds))
+			if (!sqlMaster.OpenTable("user_login", "select * from user_login where user_id = @p0", ref ds, Profile.pUser))
 				throw new Exception(sqlMaster.GetErrorMsg);
 			if (ds.Tables["user_login"].Rows.Count == 0) throw new Exception("Unknown user " + Profile.pUser);
 			Profile.pUserName = ds.Tables["user_login"].Rows[0]["name"].ToString();
-			if (!sqlFinance.OpenTable("DefValueSetting", "select * from DefValueSetting where branch = '" + Profile.pBranch.Replace("'", "''") + "'", ref ds))
+			if (!sqlFinance.OpenTable("DefValueSetting", "select * from DefValueSetting where branch = @p0", ref ds, Profile.pBranch))
 				throw new Exception(sqlFinance.GetErrorMsg);
 			Func<string, string> s = key =>
 			{

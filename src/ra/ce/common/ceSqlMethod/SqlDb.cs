@@ -48,18 +48,21 @@ namespace ra.ce.common.ceSqlMethod
 		/// <summary>An adapter that saves DataSet tables into the database table named.</summary>
 		public DbDataAdapter Adapter(string table) { return new TableAdapter(this, table); }
 
-		public NpgsqlCommand Command(string sql)
+		/// <summary>A command of the query; values, if any, are its parameters @p0, @p1, ...</summary>
+		public NpgsqlCommand Command(string sql, params object[] values)
 		{
-			return new NpgsqlCommand(Rewrite(sql), Connection, trans);
+			NpgsqlCommand cmd = new NpgsqlCommand(Rewrite(sql), Connection, trans);
+			for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("p" + i, values[i]);
+			return cmd;
 		}
 
-		public bool Fill(string table, string sql, ref DataSet ds, ref DbDataAdapter ad, bool append)
+		public bool Fill(string table, string sql, ref DataSet ds, ref DbDataAdapter ad, bool append, params object[] values)
 		{
 			try
 			{
 				if (ds == null) ds = new DataSet();
 				if (ad == null) ad = new TableAdapter(this, null);
-				ad.SelectCommand = Command(sql);
+				ad.SelectCommand = Command(sql, values);
 				if (!append && ds.Tables.Contains(table)) ds.Tables[table].Clear();
 				ad.Fill(ds, table);
 				return true;

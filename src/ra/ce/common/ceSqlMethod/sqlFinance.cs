@@ -15,21 +15,21 @@ namespace ra.ce.common.ceSqlMethod
 		public static string GetErrorMsg { get { return Db.ErrorMsg; } }
 		public static DbTransaction GetTransaction { get { return Db.Transaction; } }
 
-		public static bool OpenTable(string table, string sql, ref DataSet ds)
+		public static bool OpenTable(string table, string sql, ref DataSet ds, params object[] values)
 		{
 			DbDataAdapter ad = null;
-			return Db.Fill(table, sql, ref ds, ref ad, false);
+			return Db.Fill(table, sql, ref ds, ref ad, false, values);
 		}
 
-		public static bool OpenTable(string table, string sql, ref DataSet ds, ref DbDataAdapter ad)
+		public static bool OpenTable(string table, string sql, ref DataSet ds, ref DbDataAdapter ad, params object[] values)
 		{
-			return Db.Fill(table, sql, ref ds, ref ad, false);
+			return Db.Fill(table, sql, ref ds, ref ad, false, values);
 		}
 
-		public static bool OpenTableAppend(string table, string sql, ref DataSet ds)
+		public static bool OpenTableAppend(string table, string sql, ref DataSet ds, params object[] values)
 		{
 			DbDataAdapter ad = null;
-			return Db.Fill(table, sql, ref ds, ref ad, true);
+			return Db.Fill(table, sql, ref ds, ref ad, true, values);
 		}
 
 		public static bool OpenTableAppend(string table, string sql, ref DataSet ds, ref DbDataAdapter ad)
@@ -98,10 +98,10 @@ namespace ra.ce.common.ceSqlMethod
 		public static readonly SqlDb Db = new SqlDb("sqlMaster");
 		public static string GetErrorMsg { get { return Db.ErrorMsg; } }
 
-		public static bool OpenTable(string table, string sql, ref DataSet ds)
+		public static bool OpenTable(string table, string sql, ref DataSet ds, params object[] values)
 		{
 			DbDataAdapter ad = null;
-			return Db.Fill(table, sql, ref ds, ref ad, false);
+			return Db.Fill(table, sql, ref ds, ref ad, false, values);
 		}
 
 		public static bool OpenTable(string table, string sql, ref DataSet ds, ref DbDataAdapter ad)

@@ -26,27 +26,25 @@ namespace ra.ce.fin.finMasterLib
 	{
 		public static string errMsg = "";
 
-		private static bool Open(string table, string sql, ref DbDataAdapter ad)
+		private static bool Open(string table, string sql, ref DbDataAdapter ad, params object[] values)
 		{
-			if (sqlFinance.OpenTable(table, sql, ref MasterAdapter.ds, ref ad)) return true;
+			if (sqlFinance.OpenTable(table, sql, ref MasterAdapter.ds, ref ad, values)) return true;
 			errMsg = sqlFinance.GetErrorMsg;
 			return false;
 		}
 
-		private static bool Open(string table, string sql)
+		private static bool Open(string table, string sql, params object[] values)
 		{
 			DbDataAdapter ad = null;
-			return Open(table, sql, ref ad);
+			return Open(table, sql, ref ad, values);
 		}
 
-		private static string Q(string s) { return "'" + (s ?? "").Replace("'", "''") + "'"; }
-
-		public static bool Chart(string branch) { return Open(MasterTBName.Chart, "select * from Chart where branch = " + Q(branch) + " order by code"); }
+		public static bool Chart(string branch) { return Open(MasterTBName.Chart, "select * from Chart where branch = @p0 order by code", branch); }
 
 		public static bool ChartDetail(string branch, string module)
 		{
-			return Open(MasterTBName.ChartDetail, "select d.*, c.descr from ChartDetail d join Chart c on c.branch = d.branch and c.code = d.code where d.branch = " +
-				Q(branch) + " and d.module = " + Q(module) + " order by d.code");
+			return Open(MasterTBName.ChartDetail, "select d.*, c.descr from ChartDetail d join Chart c on c.branch = d.branch and c.code = d.code where d.branch = @p0 " +
+				"and d.module = @p1 order by d.code", branch, module);
 		}
 
 		public static bool Currency() { return Open(MasterTBName.Currency, "select * from Currency order by code"); }
@@ -55,28 +53,28 @@ namespace ra.ce.fin.finMasterLib
 		public static bool DefValueSetting(string branch)
 		{
 			MasterAdapter.adDefValueSetting = sqlFinance.Db.Adapter("DefValueSetting");
-			return Open(MasterTBName.DefValueSetting, "select * from DefValueSetting where branch = " + Q(branch), ref MasterAdapter.adDefValueSetting);
+			return Open(MasterTBName.DefValueSetting, "select * from DefValueSetting where branch = @p0", ref MasterAdapter.adDefValueSetting, branch);
 		}
 
 		public static bool FinTable() { return Open("Fin_Table", "select * from Fin_Table"); }
-		public static bool Product(string branch) { return Open(MasterTBName.product, "select * from Product where branch = " + Q(branch) + " order by code"); }
-		public static bool SaleCode(string branch) { return Open("SaleCode", "select * from SaleCode where branch = " + Q(branch) + " order by code"); }
+		public static bool Product(string branch) { return Open(MasterTBName.product, "select * from Product where branch = @p0 order by code", branch); }
+		public static bool SaleCode(string branch) { return Open("SaleCode", "select * from SaleCode where branch = @p0 order by code", branch); }
 
 		public static bool Source(string branch)
 		{
 			MasterAdapter.adSource = sqlFinance.Db.Adapter("Source");
-			return Open(MasterTBName.Source, "select * from Source where branch = " + Q(branch) + " order by code", ref MasterAdapter.adSource);
+			return Open(MasterTBName.Source, "select * from Source where branch = @p0 order by code", ref MasterAdapter.adSource, branch);
 		}
 
 		public static bool Vendor(string branch)
 		{
 			MasterAdapter.SetVendorAdapter();
-			return Open(MasterTBName.Vendor, "select * from Vendor where branch = " + Q(branch) + " order by code", ref MasterAdapter.adVendor);
+			return Open(MasterTBName.Vendor, "select * from Vendor where branch = @p0 order by code", ref MasterAdapter.adVendor, branch);
 		}
 
 		public static bool Vendor(string branch, ref DataSet ds)
 		{
-			if (sqlFinance.OpenTable(MasterTBName.Vendor, "select * from Vendor where branch = " + Q(branch) + " order by code", ref ds)) return true;
+			if (sqlFinance.OpenTable(MasterTBName.Vendor, "select * from Vendor where branch = @p0 order by code", ref ds, branch)) return true;
 			errMsg = sqlFinance.GetErrorMsg;
 			return false;
 		}

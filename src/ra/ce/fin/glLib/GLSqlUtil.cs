@@ -29,7 +29,8 @@ namespace ra.ce.fin.glLib
 				DataRow[] rows = sum.Select(filter);
 				if (rows.Length == 0)
 				{
-					if (!sqlFinance.OpenTableAppend("GLChartSum", "select * from GLChartSum where " + filter, ref ds))
+					if (!sqlFinance.OpenTableAppend("GLChartSum", "select * from GLChartSum where branch = @p0 and gl_code = @p1 and year = @p2 and period = @p3",
+						ref ds, branch, glCode, date.Year, date.Month))
 					{
 						errMsg = sqlFinance.GetErrorMsg;
 						return false;
