@@ -3,6 +3,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using ce = ra.ce;
+using crd = Actuate_ReportLib;
 using Microsoft.Win32;
 
 using Infragistics.Win;
