@@ -130,7 +130,7 @@ namespace ra.ce.fin.ap
 		}
 
 		/// <summary>Adds a menu entry that opens a new form as a child of this window.</summary>
-		public ToolStripMenuItem AddItem(string menu, string caption, Func<Form> open)
+		public void AddItem(string menu, string caption, Func<Form> open)
 		{
 			ToolStripMenuItem top = null;
 			foreach (ToolStripMenuItem item in MainMenuStrip.Items) if (item.Text == menu) top = item;
@@ -144,7 +144,6 @@ namespace ra.ce.fin.ap
 				f.Show();
 			};
 			top.DropDownItems.Add(entry);
-			return entry;
 		}
 	}
 }

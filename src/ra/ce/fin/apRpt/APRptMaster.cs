@@ -191,11 +191,6 @@ namespace ra.ce.fin.apRpt
 
 		private void butOK_Click(object sender, EventArgs e)
 		{
-			if (DateFr > DateTo)
-			{
-				StdMsgBox.GeneralInformation("The from date is after the to date.", Text);
-				return;
-			}
 			DialogResult = DialogResult.OK;
 		}
 
