@@ -11,8 +11,8 @@ namespace ra.ce.common.ceSqlMethod
 {
 	/// <summary>
 	/// One database named in App.config's connectionStrings: one open connection, at most one open
-	/// transaction, and the last error text. Queries written for SQL Server get "top N" and
-	/// "[name]" rewritten before they are sent.
+	/// transaction, and the last error text. Queries written for SQL Server get "top N",
+	/// "[name]" and a select list's "name = case ... end" rewritten before they are sent.
 	/// </summary>
 	public class SqlDb
 	{
@@ -41,24 +41,28 @@ namespace ra.ce.common.ceSqlMethod
 			Match top = Regex.Match(sql, @"^\s*select\s+top\s+(\d+)\s+", RegexOptions.IgnoreCase);
 			if (top.Success)
 				sql = "Select " + sql.Substring(top.Length).TrimEnd().TrimEnd(';') + " limit " + top.Groups[1].Value;
+			sql = Regex.Replace(sql, @"^(\s*select\s[^=]*?,\s*)(\w+)\s*=\s*(case\s.*?\send)\b", "$1$3 as $2", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 			return Regex.Replace(sql, @"\[(\w+)\]", "$1");
 		}
 
 		/// <summary>An adapter that saves DataSet tables into the database table named.</summary>
 		public DbDataAdapter Adapter(string table) { return new TableAdapter(this, table); }
 
-		public NpgsqlCommand Command(string sql)
+		/// <summary>A command of the query; values, if any, are its parameters @p0, @p1, ...</summary>
+		public NpgsqlCommand Command(string sql, params object[] values)
 		{
-			return new NpgsqlCommand(Rewrite(sql), Connection, trans);
+			NpgsqlCommand cmd = new NpgsqlCommand(Rewrite(sql), Connection, trans);
+			for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("p" + i, values[i]);
+			return cmd;
 		}
 
-		public bool Fill(string table, string sql, ref DataSet ds, ref DbDataAdapter ad, bool append)
+		public bool Fill(string table, string sql, ref DataSet ds, ref DbDataAdapter ad, bool append, params object[] values)
 		{
 			try
 			{
 				if (ds == null) ds = new DataSet();
 				if (ad == null) ad = new TableAdapter(this, null);
-				ad.SelectCommand = Command(sql);
+				ad.SelectCommand = Command(sql, values);
 				if (!append && ds.Tables.Contains(table)) ds.Tables[table].Clear();
 				ad.Fill(ds, table);
 				return true;
