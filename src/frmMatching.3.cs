@@ -48,8 +48,8 @@ namespace ra.ce.fin.ap
 			{
 				if(ConvertUtil.ConvertObjToBool(e.Cell.Text))
 				{
-					double Bal = ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["amount"].Value.ToString()) -
-						ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["note_amt"].Value.ToString());
+					double Bal = ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["amount"].Value.ToString()) +
+						ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["note_amt"].Value.ToString()) - ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["paid_amt"].Value.ToString());
 					// The proposed tight amount is the smaller of the invoice's open balance and
 					// the part of the note not yet matched. Example: note 500 with 300 matched and
 					// an invoice balance of 350 gives 200.
@@ -115,8 +115,8 @@ namespace ra.ce.fin.ap
 			{
 				if(e.Cell.Column.Key == "TightAmt")
 				{
-					double dBal = ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["amount"].Value.ToString()) - 
-						ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["note_amt"].Value.ToString());
+					double dBal = ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["amount"].Value.ToString()) + 
+						ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["note_amt"].Value.ToString()) - ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["paid_amt"].Value.ToString());
 					double dtight = ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["TightAmt"].Value);
 
 					// Enforces the sign rule for the note type before the size check. A rejected

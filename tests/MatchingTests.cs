@@ -58,6 +58,27 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void CreditNoteIsNotTiedOverTheInvoicesOpenBalance()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6F', 'Settled Vendor', '2000', 'MYR')");
+			Doc("F6-INV1", "V6F", "I", 300);
+			Db.Exec("update DMAPBoth set note_amt = -100, paid_amt = 200, paid = true where doc_no = 'F6-INV1'");
+			Doc("F6-CN1", "V6F", "C", -300);
+
+			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
+			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6F";
+			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
+			HubForms.Tick(notes, Ui.Row(notes, "F6-CN1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "F6-INV1"), "Select");
+			UltraGridCell tight = Ui.Row(invs, "F6-INV1").Cells["TightAmt"];
+			Assert.Equal(0.0, Convert.ToDouble(tight.Value));
+			Ui.Run(() => tight.Value = -300.0);
+			Assert.Contains(Ui.Messages, m => m.Contains("Amount Exceed Balance. Changes is cancelled."));
+			Assert.Equal(0.0, Convert.ToDouble(tight.Value));
+			HubForms.Main.Close();
+		}
+
+		[Fact]
 		public void OpenPaymentAllocatedToTwoInvoicesIsSaved()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6P', 'Payment Vendor', '2000', 'MYR')");
