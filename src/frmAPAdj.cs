@@ -1556,6 +1556,8 @@ namespace ra.ce.fin.ap
           {
             common.StdMsgBox.SaveSuccess ();
             AddMode (true);
+            LoadTrxTb();
+            GetNewDoc ();
           }
           else
             common.StdMsgBox.GeneralErr ("Posting failed", "StartPosting");

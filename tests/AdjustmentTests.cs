@@ -63,6 +63,32 @@ namespace AP.Tests
 			Assert.Equal("small balances", Ui.Row(inq, doc).Cells["remark"].Value);
 			HubForms.Main.Close();
 		}
+		[Fact]
+		public void SecondAdjustmentKeyedAfterASaveLeavesTheFirstOneAlone()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6C', 'Second Adj Vendor', '2000', 'MYR')");
+			Posted("C6-INV1", "V6C", 100, 40);
+			Posted("C6-INV2", "V6C", 80);
+
+			frmAPAdj form = HubForms.Press<frmAPAdj>(HubForms.Open(), "butAdjustment");
+			string first = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Ui.Find<TextBox>(form, "txtVen").Text = "V6C";
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugDoc");
+			HubForms.Tick(grid, Ui.Row(grid, "C6-INV1"), "Select");
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+			string second = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Assert.NotEqual(first, second);
+			Ui.Find<TextBox>(form, "txtVen").Text = "V6C";
+			Ui.Row(grid, "C6-INV2").Cells["MatchAmt"].Value = 30.0;
+			Ui.Run(() => Ui.Find<Button>(form, "butSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+			HubForms.Main.Close();
+
+			Assert.Equal("C6-INV1 60 true;C6-INV2 30 false", Db.Value("select string_agg(ref_doc || ' ' || adj_amt || ' ' || (doc_no = @p0), ';' order by ref_doc) from AdjItm where doc_no in (@p0, @p1)", first, second));
+			Assert.Equal("100|true;30|false", Db.Value("select string_agg(paid_amt || '|' || paid, ';' order by doc_no) from DMAPBoth where vendor = 'V6C'"));
+		}
+
 			[Fact]
 		public void AdjustmentOverTheBalanceOrWithNothingToAdjustIsRefused()
 		{
