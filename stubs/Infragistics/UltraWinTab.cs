@@ -1,7 +1,7 @@
 // Stand-in written for this project (not vendor code) for Infragistics.Win.UltraWinTabControl (UltraTabControlBase,
 // UltraTabControl, UltraTabsCollection, UltraTab, UltraTabPageControl, UltraTabSharedControlsPage,
 // SelectedTabChangedEventArgs/-Handler, UltraTabControlStyle) and Infragistics.Win.UltraWinTabs.TabOrientation.
-// A Control that paints a row of tab headers and shows the selected tab's page below them.
+// A Control that paints a row of tab headers (none in the Wizard style) and shows the selected tab's page below them.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -36,7 +36,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class UltraTabControl : UltraTabControlBase
     {
-        const int HeaderHeight = 22;
+        int HeaderHeight { get { return Style == UltraTabControlStyle.Wizard ? 0 : 22; } }
         readonly UltraTabsCollection tabs;
         UltraTab selected;
         UltraTabPageControl shownPage;
@@ -124,7 +124,7 @@ namespace Infragistics.Win.UltraWinTabControl
         {
             var list = new List<KeyValuePair<UltraTab, Rectangle>>();
             int x = 2;
-            foreach (var t in tabs.list.Where(t => t.visible))
+            foreach (var t in tabs.list.Where(t => t.visible && Style != UltraTabControlStyle.Wizard))
             {
                 int w = TextRenderer.MeasureText(t.Text ?? "", Font).Width + 16;
                 list.Add(new KeyValuePair<UltraTab, Rectangle>(t, new Rectangle(x, 2, w, HeaderHeight - 2)));
