@@ -731,6 +731,10 @@ namespace ra.ce.fin.ap
 
                     DataAR["cust_code"] = myDataRow["cust_code"];
                     DataAR["type"] = sType;
+                    // The grid row takes the saved date, currency and rate, which the transfer reads.
+                    myDataRow["doc_date"] = DataAR["doc_date"];
+                    myDataRow["curr"] = DataAR["curr"];
+                    myDataRow["rate"] = DataAR["rate"];
 
                     DataAR["open_bal"] = myDataRow["open_bal"];
 						

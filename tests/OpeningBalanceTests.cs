@@ -40,20 +40,23 @@ namespace AP.Tests
 		}
 
 		[Fact]
-		public void SelectedBalanceIsTransferredToAnApInvoice()
+		public void SelectedBalanceIsTransferredToAnApInvoiceOfItsDateAndCurrency()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8T', 'Transfer Vendor', 'C30', '2000', 'MYR')");
-			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
+			MainForm main = Ui.Open(new MainForm());
+			Ui.Menu(main, "Vendor &Opening Balance").PerformClick();
+			frmVendOpenBal form = Ui.Opened<frmVendOpenBal>();
+			Ui.Find<DateTimePicker>(form, "dtpDate").Value = new DateTime(2026, 1, 31);
 			UltraGridRow row = Row(form, "V8T");
 			row.Cells["open_bal"].Value = 80.0;
-			row.Cells["Select"].Value = true;
+			HubForms.Tick(Ui.Find<UltraGrid>(form, "ugBalance"), row, "Select");
 			Ui.Run(() => Ui.Find<Button>(form, "butUpdate").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Updated Success"));
-			form.Close();
+			main.Close();
 
 			string doc = (string)Db.Value("select doc_no from OpenBal where cust_code = 'V8T' and source = 'OB' and transfer");
-			Assert.Equal("I 80 true", Db.Value("select doc_type || ' ' || amount || ' ' || ap_posted from DMAPBoth where source = 'OB' and doc_no = @p0 and vendor = 'V8T'", doc));
-			Assert.Equal(80.0, Db.Value("select amount from HAPHdr where source = 'OB' and doc_no = @p0 and vendor = 'V8T'", doc));
+			Assert.Equal("I 80 true 2026-01-31 MYR 1", Db.Value("select doc_type || ' ' || amount || ' ' || ap_posted || ' ' || doc_date::date || ' ' || currency || ' ' || rate from DMAPBoth where source = 'OB' and doc_no = @p0 and vendor = 'V8T'", doc));
+			Assert.Equal("80 2026-01-31 MYR 1", Db.Value("select amount || ' ' || doc_date::date || ' ' || curr || ' ' || rate from HAPHdr where source = 'OB' and doc_no = @p0 and vendor = 'V8T'", doc));
 		}
 
 		[Fact]
