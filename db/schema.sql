@@ -12,6 +12,8 @@ create or replace function text_concat(text, text) returns text
 create operator = (leftarg = boolean, rightarg = integer, function = bool_eq_int);
 create operator <> (leftarg = boolean, rightarg = integer, function = bool_ne_int);
 create operator + (leftarg = text, rightarg = text, function = text_concat);
+-- SQL Server compares text without regard to case: columns compared so are citext
+create extension if not exists citext;
 
 -- Session, rights and settings
 create table user_login (user_id varchar primary key, name varchar, dept varchar);
@@ -47,7 +49,7 @@ create table ExpensesCode (branch varchar, code varchar, description varchar, gl
 create table ModuleAccess (branch varchar, code varchar, type varchar, module_id varchar, primary key (branch, code, type, module_id));
 
 -- AP documents
-create table DMAPBoth (branch varchar, source varchar, doc_no varchar, batch_no varchar, vendor varchar, doc_type varchar,
+create table DMAPBoth (branch varchar, source varchar, doc_no varchar, batch_no varchar, vendor varchar, doc_type citext,
   trx_date timestamp, doc_date timestamp, due_date timestamp, currency varchar, rate double precision,
   amount double precision default 0, note_amt double precision default 0, paid_amt double precision default 0,
   paid boolean default false, full_paid_on timestamp, fr_module varchar, ap_posted boolean default false,

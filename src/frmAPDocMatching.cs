@@ -1139,20 +1139,20 @@ namespace ra.ce.fin.ap
         private void txtNoteVen_TextChanged(object sender, System.EventArgs e)
         {
             lblNoteVen.Text = MasterGetDescr.Vendor(Profile.pBranch, txtNoteVen.Text);
-            // The note type passed here is a single letter, while the load path passes
+            // The note type passed here is a lowercase single letter, while the load path passes
             // the full combo text, so the two paths can filter on different doc_type values.
             switch (cmbDocType.Text.ToString().Trim().ToUpper())
             {
                 case "CREDIT NOTE":
-                    GetNoteMatchTb("C");
+                    GetNoteMatchTb("c");
 
                     break;
                 case "DEBIT NOTE":
-                    GetNoteMatchTb("D");
+                    GetNoteMatchTb("d");
 
                     break;
                 case "PAYMENT":
-                    GetNoteMatchTb("D");
+                    GetNoteMatchTb("d");
 
                     break;
             }
