@@ -1037,6 +1037,7 @@ namespace ra.ce.fin.ap
 			bool status = false;
 			try
 			{
+				APAdapter.SetDMAPBothAdapter();
 				string sql1 = "";
 				if (txtNoteVen.Text.ToString().Trim() != "")
 					sql1 = " AND (vendor = '" + SqlText(txtNoteVen.Text.ToString().Trim()) + "')";
@@ -1152,9 +1153,9 @@ namespace ra.ce.fin.ap
 
                     break;
                 case "PAYMENT":
-                    GetNoteMatchTb("d");
-
-                    break;
+                    GetOpenReceiptTb();
+                    GetOpenInvTb();
+                    return;
             }
             // The invoice list is reloaded on every keystroke in the vendor box, so each character
             // typed sends a fresh set of queries.

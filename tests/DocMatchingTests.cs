@@ -40,5 +40,27 @@ namespace AP.Tests
 			Assert.Equal(-30.0, Db.Value("select note_amt from DMAPBoth where doc_no = 'M8-CN1'"));
 			Assert.Equal(1L, Db.Value("select count(*) from DMAPBoth where doc_no = 'M8-CN0'"));
 		}
+
+		[Fact]
+		public void PaymentIsListedWithItsInvoicesAndTheMatchIsSaved()
+		{
+			Db.Exec("insert into Vendor (branch, code, name) values ('HQ', 'V8P', 'Paid Vendor')");
+			Ui.Invoice("M8-INV2", "V8P", 100);
+			Ui.Invoice("M8-INV3", "V8P", 50);
+			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, trx_type, cust_code, curr, rate, amount, posted, doc_date) values ('HQ', 'PV', 'M8-PAY1', 'P', 'O', 'V8P', 'MYR', 1, 100, true, current_date)");
+			MainForm main = Ui.Open(new MainForm());
+			Ui.Menu(main, "Document &Matching").PerformClick();
+			frmAPDocMatching form = Ui.Opened<frmAPDocMatching>();
+			Ui.Find<ComboBoxEdit>(form, "cmbDocType").EditValue = "Payment";
+			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V8P";
+
+			Assert.NotNull(Ui.Row(form, "gridNoteList", "M8-PAY1"));
+			Ui.Type(Ui.Cell(form, "gridInvoiceList", "M8-INV2", "paid_amt"), "100");
+			Ui.Cell(form, "gridInvoiceList", "M8-INV3", "paid_amt");
+			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
+			main.Close();
+			Assert.Equal("100 0", Db.Value("select string_agg(paid_amt::text, ' ' order by doc_no) from DMAPBoth where doc_no in ('M8-INV2', 'M8-INV3')"));
+		}
 	}
 }

@@ -259,6 +259,26 @@ namespace AP.Tests
 					}
 			throw new Exception(value + " is not in the list of " + key);
 		}
+
+		/// <summary>Makes the column's cell of a grid control's row whose doc_no is docNo the current cell.</summary>
+		public static DataGridViewCell Cell(Form form, string grid, string docNo, string column)
+		{
+			DataGridView v = Find<DataGridView>(Find<GridControl>(form, grid));
+			foreach (DataGridViewRow r in v.Rows)
+				if (((DataRowView)r.DataBoundItem)["doc_no"].ToString() == docNo)
+					foreach (DataGridViewColumn c in v.Columns)
+						if (c.DataPropertyName == column) return v.CurrentCell = r.Cells[c.Index];
+			throw new Exception(docNo + " " + column + " is not shown in " + grid);
+		}
+
+		/// <summary>Types text into a grid control's cell through its editor and ends the cell's edit.</summary>
+		public static void Type(DataGridViewCell cell, string text)
+		{
+			cell.DataGridView.BeginEdit(true);
+			cell.DataGridView.EditingControl.Text = text;
+			cell.DataGridView.EndEdit();
+			Application.DoEvents();
+		}
 	}
 
 	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
