@@ -2045,8 +2045,7 @@ namespace ra.ce.fin.ap
 		private void RemoveButton_Click(object sender, System.EventArgs e)
 		{
 			string sExp ;
-			// Removal is keyed on txtJobNo being filled rather than on a selected grid row.
-			if(txtJobNo.Text.ToString() == "")
+			if(Fields_DMHeader.doc_no == "")
 			{
 				MessageBox.Show("Please select 1 of the record!","Remove Record",
 					MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk);

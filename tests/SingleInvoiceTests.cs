@@ -119,6 +119,29 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void PickedLineWithoutJobIsRemovedAndNotSaved()
+		{
+			MainForm main = Ui.Open(new MainForm());
+			Ui.Menu(main, "Single &Entry Invoice").PerformClick();
+			SingleEntryInvoice form = Ui.Opened<SingleEntryInvoice>();
+			Ui.Find<LookUpEdit>(form, "txtVendor").EditValue = "V001";
+			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			Ui.Find<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
+			foreach (string doc in new[] { "SE6-001", "SE6-002" })
+			{
+				Ui.Find<TextEdit>(form, "txtDocNo").Text = doc;
+				Ui.Find<TextEdit>(form, "txtAmount").Text = "10";
+				Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
+			}
+			Ui.Press(Ui.Cell(form, "gridListing", "SE6-001", "doc_no"));
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "RemoveButton").PerformClick());
+			Assert.Empty(Ui.Messages);
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
+			main.Close();
+			Assert.Equal("SE6-002", Db.Value("select string_agg(doc_no, ' ') from DMHeader where doc_no like 'SE6-%'"));
+		}
+
+		[Fact]
 		public void GroupWithoutVendorOrExpenseTypeIsRefused()
 		{
 			object before = Db.Value("select count(*) from DMAPSingleInv");

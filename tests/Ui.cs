@@ -279,6 +279,15 @@ namespace AP.Tests
 			cell.DataGridView.EndEdit();
 			Application.DoEvents();
 		}
+
+		/// <summary>Presses the mouse on a grid control's cell.</summary>
+		public static void Press(DataGridViewCell cell)
+		{
+			System.Drawing.Rectangle r = cell.DataGridView.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(cell.DataGridView, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+			Application.DoEvents();
+		}
 	}
 
 	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
