@@ -857,7 +857,7 @@ namespace ra.ce.fin.ap
 			string pCode;
 			pCode = e.Cell.Row.Cells["prod_code"].Text;	
 			// VenProd is reloaded with only this row's product, so the dropdown lists just its
-			// vendors. The same shared table is what SavePRCost searches for currency, rate and
+			// vendors. SavePRCost reloads it whole before it searches it for currency, rate and
 			// price.
 			LoadVen_ProdTable(pCode);
 		}
@@ -1119,6 +1119,7 @@ namespace ra.ce.fin.ap
             DataRow drNew = null;
 
             try {
+                LoadVen_ProdTable("");
                 foreach (UltraGridRow gRow in ugItm.Rows) {
                     string prod_code, vendor;
 

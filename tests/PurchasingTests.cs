@@ -96,7 +96,9 @@ namespace AP.Tests
 		public void AccountantPricesAnApprovedRequisitionAgainstVendorPrices()
 		{
 			NewPR("T-PRC1", "A", false, false, "P01:V001", "P02:V001");
-			frmPRAcctLst list = Ui.Open(new frmPRAcctLst());
+			MainForm main = Ui.Open(new MainForm());
+			Ui.Menu(main, "Accountant &Pricing").PerformClick();
+			frmPRAcctLst list = Ui.Opened<frmPRAcctLst>();
 			Ui.DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Ui.Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-PRC1"));
 			frmPRAcct form = Ui.Opened<frmPRAcct>();
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
@@ -104,10 +106,9 @@ namespace AP.Tests
 			Ui.PickList(grid, grid.Rows[1], "vendor", "V001");
 			grid.Rows[0].Cells["quotation_no"].Value = "Q-17";
 			Ui.Run(() => Ui.Click(form, "butSubmit"));
-			Assert.Equal("P01 V002 11.9 11.9 Q-17 P;P02 V001 180 540  P", Db.Value("select string_agg(prod_code || ' ' || vendor || ' ' || unit_price || ' ' || amount || ' ' || coalesce(quotation_no, '') || ' ' || approved_status, ';' order by prod_code) from PRCost where doc_no = 'T-PRC1'"));
+			Assert.Equal("P01 V002 11.9 11.9 Q-17 P MYR 1;P02 V001 180 540  P MYR 1", Db.Value("select string_agg(prod_code || ' ' || vendor || ' ' || unit_price || ' ' || amount || ' ' || coalesce(quotation_no, '') || ' ' || approved_status || ' ' || coalesce(curr || ' ' || rate, '-'), ';' order by prod_code) from PRCost where doc_no = 'T-PRC1'"));
 			Assert.Equal(true, Db.Value("select ready from PRHdr where doc_no = 'T-PRC1'"));
-			Ui.Click(form, "butExit");
-			Ui.Opened<frmPRAcctLst>().Close();
+			main.Close();
 		}
 
 		[Fact]
