@@ -855,6 +855,7 @@ namespace ra.ce.fin.ap
 			ce.common.StandardUI.SetUDropDown(ref uddVendor);
 			ce.common.StandardUI.SetDtpPro(ref dtpTrxDate);
 			ce.common.StandardUI.SetDtpPro(ref dtpReqDate);
+			ce.common.StandardUI.SetDtpPro(ref dtpApproved);
 		}
 		#endregion
 

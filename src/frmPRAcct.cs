@@ -604,6 +604,7 @@ namespace ra.ce.fin.ap
             StandardUI.SetUDropDown(ref uddProduct);
             StandardUI.SetDtpPro(ref dtpTrxDate);
             StandardUI.SetDtpPro(ref dtpReqDate);
+            StandardUI.SetDtpPro(ref dtpApprove);
         }
 
 		private bool LoadTable()
