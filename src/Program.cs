@@ -100,7 +100,7 @@ namespace ra.ce.fin.ap
 				rights_DeletedDoc = rights.GetMenuAccessRightByKey("APDeletedDoc"),
 				rights_ReversedPostList = rights.GetMenuAccessRightByKey("APReversedPosting")
 			});
-			AddItem("&Payables", "Document &Matching", () => new frmAPDocMatching());
+			AddItem("&Payables", "Document &Matching", () => { if (rights.GetMenuAccessRightByKey("APMatching").Access != (int)Access.No) return new frmAPDocMatching(); StdMsgBox.GeneralInfo("Access Denied..."); return null; });
 			AddItem("&Payables", "Single &Entry Invoice", () => { bool ok = false; Form f = new SingleEntryInvoice("NEW", ref ok); return ok ? f : null; });
 			AddItem("&Payables", "&Generate Single Invoices", () => { bool ok = false; Form f = new GenerateSingleInvoice(ref ok); return ok ? f : null; });
 			AddItem("&Payables", "Vendor &Opening Balance", () => new frmVendOpenBal());
