@@ -56,7 +56,7 @@ namespace AP.Tests
 
 			Assert.NotNull(Ui.Row(form, "gridNoteList", "M8-PAY1"));
 			Ui.Type(Ui.Cell(form, "gridInvoiceList", "M8-INV2", "paid_amt"), "100");
-			Ui.Cell(form, "gridInvoiceList", "M8-INV3", "paid_amt");
+			Ui.Cell(form, "gridInvoiceList", "M8-INV3", "paid_amt");    // on to the next invoice
 			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			main.Close();
