@@ -1037,6 +1037,7 @@ namespace ra.ce.fin.ap
 			bool status = false;
 			try
 			{
+				APAdapter.SetDMAPBothAdapter();
 				string sql1 = "";
 				if (txtNoteVen.Text.ToString().Trim() != "")
 					sql1 = " AND (vendor = '" + SqlText(txtNoteVen.Text.ToString().Trim()) + "')";
@@ -1139,22 +1140,22 @@ namespace ra.ce.fin.ap
         private void txtNoteVen_TextChanged(object sender, System.EventArgs e)
         {
             lblNoteVen.Text = MasterGetDescr.Vendor(Profile.pBranch, txtNoteVen.Text);
-            // The note type passed here is a single letter, while the load path passes
+            // The note type passed here is a lowercase single letter, while the load path passes
             // the full combo text, so the two paths can filter on different doc_type values.
             switch (cmbDocType.Text.ToString().Trim().ToUpper())
             {
                 case "CREDIT NOTE":
-                    GetNoteMatchTb("C");
+                    GetNoteMatchTb("c");
 
                     break;
                 case "DEBIT NOTE":
-                    GetNoteMatchTb("D");
+                    GetNoteMatchTb("d");
 
                     break;
                 case "PAYMENT":
-                    GetNoteMatchTb("D");
-
-                    break;
+                    GetOpenReceiptTb();
+                    GetOpenInvTb();
+                    return;
             }
             // The invoice list is reloaded on every keystroke in the vendor box, so each character
             // typed sends a fresh set of queries.
