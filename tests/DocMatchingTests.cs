@@ -1,6 +1,7 @@
 using System.Data;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
 using ra.ce.fin.ap;
 using Xunit;
 
@@ -27,11 +28,8 @@ namespace AP.Tests
 			Assert.NotNull(note);
 			Assert.Null(Ui.Row(form, "gridNoteList", "M8-CN0"));
 			Assert.NotNull(inv);
-			inv["SELECT"] = true;
-			inv["note_amt"] = -30.0;
-			inv.EndEdit();
-			note["note_amt"] = -30.0;
-			note.EndEdit();
+			Ui.Type(Ui.Cell(Ui.Find<GridControl>(form, "gridInvoiceList"), "doc_no", "M8-INV1", "note_amt"), "-30");
+			Ui.Type(Ui.Cell(Ui.Find<GridControl>(form, "gridNoteList"), "doc_no", "M8-CN1", "note_amt"), "-30");
 			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			form.Close();

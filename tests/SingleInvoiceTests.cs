@@ -39,9 +39,7 @@ namespace AP.Tests
 		/// <summary>Ticks the pending group's row in the grid and presses the button.</summary>
 		static void TickAndPress(GenerateSingleInvoice form, string singleInvNo, string button)
 		{
-			DataRowView row = Array.Find(Rows(form, "gridListing"), r => r["singleinvno"].ToString() == singleInvNo);
-			row["SELECT"] = true;
-			row.EndEdit();
+			Ui.Tick(Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "singleinvno", singleInvNo, "SELECT"));
 			Ui.Run(() => Ui.Find<SimpleButton>(form, button).PerformClick());
 		}
 
@@ -67,6 +65,7 @@ namespace AP.Tests
 				Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
 				Assert.Empty(Ui.Messages);
 			}
+			Assert.Equal("100.00", Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "doc_no", "SE8-001", "totalamount").FormattedValue);
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			form.Close();

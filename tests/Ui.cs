@@ -259,6 +259,36 @@ namespace AP.Tests
 					}
 			throw new Exception(value + " is not in the list of " + key);
 		}
+
+		/// <summary>The cell of field in the row of a grid control's main view whose keyField holds key.</summary>
+		public static DataGridViewCell Cell(GridControl grid, string keyField, string key, string field)
+		{
+			DataGridView g = Find<DataGridView>(grid);
+			foreach (DataGridViewRow r in g.Rows)
+				if (((DataRowView)r.DataBoundItem)[keyField].ToString() == key)
+					foreach (DataGridViewColumn c in g.Columns) if (c.DataPropertyName == field) return r.Cells[c.Index];
+			throw new Exception(key + " " + field + " is not in the grid");
+		}
+
+		/// <summary>Types text into a grid cell as a user does: the cell becomes current, its editor takes the text, the edit ends.</summary>
+		public static void Type(DataGridViewCell cell, string text)
+		{
+			DataGridView g = cell.DataGridView;
+			g.CurrentCell = cell;
+			g.BeginEdit(true);
+			g.EditingControl.Text = text;
+			g.EndEdit();
+		}
+
+		/// <summary>Ticks a grid cell's check box as a mouse click on the box does, the cell's row being current.</summary>
+		public static void Tick(DataGridViewCell cell)
+		{
+			DataGridView g = cell.DataGridView;
+			g.CurrentCell = cell;
+			System.Drawing.Rectangle r = g.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false), box = cell.ContentBounds;
+			typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(g, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + box.X + box.Width / 2, r.Y + box.Y + box.Height / 2, 0) });
+		}
 	}
 
 	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>

@@ -26,8 +26,15 @@ namespace DevExpress.Utils
 
         internal string Format(object v)
         {
+            var ci = CultureInfo.CurrentCulture;
+            if (ci.NumberFormat.CurrencySymbol == "\u00A4")       // a culture without a currency (invariant): "c" shows a plain number
+            {
+                ci = (CultureInfo)ci.Clone();
+                ci.NumberFormat.CurrencySymbol = "";
+                ci.NumberFormat.CurrencyNegativePattern = 1;
+            }
             if (!string.IsNullOrEmpty(FormatString) && v is IFormattable f)
-                try { return f.ToString(FormatString, CultureInfo.CurrentCulture); } catch (FormatException) { }
+                try { return f.ToString(FormatString, ci); } catch (FormatException) { }
             return Convert.ToString(v);
         }
     }

@@ -58,12 +58,11 @@ namespace DevExpress.XtraGrid
             {
                 g.CellFormatting += FormatCell;
                 g.DataError += (s, e) => e.ThrowException = false;
-                g.CurrentCellDirtyStateChanged += (s, e) =>
-                {
-                    if (!g.IsCurrentCellDirty || !(g.CurrentCell is DataGridViewCheckBoxCell)) return;
-                    g.CommitEdit(DataGridViewDataErrorContexts.Commit);       // a checkbox writes its row at once
-                    (g.CurrentRow?.DataBoundItem as DataRowView)?.EndEdit();
-                };
+                // The row's edit lands in its DataRow when a cell edit ends, a check box changes (click or Space) and the grid
+                // loses focus (Mono's grid ends the cell edit first).
+                g.CellEndEdit += (s, e) => (g.Rows[e.RowIndex].DataBoundItem as DataRowView)?.EndEdit();
+                g.CellContentClick += (s, e) => { if (g.CurrentCell is DataGridViewCheckBoxCell) g.EndEdit(); };
+                g.Leave += (s, e) => (g.CurrentRow?.DataBoundItem as DataRowView)?.EndEdit();
                 g.CellDoubleClick += (s, e) => PickLookup(g, e.ColumnIndex, e.RowIndex);
                 g.CurrentCellChanged += (s, e) =>          // keep the binding position (and so the detail rows) on the current row
                 {
