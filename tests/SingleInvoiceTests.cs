@@ -68,7 +68,24 @@ namespace AP.Tests
 			Assert.Equal("100.00", Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "doc_no", "SE8-001", "totalamount").FormattedValue);
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
+
+			// A second group in the same window: leaving Vendor and Expenses Type checks them, not the first group's Doc No.
+			LookUpEdit vendor = Ui.Find<LookUpEdit>(form, "txtVendor"), expenses = Ui.Find<LookUpEdit>(form, "txtExpensesType");
+			TextEdit docNo = Ui.Find<TextEdit>(form, "txtDocNo");
+			vendor.Focus();
+			vendor.EditValue = "V002";
+			expenses.Focus();
+			expenses.EditValue = "5100";
+			docNo.Focus();
+			Assert.True(docNo.ContainsFocus);
+			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			docNo.Text = "SE8-010";
+			Ui.Find<TextEdit>(form, "txtAmount").Text = "25";
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
+			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			form.Close();
+			Assert.Equal("V002 25", Db.Value("select s.vendor || ' ' || h.amount from DMAPSingleInv s join DMHeader h on h.singleinvno = s.singleinvno where h.doc_no = 'SE8-010'"));
 
 			string no = (string)Db.Value("select singleinvno from DMHeader where doc_no = 'SE8-001'");
 			Assert.Matches("^" + DateTime.Today.ToString("yyMM") + @"\d{4}$", no);

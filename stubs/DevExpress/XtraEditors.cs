@@ -653,7 +653,7 @@ namespace DevExpress.XtraEditors.DXErrorProvider
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing) { errors?.Dispose(); errors = null; }   // rules are kept: the code goes on using this instance
+            if (disposing) { rules.Clear(); errors?.Clear(); errors?.Dispose(); errors = null; }   // a disposed provider keeps no rule and no mark
             base.Dispose(disposing);
         }
 
