@@ -480,6 +480,7 @@ namespace ra.ce.fin.ap
 					ds.Tables["APItm"].Rows[i]["doc_no"]=txtDoc.Text;
 					ds.Tables["APItm"].Rows[i]["batch_no"]=HardCodeBatchNo;
 					ds.Tables["APItm"].Rows[i]["vendor"]=txtVen.Text;
+					ds.Tables["APItm"].Rows[i]["branch"]=Profile.pBranch;
 				}
 				SaveAPItm = true;
 			}

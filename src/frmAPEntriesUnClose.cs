@@ -1707,6 +1707,8 @@ namespace ra.ce.fin.ap
                     // All rows are forced to the current source and doc no, because a doc number
                     // changed by ChkPrimary after rows were added must carry down to the items.
                     ds.Tables["HAPItm"].Rows[i]["batch_no"] = "999";
+                    ds.Tables["HAPItm"].Rows[i]["vendor"] = txtVen.Text;
+                    ds.Tables["HAPItm"].Rows[i]["branch"] = ra.ce.common.Profile.pBranch;
                 }
                 bOk = true;
             }
