@@ -508,9 +508,9 @@ namespace ra.ce.fin.ap
 				if(ds.Tables["APHdr"].Rows.Count>0)
 				{
 					drAPHdr=ds.Tables["APHdr"].Rows[0];
-					// The old amount is taken in base currency (amount × rate) before the header
-					// is overwritten. For example, 100 × 3.5 = 350.
-					dOldAmt = ConvertUtil.ConvertObjToDouble(drAPHdr["amount"])*ConvertUtil.ConvertObjToDouble(drAPHdr["rate"]);
+					// The old amount is taken in document currency, as the new one, before the header
+					// is overwritten.
+					dOldAmt = ConvertUtil.ConvertObjToDouble(drAPHdr["amount"]);
 				}
 				else
 				{

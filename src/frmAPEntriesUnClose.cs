@@ -1582,7 +1582,7 @@ namespace ra.ce.fin.ap
                 // SaveDMAPNote must run before SaveDMAPBoth. It accumulates dTightAmt and may
                 // clear bUpdateNote, and SaveDMAPBoth uses both to set note_amt.
                 if (!SaveDMAPNote(ref dTightAmt,ref bUpdateNote)) return bOk;
-                // dOldAmt receives the previously saved amount times rate, so the vendor's
+                // dOldAmt receives the previously saved amount, so the vendor's
                 // outstanding total can be moved by the difference.
                 if (!SaveAPHdr(bComplete, ref dOldAmt, dHdrAmt)) return bOk;
                 if (!SaveDMAPBoth(dHdrAmt,ref dTightAmt,ref bUpdateNote)) return bOk;
@@ -1719,7 +1719,7 @@ namespace ra.ce.fin.ap
 		
         /// <summary>
         /// Creates the header row on first save or updates the one already loaded. dOldAmt is the
-        /// base-currency value of the amount before this change, and stays 0 for a new document.
+        /// amount before this change, and stays 0 for a new document.
         /// </summary>
         private bool SaveAPHdr(bool bComplete, ref double dOldAmt,double dNewAmt )
         {
@@ -1728,9 +1728,8 @@ namespace ra.ce.fin.ap
             {
                 System.Data.DataRow dr = null;
                 if (ds.Tables["HAPHdr"].Rows.Count > 0) { dr = ds.Tables["HAPHdr"].Rows[0]; 
-                    // Multiplies by rate so the old amount is in the same base terms that
-                    // UpdateVenTtlOut compares against.
-                    dOldAmt = ra.ce.common.ConvertUtil.ConvertObjToDouble(dr["amount"]) * ra.ce.common.ConvertUtil.ConvertObjToDouble(dr["rate"]); }
+                    // The old amount is in document currency, the same terms as the new one.
+                    dOldAmt = ra.ce.common.ConvertUtil.ConvertObjToDouble(dr["amount"]); }
                 else
                 {
                     dr = ds.Tables["HAPHdr"].NewRow();

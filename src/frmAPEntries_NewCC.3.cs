@@ -535,9 +535,9 @@ namespace ra.ce.fin.ap
 				if (ds.Tables["APHdr"].Rows.Count > 0)
 				{
 					r = ds.Tables["APHdr"].Rows[0];
-					// The old amount is stored in base currency (amount × rate) and is passed to
+					// The old amount, in document currency as the new one, is passed to
 					// UpdateVenTtlOut together with the new amount.
-					dOldAmt = ConvertUtil.ConvertObjToDouble(r["amount"]) * ConvertUtil.ConvertObjToDouble(r["rate"]);
+					dOldAmt = ConvertUtil.ConvertObjToDouble(r["amount"]);
 				}
 				else
 				{
