@@ -85,7 +85,16 @@ namespace ra.ce.common.ceSqlMethod
 			using (NpgsqlCommand cmd = Command(sql)) return cmd.ExecuteScalar();
 		}
 
-		public void Begin() { trans = Connection.BeginTransaction(); }
+		/// <summary>A write held for the next transaction, which runs it first (its rollback undoes it).</summary>
+		public NpgsqlCommand Pending;
+
+		public void Begin()
+		{
+			trans = Connection.BeginTransaction();
+			NpgsqlCommand cmd = Pending;
+			Pending = null;
+			if (cmd != null) { cmd.Transaction = trans; cmd.ExecuteNonQuery(); }
+		}
 
 		public bool Commit()
 		{

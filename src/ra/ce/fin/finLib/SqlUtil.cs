@@ -191,7 +191,7 @@ namespace ra.ce.fin.finLib
 				cmd.Parameters.AddWithValue("d", newAmt - oldAmt);
 				cmd.Parameters.AddWithValue("b", branch);
 				cmd.Parameters.AddWithValue("v", vendor);
-				cmd.ExecuteNonQuery();
+				sqlFinance.Db.Pending = cmd;
 				return true;
 			}
 			catch (Exception ex) { sErrMsg = ex.Message; return false; }
