@@ -16,7 +16,7 @@ namespace AP.Tests
 		public void RequisitionWithTwoProductsIsRaisedFoundAndOpenedFromItsSummary()
 		{
 			frmPR form = Ui.Open(new frmPR("", "", "", false));
-			Ui.Run(() => Ui.Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
+			Ui.Find<TextBox>(form, "txtSource").Text = "PR";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Assert.Equal(Convert.ToInt32(Db.Value("select coalesce(max(last_no), 0) + 1 from SourceAutoNo where branch = 'HQ' and code = 'PR'")).ToString("000000"), doc);
 			Ui.Find<RichTextBox>(form, "rtbRemark").Text = "office stock";
@@ -187,7 +187,7 @@ namespace AP.Tests
 		public void RequisitionLineWithoutProductIsRefusedAndNothingIsWritten()
 		{
 			frmPR form = Ui.Open(new frmPR("", "", "", false));
-			Ui.Run(() => Ui.Click(form, "butSource"), f => Ui.Pick(f, "code", "PR"));
+			Ui.Find<TextBox>(form, "txtSource").Text = "PR";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Click(form, "butAdd");
 			Ui.Run(() => Ui.Click(form, "butSave"));

@@ -8,7 +8,7 @@ namespace ra.ce.fin.finMasterLib
 {
 	/// <summary>
 	/// Modal lookups over the master tables: true when the user picked a row, its code in sReturn.
-	/// Sources are those of the branch (every source of this database is a payables one);
+	/// Sources are those of the branch and module;
 	/// accounts are those that ChartDetail opens to the module.
 	/// </summary>
 	public static class MasterLookupTb
@@ -16,7 +16,7 @@ namespace ra.ce.fin.finMasterLib
 		public static string sReturn = "";
 
 		public static bool Vendor() { return Pick("Vendor", "select code, name from Vendor where branch = @b order by code", Profile.pBranch, "", "Name"); }
-		public static bool Source(string branch, string module) { return Pick("Source", "select code, descr from Source where branch = @b order by code", branch, module, "Description"); }
+		public static bool Source(string branch, string module) { return Pick("Source", "select code, descr from Source where branch = @b and module = @m order by code", branch, module, "Description"); }
 		public static bool Currency() { return Pick("Currency", "select code, description from Currency order by code", "", "", "Description"); }
 		public static bool CreditTerm() { return Pick("Credit Term", "select code, descr from CreditTerm order by code", "", "", "Description"); }
 
