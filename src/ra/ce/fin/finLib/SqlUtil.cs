@@ -50,38 +50,48 @@ namespace ra.ce.fin.finLib
 		}
 
 		/// <summary>
-		/// The next number of the source. The counter (SourceAutoNo) advances in
-		/// MasterAdapter.ds only; the caller saves it with its document.
+		/// The next number of the source: one above its counter (SourceAutoNo, in MasterAdapter.ds),
+		/// past the numbers that saved documents hold. Asking does not use a number up: the counter
+		/// moves only to numbers in use or checked for a save (ChkDocNoPrimary), and the caller
+		/// saves it with its document.
 		/// </summary>
 		public static bool GetNewDocNo(ref string docNo, string source)
 		{
 			try
 			{
 				if (SourceRow(source) == null) { sErrMsg = "Source " + source + " not found."; return false; }
-				DataSet ds = MasterAdapter.ds;
-				string filter = "branch = '" + Profile.pBranch.Replace("'", "''") + "' and code = '" + source.Replace("'", "''") + "'";
-				if (MasterAdapter.adSourceAutoNo == null) MasterAdapter.adSourceAutoNo = sqlFinance.Db.Adapter("SourceAutoNo");
-				if (!ds.Tables.Contains(MasterTBName.sourceAutoNo) || ds.Tables[MasterTBName.sourceAutoNo].Select(filter).Length == 0)
-					if (!sqlFinance.OpenTableAppend(MasterTBName.sourceAutoNo, "select * from SourceAutoNo where " + filter, ref ds, ref MasterAdapter.adSourceAutoNo))
-					{ sErrMsg = sqlFinance.GetErrorMsg; return false; }
-				DataTable auto = ds.Tables[MasterTBName.sourceAutoNo];
-				DataRow[] rows = auto.Select(filter);
-				DataRow row;
-				if (rows.Length > 0) row = rows[0];
-				else
-				{
-					row = auto.NewRow();
-					row["branch"] = Profile.pBranch;
-					row["code"] = source;
-					row["last_no"] = 0;
-					auto.Rows.Add(row);
-				}
+				DataRow row = AutoNo(Profile.pBranch, source);
 				int next = ConvertUtil.ConvertObjToInt(row["last_no"]) + 1;
-				row["last_no"] = next;
+				while (Taken(Profile.pBranch, source, next.ToString("000000"))) row["last_no"] = next++;
 				docNo = next.ToString("000000");
 				return true;
 			}
 			catch (Exception ex) { sErrMsg = "GetNewDocNo\n" + ex.Message; return false; }
+		}
+
+		/// <summary>The counter row of the source in MasterAdapter.ds, read from SourceAutoNo or added at 0.</summary>
+		private static DataRow AutoNo(string branch, string source)
+		{
+			DataSet ds = MasterAdapter.ds;
+			string filter = "branch = '" + branch.Replace("'", "''") + "' and code = '" + source.Replace("'", "''") + "'";
+			if (MasterAdapter.adSourceAutoNo == null) MasterAdapter.adSourceAutoNo = sqlFinance.Db.Adapter("SourceAutoNo");
+			if (!ds.Tables.Contains(MasterTBName.sourceAutoNo) || ds.Tables[MasterTBName.sourceAutoNo].Select(filter).Length == 0)
+			{
+				NpgsqlCommand cmd = sqlFinance.Db.Command("select * from SourceAutoNo where branch = @b and code = @c");
+				cmd.Parameters.AddWithValue("b", branch);
+				cmd.Parameters.AddWithValue("c", source);
+				MasterAdapter.adSourceAutoNo.SelectCommand = cmd;
+				MasterAdapter.adSourceAutoNo.Fill(ds, MasterTBName.sourceAutoNo);
+			}
+			DataTable auto = ds.Tables[MasterTBName.sourceAutoNo];
+			DataRow[] rows = auto.Select(filter);
+			if (rows.Length > 0) return rows[0];
+			DataRow row = auto.NewRow();
+			row["branch"] = branch;
+			row["code"] = source;
+			row["last_no"] = 0;
+			auto.Rows.Add(row);
+			return row;
 		}
 
 		/// <summary>Bumps the source's control number in MasterAdapter.ds (saved later).</summary>
@@ -110,28 +120,30 @@ namespace ra.ce.fin.finLib
 			catch (Exception ex) { sErrMsg = ex.Message; return true; }
 		}
 
+		/// <summary>Whether docNo stands for the branch and source in the table that the source's module keeps its documents in.</summary>
+		private static bool Taken(string branch, string source, string docNo)
+		{
+			DataRow row = SourceRow(source);
+			string module = row == null ? "AP" : row["module"].ToString().Trim();
+			string table = module == "PR" ? "PRHdr" : module == "PO" ? "POHdr" : module == "PJ" ? "AdjHdr" : module == "SI" ? "DMHeader" : "DMAPBoth";
+			NpgsqlCommand cmd = sqlFinance.Db.Command(module == "IRN" ? "select count(*) from DMAPBoth where branch = @b and irn_no = @d"
+				: "select count(*) from " + table + " where branch = @b and source = @s and doc_no = @d");
+			cmd.Parameters.AddWithValue("b", branch);
+			cmd.Parameters.AddWithValue("s", source);
+			cmd.Parameters.AddWithValue("d", docNo);
+			return Convert.ToInt32(cmd.ExecuteScalar()) > 0;
+		}
+
 		/// <summary>
-		/// Whether docNo is still free for the branch and source, in the table that the source's
-		/// module keeps its documents in. When it is taken, suggestedDocNo is the next free number
-		/// ("" when docNo is not a number).
+		/// Whether docNo is still free for the branch and source (see Taken). When it is taken,
+		/// suggestedDocNo is the next free number ("" when docNo is not a number). The number
+		/// checked for a save, or the one suggested, is used up: the source's counter moves to it.
 		/// </summary>
 		public static bool ChkDocNoPrimary(string branch, string source, string docNo, string extra, string docType, ref string suggestedDocNo, ref bool isFree)
 		{
 			try
 			{
-				DataRow row = SourceRow(source);
-				string module = row == null ? "AP" : row["module"].ToString().Trim();
-				string table = module == "PR" ? "PRHdr" : module == "PO" ? "POHdr" : module == "PJ" ? "AdjHdr" : module == "SI" ? "DMHeader" : "DMAPBoth";
-				string sql = module == "IRN" ? "select count(*) from DMAPBoth where branch = @b and irn_no = @d"
-					: "select count(*) from " + table + " where branch = @b and source = @s and doc_no = @d";
-				Func<string, bool> free = d =>
-				{
-					NpgsqlCommand cmd = sqlFinance.Db.Command(sql);
-					cmd.Parameters.AddWithValue("b", branch);
-					cmd.Parameters.AddWithValue("s", source);
-					cmd.Parameters.AddWithValue("d", d);
-					return Convert.ToInt32(cmd.ExecuteScalar()) == 0;
-				};
+				Func<string, bool> free = d => !Taken(branch, source, d);
 				isFree = free(docNo);
 				suggestedDocNo = "";
 				long n;
@@ -141,6 +153,9 @@ namespace ra.ce.fin.finLib
 						string next = (++n).ToString(new string('0', docNo.Length));
 						if (free(next)) suggestedDocNo = next;
 					}
+				int no;
+				DataRow auto = AutoNo(branch, source);
+				if (int.TryParse(isFree ? docNo : suggestedDocNo, out no) && no > ConvertUtil.ConvertObjToInt(auto["last_no"])) auto["last_no"] = no;
 				return true;
 			}
 			catch (Exception ex) { sErrMsg = ex.Message; return false; }
@@ -182,7 +197,7 @@ namespace ra.ce.fin.finLib
 			catch (Exception ex) { sErrMsg = ex.Message; return false; }
 		}
 
-		/// <summary>Vendor's total_out += newAmt - oldAmt.</summary>
+		/// <summary>Vendor's total_out += newAmt - oldAmt, written in the save's transaction (the next BeginTrans).</summary>
 		public static bool UpdateVenTtlOut(string branch, string vendor, double oldAmt, double newAmt)
 		{
 			try
