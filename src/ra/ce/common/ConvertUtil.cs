@@ -48,10 +48,11 @@ namespace ra.ce.common
 			return o == null || o == DBNull.Value ? NoDate : ConvertStrToDateTime(o.ToString());
 		}
 
+		/// <summary>Text in the branch's date format (SystemSetting.DateFormat), or else in any form that reads as a date.</summary>
 		public static DateTime ConvertStrToDateTime(string s)
 		{
 			DateTime d;
-			return DateTime.TryParse(s, out d) ? d : NoDate;
+			return DateTime.TryParseExact(s, SystemSetting.DateFormat, CultureInfo.CurrentCulture, DateTimeStyles.AllowWhiteSpaces, out d) || DateTime.TryParse(s, out d) ? d : NoDate;
 		}
 	}
 }
