@@ -45,15 +45,15 @@ insert into ModuleAccess values ('HQ', 'SI', 'S', 'AP'), ('HQ', 'INV', 'S', 'AP'
 
 insert into Currency values ('MYR', 'Ringgit Malaysia', 'RM'), ('USD', 'US Dollar', '$');
 insert into XRate values ('MYR', '2099-12-31', 1, 1), ('USD', '2099-12-31', 4.5, 4.4);
-insert into CreditTerm values ('C30', '30 days', 30), ('COD', 'Cash on delivery', 0);
+insert into CreditTerm values ('30', '30 days', 30), ('0', 'Cash on delivery', 0);
 
 insert into Chart values ('HQ', '1000', 'Bank'), ('HQ', '2000', 'Trade Creditors'), ('HQ', '5000', 'Purchases'),
   ('HQ', '5100', 'Freight Charges'), ('HQ', '5900', 'Discount Received');
 insert into ChartDetail values ('HQ', 'AP', '5000'), ('HQ', 'AP', '5100'), ('HQ', 'AP', '5900');
 insert into Vendor (branch, code, name, term_code, gl_code, curr) values
-  ('HQ', 'V001', 'Alpha Supplies', 'C30', '2000', 'MYR'),
-  ('HQ', 'V002', 'Beta Logistics', 'C30', '2000', 'MYR'),
-  ('HQ', 'V003', 'Gamma Imports', 'COD', '2000', 'USD');
+  ('HQ', 'V001', 'Alpha Supplies', '30', '2000', 'MYR'),
+  ('HQ', 'V002', 'Beta Logistics', '30', '2000', 'MYR'),
+  ('HQ', 'V003', 'Gamma Imports', '0', '2000', 'USD');
 insert into Product values ('HQ', 'P01', 'Printer paper', '5000'), ('HQ', 'P02', 'Toner', '5000');
 insert into Vendor_Product values ('HQ', 'V001', 'P01', 'Printer paper', 'MYR', 12.5, 1), ('HQ', 'V002', 'P01', 'Printer paper', 'MYR', 11.9, 1),
   ('HQ', 'V001', 'P02', 'Toner', 'MYR', 180, 1);

@@ -41,7 +41,7 @@ namespace AP.Tests
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
-			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "COD"));
+			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "0"));
 			Assert.Equal("Cash on delivery", Ui.Find<Label>(form, "lblTerm").Text);
 			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 3, 10);
 			Ui.Tab(form, "payment");
@@ -51,7 +51,7 @@ namespace AP.Tests
 			Ui.Line(form, "5100", 25.5);
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
-			Assert.Equal("V002|COD|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || term_code || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("V002|0|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || term_code || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("5000 100;5100 25.5", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("I|125.5|A", Db.Value("select doc_type || '|' || amount || '|' || status from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(doc, Convert.ToInt32(Db.Value("select last_no from SourceAutoNo where branch = 'HQ' and code = 'INV'")).ToString("000000"));

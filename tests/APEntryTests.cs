@@ -19,7 +19,7 @@ namespace AP.Tests
 			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
-			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "C30"));
+			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "30"));
 			Ui.Tab(form, "payment");
 			Ui.Run(() => Ui.Click(form, "butLookCurrency"), f => Ui.Pick(f, "code", "USD"));
 			Assert.Equal("4.5", Ui.Find<TextBox>(form, "NumRate").Text);

@@ -13,7 +13,7 @@ namespace AP.Tests
 		[Fact]
 		public void CreditNoteMatchedToInvoiceIsSaved()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8M', 'Matching Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8M', 'Matching Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, fr_module, status)" +
 				" values ('HQ', 'INV', 'M8-INV1', '999', 'V8M', 'I', current_date, current_date, current_date, 'MYR', 1, 100, 'AP', 'A')," +
 				" ('HQ', 'CN', 'M8-CN1', '999', 'V8M', 'C', current_date, current_date, current_date, 'MYR', 1, 30, 'AP', 'A')," +

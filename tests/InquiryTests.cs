@@ -13,7 +13,7 @@ namespace AP.Tests
 		[Fact]
 		public void InquiryListsAVendorsDocumentsInADateRangeAndOpensOne()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5Q', 'Inquiry Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5Q', 'Inquiry Vendor', '30', '2000', 'MYR')");
 			Doc("Q5-INV1", "I", "2025-02-10", "A");
 			Doc("Q5-INV2", "I", "2025-06-01", "A");
 			Doc("Q5-INV3", "I", "2025-02-12", "R");
@@ -46,7 +46,7 @@ namespace AP.Tests
 		[Fact]
 		public void AssociatedDocumentsOfAnInvoiceShowItsTiedNotes()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5A', 'Associated Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5A', 'Associated Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values " +
 				"('HQ', 'INV', 'A5-INV1', '999', 'V5A', 'I', current_date, current_date, 'MYR', 1, 100, -30, 0, 'AP', true, 'A'), ('HQ', 'CN', 'A5-CN1', '999', 'V5A', 'C', current_date, current_date, 'MYR', 1, -30, 0, 0, 'AP', true, 'A')");
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, note_doc_date, rate, doc_type, amount) values ('HQ', 'INV', 'A5-INV1', 'CN', 'A5-CN1', 'V5A', current_date, 1, 'C', -30)");
@@ -69,7 +69,7 @@ namespace AP.Tests
 		[Fact]
 		public void FilterValueIsLookedUpAsVendorOrDocument()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5L', 'Lookup Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V5L', 'Lookup Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values " +
 				"('HQ', 'INV', 'L5-INV1', '999', 'V5L', 'I', current_date, current_date, 'MYR', 1, 40, 0, 0, 'AP', true, 'A')");
 			frmInqMain form = Ui.Open(new frmInqMain());
@@ -92,7 +92,7 @@ namespace AP.Tests
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
 				" values ('HQ', 'INV', @p0, '999', 'V5Q', @p1, @p2::timestamp, @p2::timestamp, @p2::timestamp, 'MYR', 1, 75, 0, 0, false, 'AP', false, @p3)", doc, type, date, status);
 			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module)" +
-				" values ('HQ', '999', 'INV', @p0, 'V5Q', @p1, @p2::timestamp, @p2::timestamp, @p2::timestamp, 'C30', 'MYR', 1, 75, 0, true, 'AP')", doc, type, date);
+				" values ('HQ', '999', 'INV', @p0, 'V5Q', @p1, @p2::timestamp, @p2::timestamp, @p2::timestamp, '30', 'MYR', 1, 75, 0, true, 'AP')", doc, type, date);
 			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, 'V5Q', '5000', 'Purchases', 'MYR', 1, 75)", doc);
 		}
 	}

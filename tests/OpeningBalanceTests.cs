@@ -42,7 +42,7 @@ namespace AP.Tests
 		[Fact]
 		public void SelectedBalanceIsTransferredToAnApInvoice()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8T', 'Transfer Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8T', 'Transfer Vendor', '30', '2000', 'MYR')");
 			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());
 			UltraGridRow row = Row(form, "V8T");
 			row.Cells["open_bal"].Value = 80.0;
@@ -59,7 +59,7 @@ namespace AP.Tests
 		[Fact]
 		public void TransferWithoutOpeningSourceIsRefused()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8O', 'Opening Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8O', 'Opening Vendor', '30', '2000', 'MYR')");
 			string source = DefaultAP.OpenBalSource;
 			DefaultAP.OpenBalSource = "";
 			try
@@ -81,7 +81,7 @@ namespace AP.Tests
 		[Fact]
 		public void TransferredBalanceIsEditedIntoItsDocument()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8E', 'Edit Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8E', 'Edit Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into OpenBal values ('HQ', 'V', 'V8E', now(), now(), 'MYR', 1, 100, true, 'OB', 'E8-OB1')");
 			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, curr, rate, amount, paid_amt, fr_module) values ('HQ', 'OB', 'E8-OB1', '999', 'V8E', 'I', now(), now(), 'MYR', 1, 100, 0, 'AP')");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values ('HQ', 'OB', 'E8-OB1', '999', 'V8E', 'I', now(), now(), 'MYR', 1, 100, 0, 0, 'AP', true, 'A')");
@@ -106,7 +106,7 @@ namespace AP.Tests
 		[Fact]
 		public void EditedBalanceBelowWhatIsPaidIsRefused()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8F', 'Floor Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8F', 'Floor Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into OpenBal values ('HQ', 'V', 'V8F', now(), now(), 'MYR', 1, 100, true, 'OB', 'F8-OB1')");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, currency, rate, amount, note_amt, paid_amt, fr_module, ap_posted, status) values ('HQ', 'OB', 'F8-OB1', '999', 'V8F', 'I', now(), now(), 'MYR', 1, 100, -10, 70, 'AP', true, 'A')");
 			frmVendOpenBal form = Ui.Open(new frmVendOpenBal());

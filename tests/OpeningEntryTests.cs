@@ -13,14 +13,14 @@ namespace AP.Tests
 		[Fact]
 		public void OpeningInvoiceIsSavedStraightIntoPostedHistory()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPV', 'Opening Vendor', 'C30', '2000', 'MYR', 100)");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPV', 'Opening Vendor', '30', '2000', 'MYR', 100)");
 			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butAPEntry");
 			frmAPEntriesUnClose form = Ui.Opened<frmAPEntriesUnClose>();
 			Assert.Equal("INV", Ui.Find<TextBox>(form, "txtSource").Text);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "T-OPV"));
-			Assert.Equal("C30", Ui.Find<TextBox>(form, "txtTerm").Text);
+			Assert.Equal("30", Ui.Find<TextBox>(form, "txtTerm").Text);
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Ui.Click(form, "butNew2");
 			Ui.PickList(grid, grid.Rows[0], "Gl_Code", "5000");
@@ -31,7 +31,7 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains("Are you sure you want to save, once saved data is not allow to edit?", Ui.Messages[0]);
 
-			Assert.Equal("T-OPV 450 C30 admin", Db.Value("select vendor || ' ' || amount || ' ' || term_code || ' ' || created_by from HAPHdr where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("T-OPV 450 30 admin", Db.Value("select vendor || ' ' || amount || ' ' || term_code || ' ' || created_by from HAPHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("5000 Purchases 400;5100 Freight Charges 50", Db.Value("select string_agg(gl_code || ' ' || gl_desc || ' ' || amount, ';' order by line_no) from HAPItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("450 true false", Db.Value("select amount || ' ' || ap_posted || ' ' || paid from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(0L, Db.Value("select count(*) from APHdr where source = 'INV' and doc_no = @p0", doc));
@@ -44,7 +44,7 @@ namespace AP.Tests
 		[Fact]
 		public void OpeningEntryWithoutVendorOrInAClosedPeriodIsRefusedAndNothingIsWritten()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPR', 'Refused Vendor', 'C30', '2000', 'MYR', 100)");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr, total_out) values ('HQ', 'T-OPR', 'Refused Vendor', '30', '2000', 'MYR', 100)");
 			frmUtility hub = HubForms.Open();
 			Ui.Click(hub, "butAPEntry");
 			frmAPEntriesUnClose form = Ui.Opened<frmAPEntriesUnClose>();
@@ -210,7 +210,7 @@ namespace AP.Tests
 		static void Opening(string source, string doc, string type, double amount)
 		{
 			Db.Exec("insert into HAPHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, remark, completed, fr_module, created_by)" +
-				" values ('HQ', '999', @p0, @p1, 'V001', @p2, '2025-12-31', '2025-12-31', '2026-01-30', 'C30', 'MYR', 1, @p3, 0, 'opening balance', true, 'AP', 'admin')", source, doc, type, amount);
+				" values ('HQ', '999', @p0, @p1, 'V001', @p2, '2025-12-31', '2025-12-31', '2026-01-30', '30', 'MYR', 1, @p3, 0, 'opening balance', true, 'AP', 'admin')", source, doc, type, amount);
 			Db.Exec("insert into HAPItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', @p0, @p1, 1, 'V001', '5000', 'Purchases', 'MYR', 1, @p2)", source, doc, amount);
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
 				" values ('HQ', @p0, @p1, '999', 'V001', @p2, '2025-12-31', '2025-12-31', '2026-01-30', 'MYR', 1, @p3, 0, 0, false, 'AP', true, 'A')", source, doc, type, amount);

@@ -15,7 +15,7 @@ namespace AP.Tests
 		[Fact]
 		public void EachListedReportRunsAndShowsItsRows()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8R', 'Report Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8R', 'Report Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into OpenBal values ('HQ', 'V', 'V8R', current_date, current_date, 'MYR', 1, 321, false, null, null)");
 			Db.Exec("insert into APHdrC (branch, source, doc_no, vendor, doc_type, doc_date, amount, del_id, del_by) values ('HQ', 'INV', 'R8-DEL1', 'V8R', 'I', current_date, 45, now(), 'admin')");
 			Db.Exec("insert into AdjHdr (branch, source, doc_no, type, cust_code, trx_date, doc_date, adj_acct) values ('HQ', 'ADJ', 'R8-ADJ1', 'AP', 'V8R', current_date, current_date, '5900')");
