@@ -25,8 +25,9 @@ namespace AP.Tests
 			Assert.Equal("4.5", Ui.Find<TextBox>(form, "NumRate").Text);
 			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 3, 10);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Ui.Line(form, "5000", 100);
-			Ui.Line(form, "5100", 25.5);
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			Ui.TypeLine(grid, "gl_code", "5000", "amount", "100");
+			Ui.TypeLine(grid, "gl_code", "5100", "amount", "25.5");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
 			Assert.Equal("V002|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
@@ -36,7 +37,6 @@ namespace AP.Tests
 
 			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal("V002", Ui.Find<TextBox>(form, "txtVen").Text);
-			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Assert.Equal(2, grid.Rows.Count);
 			grid.Rows[1].Cells["amount"].Value = 50.0;
 			Ui.Find<TextBox>(form, "txtNarra").Text = "freight corrected";

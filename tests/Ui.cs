@@ -259,6 +259,22 @@ namespace AP.Tests
 					}
 			throw new Exception(value + " is not in the list of " + key);
 		}
+
+		/// <summary>Types a line into the grid's empty bottom row as a user does: each cell (key, text pairs) made current, edited and left with Tab.</summary>
+		public static void TypeLine(UltraGrid grid, params string[] cells)
+		{
+			DataGridView v = Find<DataGridView>(grid);
+			int row = v.RowCount - 1;
+			for (int i = 0; i < cells.Length; i += 2)
+			{
+				foreach (DataGridViewColumn col in v.Columns)
+					if (((UltraGridColumn)col.Tag).Key == cells[i]) v.CurrentCell = v.Rows[row].Cells[col.Index];
+				v.BeginEdit(false);
+				v.EditingControl.Text = cells[i + 1];
+				v.EndEdit();
+				Application.DoEvents();
+			}
+		}
 	}
 
 	/// <summary>The AP utilities hub as the main menu opens it, and the forms its buttons open.</summary>
