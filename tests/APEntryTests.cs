@@ -248,6 +248,22 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void AFailedSaveLeavesTheVendorsOutstanding()
+		{
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Db.Exec("insert into APHdr (branch, source, doc_no, vendor, amount) values ('HQ', 'INV', @p0, 'V001', 1)", doc);
+			object before = Db.Value("select total_out from Vendor where code = 'V002'");
+			Ui.Find<TextBox>(form, "txtVen").Text = "V002";
+			Ui.Line(form, "5000", 290.5);
+			Ui.Run(() => Ui.Click(form, "butSave"));
+			form.Close();
+			Db.Exec("delete from APHdr where source = 'INV' and doc_no = @p0", doc);
+			Assert.Contains(Ui.Messages, m => m.Contains("Cannot update table APHdr"));
+			Assert.Equal(before, Db.Value("select total_out from Vendor where code = 'V002'"));
+		}
+
+		[Fact]
 		public void ANoteMayTieNoMoreThanTheOutstandingAndTyingAllOfItMarksTheInvoicePaid()
 		{
 			Ui.Invoice("E-OUT1", "V001", 50);
