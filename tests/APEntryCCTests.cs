@@ -39,6 +39,7 @@ namespace AP.Tests
 			frmAPEntries_NewCC form = Ui.Opened<frmAPEntries_NewCC>();
 			Assert.Equal("INV", Ui.Find<TextBox>(form, "txtSource").Text);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			double before = (double)Db.Value("select coalesce(total_out, 0) from Vendor where code = 'V002'");
 			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
 			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "0"));
@@ -65,6 +66,7 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("150|freight corrected", Db.Value("select amount || '|' || remark from APHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(150.0, Db.Value("select amount from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal(before + 150, Db.Value("select total_out from Vendor where code = 'V002'"));
 			main.Close();
 		}
 
