@@ -58,6 +58,22 @@ namespace AP.Tests
 		}
 
 		[Fact]
+		public void NoteMatchedOnADayAbove12KeepsItsDate()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6D', 'Date Vendor', '2000', 'MYR')");
+			Doc("D6-INV1", "V6D", "I", 40);
+			Doc("D6-CN1", "V6D", "C", -40, "'2026-03-14'");
+			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
+			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6D";
+			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
+			HubForms.Tick(notes, Ui.Row(notes, "D6-CN1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "D6-INV1"), "Select");
+			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
+			HubForms.Main.Close();
+			Assert.Equal("2026-03-14|2026-03-14", Db.Value("select to_char(n.note_doc_date, 'YYYY-MM-DD') || '|' || to_char(i.full_paid_on, 'YYYY-MM-DD') from DMAPNote n join DMAPBoth i on i.doc_no = n.inv_doc where n.note_doc = 'D6-CN1'"));
+		}
+
+		[Fact]
 		public void OpenPaymentAllocatedToTwoInvoicesIsSaved()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6P', 'Payment Vendor', '2000', 'MYR')");
