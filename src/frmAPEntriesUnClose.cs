@@ -1585,7 +1585,7 @@ namespace ra.ce.fin.ap
                 // SaveDMAPNote must run before SaveDMAPBoth. It accumulates dTightAmt and may
                 // clear bUpdateNote, and SaveDMAPBoth uses both to set note_amt.
                 if (!SaveDMAPNote(ref dTightAmt,ref bUpdateNote)) return bOk;
-                // dOldAmt receives the previously saved amount times rate, so the vendor's
+                // dOldAmt receives the previously saved amount, so the vendor's
                 // outstanding total can be moved by the difference.
                 if (!SaveAPHdr(bComplete, ref dOldAmt, dHdrAmt)) return bOk;
                 if (!SaveDMAPBoth(dHdrAmt,ref dTightAmt,ref bUpdateNote)) return bOk;
@@ -1710,6 +1710,8 @@ namespace ra.ce.fin.ap
                     // All rows are forced to the current source and doc no, because a doc number
                     // changed by ChkPrimary after rows were added must carry down to the items.
                     ds.Tables["HAPItm"].Rows[i]["batch_no"] = "999";
+                    ds.Tables["HAPItm"].Rows[i]["vendor"] = txtVen.Text;
+                    ds.Tables["HAPItm"].Rows[i]["branch"] = ra.ce.common.Profile.pBranch;
                 }
                 bOk = true;
             }
@@ -1720,7 +1722,7 @@ namespace ra.ce.fin.ap
 		
         /// <summary>
         /// Creates the header row on first save or updates the one already loaded. dOldAmt is the
-        /// base-currency value of the amount before this change, and stays 0 for a new document.
+        /// amount before this change, and stays 0 for a new document.
         /// </summary>
         private bool SaveAPHdr(bool bComplete, ref double dOldAmt,double dNewAmt )
         {
@@ -1729,9 +1731,8 @@ namespace ra.ce.fin.ap
             {
                 System.Data.DataRow dr = null;
                 if (ds.Tables["HAPHdr"].Rows.Count > 0) { dr = ds.Tables["HAPHdr"].Rows[0]; 
-                    // Multiplies by rate so the old amount is in the same base terms that
-                    // UpdateVenTtlOut compares against.
-                    dOldAmt = ra.ce.common.ConvertUtil.ConvertObjToDouble(dr["amount"]) * ra.ce.common.ConvertUtil.ConvertObjToDouble(dr["rate"]); }
+                    // The old amount is in document currency, the same terms as the new one.
+                    dOldAmt = ra.ce.common.ConvertUtil.ConvertObjToDouble(dr["amount"]); }
                 else
                 {
                     dr = ds.Tables["HAPHdr"].NewRow();

@@ -512,6 +512,7 @@ namespace ra.ce.fin.ap
 					ds.Tables["APItm"].Rows[i]["doc_no"] = txtDoc.Text;
 					ds.Tables["APItm"].Rows[i]["batch_no"] = HardCodeBatchNo;
 					ds.Tables["APItm"].Rows[i]["vendor"] = txtVen.Text;
+					ds.Tables["APItm"].Rows[i]["branch"] = Profile.pBranch;
 
 				}
 				bRec = true;
@@ -534,9 +535,9 @@ namespace ra.ce.fin.ap
 				if (ds.Tables["APHdr"].Rows.Count > 0)
 				{
 					r = ds.Tables["APHdr"].Rows[0];
-					// The old amount is stored in base currency (amount × rate) and is passed to
+					// The old amount, in document currency as the new one, is passed to
 					// UpdateVenTtlOut together with the new amount.
-					dOldAmt = ConvertUtil.ConvertObjToDouble(r["amount"]) * ConvertUtil.ConvertObjToDouble(r["rate"]);
+					dOldAmt = ConvertUtil.ConvertObjToDouble(r["amount"]);
 				}
 				else
 				{

@@ -19,14 +19,15 @@ namespace AP.Tests
 			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
 			Ui.Run(() => Ui.Click(form, "ButLookVen"), f => Ui.Pick(f, "code", "V002"));
 			Assert.Equal("Beta Logistics", Ui.Find<Label>(form, "lblVen").Text);
-			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "C30"));
+			Ui.Run(() => Ui.Click(form, "butLookCrd"), f => Ui.Pick(f, "code", "30"));
 			Ui.Tab(form, "payment");
 			Ui.Run(() => Ui.Click(form, "butLookCurrency"), f => Ui.Pick(f, "code", "USD"));
 			Assert.Equal("4.5", Ui.Find<TextBox>(form, "NumRate").Text);
 			Ui.Find<DateTimePicker>(form, "DocDate").Value = new DateTime(2026, 3, 10);
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
-			Ui.Line(form, "5000", 100);
-			Ui.Line(form, "5100", 25.5);
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+			Ui.TypeLine(grid, "gl_code", "5000", "amount", "100");
+			Ui.TypeLine(grid, "gl_code", "5100", "amount", "25.5");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
 			Assert.Equal("V002|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
@@ -36,7 +37,6 @@ namespace AP.Tests
 
 			Ui.Run(() => Ui.Click(form, "butFind"), f => Ui.Pick(f, "doc_no", doc));
 			Assert.Equal("V002", Ui.Find<TextBox>(form, "txtVen").Text);
-			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Assert.Equal(2, grid.Rows.Count);
 			grid.Rows[1].Cells["amount"].Value = 50.0;
 			Ui.Find<TextBox>(form, "txtNarra").Text = "freight corrected";
@@ -245,6 +245,22 @@ namespace AP.Tests
 			Assert.Contains(Ui.Messages, m => m.Contains("Use " + next + " instead?"));
 			Assert.Equal("V002", Db.Value("select string_agg(vendor, ',') from DMAPBoth where source = 'INV' and doc_no = @p0", taken));
 			Assert.Equal("V001|20", Db.Value("select vendor || '|' || amount from APHdr where source = 'INV' and doc_no = @p0", next));
+		}
+
+		[Fact]
+		public void AFailedSaveLeavesTheVendorsOutstanding()
+		{
+			frmAPEntries form = Ui.NewEntry<frmAPEntries>();
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			Db.Exec("insert into APHdr (branch, source, doc_no, vendor, amount) values ('HQ', 'INV', @p0, 'V001', 1)", doc);
+			object before = Db.Value("select total_out from Vendor where code = 'V002'");
+			Ui.Find<TextBox>(form, "txtVen").Text = "V002";
+			Ui.Line(form, "5000", 290.5);
+			Ui.Run(() => Ui.Click(form, "butSave"));
+			form.Close();
+			Db.Exec("delete from APHdr where source = 'INV' and doc_no = @p0", doc);
+			Assert.Contains(Ui.Messages, m => m.Contains("Cannot update table APHdr"));
+			Assert.Equal(before, Db.Value("select total_out from Vendor where code = 'V002'"));
 		}
 
 		[Fact]

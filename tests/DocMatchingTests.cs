@@ -14,7 +14,7 @@ namespace AP.Tests
 		[Fact]
 		public void CreditNoteMatchedToInvoiceIsSaved()
 		{
-			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8M', 'Matching Vendor', 'C30', '2000', 'MYR')");
+			Db.Exec("insert into Vendor (branch, code, name, term_code, gl_code, curr) values ('HQ', 'V8M', 'Matching Vendor', '30', '2000', 'MYR')");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, fr_module, status)" +
 				" values ('HQ', 'INV', 'M8-INV1', '999', 'V8M', 'I', current_date, current_date, current_date, 'MYR', 1, 100, 'AP', 'A')," +
 				" ('HQ', 'CN', 'M8-CN1', '999', 'V8M', 'C', current_date, current_date, current_date, 'MYR', 1, 30, 'AP', 'A')," +
@@ -53,8 +53,7 @@ namespace AP.Tests
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V8P";
 
 			Assert.NotNull(Ui.Row(form, "gridNoteList", "M8-PAY1"));
-			Ui.Type(Ui.Cell(form, "gridInvoiceList", "M8-INV2", "paid_amt"), "100");
-			Ui.Cell(form, "gridInvoiceList", "M8-INV3", "paid_amt");    // on to the next invoice
+			Ui.Type(Ui.Cell(Ui.Find<GridControl>(form, "gridInvoiceList"), "doc_no", "M8-INV2", "paid_amt"), "100");
 			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			main.Close();

@@ -149,7 +149,7 @@ namespace AP.Tests
 				Ui.Find<TextEdit>(form, "txtAmount").Text = "10";
 				Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
 			}
-			Ui.Press(Ui.Cell(form, "gridListing", "SE6-001", "doc_no"));
+			Ui.Press(Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "doc_no", "SE6-001", "doc_no"));
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "RemoveButton").PerformClick());
 			Assert.Empty(Ui.Messages);
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());

@@ -171,7 +171,7 @@ namespace AP.Tests
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, trx_date, doc_date, due_date, currency, rate, amount, note_amt, paid_amt, paid, fr_module, ap_posted, status)" +
 				" values ('HQ', 'INV', @p0, '999', @p1, 'I', current_date, current_date, current_date, 'MYR', 1, @p2, 0, 0, false, 'AP', false, 'A')", doc, vendor, amount);
 			Db.Exec("insert into APHdr (branch, batch_no, source, doc_no, vendor, doc_type, trx_date, doc_date, due_date, term_code, curr, rate, amount, paid_amt, completed, fr_module, created_by)" +
-				" values ('HQ', '999', 'INV', @p0, @p1, 'I', current_date, current_date, current_date, 'C30', 'MYR', 1, @p2, 0, true, 'AP', 'admin')", doc, vendor, amount);
+				" values ('HQ', '999', 'INV', @p0, @p1, 'I', current_date, current_date, current_date, '30', 'MYR', 1, @p2, 0, true, 'AP', 'admin')", doc, vendor, amount);
 			Db.Exec("insert into APItm (branch, batch_no, source, doc_no, line_no, vendor, gl_code, gl_desc, currency, rate, amount) values ('HQ', '999', 'INV', @p0, 1, @p1, '5000', 'Purchases', 'MYR', 1, @p2)", doc, vendor, amount);
 		}
 
@@ -282,26 +282,6 @@ namespace AP.Tests
 			c.PreProcessControlMessage(ref m);
 		}
 
-		/// <summary>Makes the column's cell of a grid control's row whose doc_no is docNo the current cell.</summary>
-		public static DataGridViewCell Cell(Form form, string grid, string docNo, string column)
-		{
-			DataGridView v = Find<DataGridView>(Find<GridControl>(form, grid));
-			foreach (DataGridViewRow r in v.Rows)
-				if (((DataRowView)r.DataBoundItem)["doc_no"].ToString() == docNo)
-					foreach (DataGridViewColumn c in v.Columns)
-						if (c.DataPropertyName == column) return v.CurrentCell = r.Cells[c.Index];
-			throw new Exception(docNo + " " + column + " is not shown in " + grid);
-		}
-
-		/// <summary>Types text into a grid control's cell through its editor and ends the cell's edit.</summary>
-		public static void Type(DataGridViewCell cell, string text)
-		{
-			cell.DataGridView.BeginEdit(true);
-			cell.DataGridView.EditingControl.Text = text;
-			cell.DataGridView.EndEdit();
-			Application.DoEvents();
-		}
-
 		/// <summary>Presses the mouse on a grid control's cell.</summary>
 		public static void Press(DataGridViewCell cell)
 		{
@@ -329,6 +309,7 @@ namespace AP.Tests
 			g.BeginEdit(true);
 			g.EditingControl.Text = text;
 			g.EndEdit();
+			Application.DoEvents();
 		}
 
 		/// <summary>Ticks a grid cell's check box as a mouse click on the box does, the cell's row being current.</summary>
@@ -339,6 +320,22 @@ namespace AP.Tests
 			System.Drawing.Rectangle r = g.GetCellDisplayRectangle(cell.ColumnIndex, cell.RowIndex, false), box = cell.ContentBounds;
 			typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
 				.Invoke(g, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + box.X + box.Width / 2, r.Y + box.Y + box.Height / 2, 0) });
+		}
+
+		/// <summary>Types a line into the grid's empty bottom row as a user does: each cell (key, text pairs) made current, edited and left with Tab.</summary>
+		public static void TypeLine(UltraGrid grid, params string[] cells)
+		{
+			DataGridView v = Find<DataGridView>(grid);
+			int row = v.RowCount - 1;
+			for (int i = 0; i < cells.Length; i += 2)
+			{
+				foreach (DataGridViewColumn col in v.Columns)
+					if (((UltraGridColumn)col.Tag).Key == cells[i]) v.CurrentCell = v.Rows[row].Cells[col.Index];
+				v.BeginEdit(false);
+				v.EditingControl.Text = cells[i + 1];
+				v.EndEdit();
+				Application.DoEvents();
+			}
 		}
 	}
 
