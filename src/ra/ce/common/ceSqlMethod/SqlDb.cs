@@ -89,15 +89,15 @@ namespace ra.ce.common.ceSqlMethod
 			using (NpgsqlCommand cmd = Command(sql)) return cmd.ExecuteScalar();
 		}
 
-		/// <summary>A write held for the next transaction, which runs it first (its rollback undoes it).</summary>
-		public NpgsqlCommand Pending;
+		/// <summary>Writes held for the next transaction, which runs them first (its rollback undoes them).</summary>
+		public List<NpgsqlCommand> Pending = new List<NpgsqlCommand>();
 
 		public void Begin()
 		{
 			trans = Connection.BeginTransaction();
-			NpgsqlCommand cmd = Pending;
-			Pending = null;
-			if (cmd != null) { cmd.Transaction = trans; cmd.ExecuteNonQuery(); }
+			List<NpgsqlCommand> held = Pending;
+			Pending = new List<NpgsqlCommand>();
+			foreach (NpgsqlCommand cmd in held) { cmd.Transaction = trans; cmd.ExecuteNonQuery(); }
 		}
 
 		public bool Commit()

@@ -206,7 +206,7 @@ namespace ra.ce.fin.finLib
 				cmd.Parameters.AddWithValue("d", newAmt - oldAmt);
 				cmd.Parameters.AddWithValue("b", branch);
 				cmd.Parameters.AddWithValue("v", vendor);
-				sqlFinance.Db.Pending = cmd;
+				sqlFinance.Db.Pending.Add(cmd);
 				return true;
 			}
 			catch (Exception ex) { sErrMsg = ex.Message; return false; }
