@@ -89,7 +89,7 @@ namespace ra.ce.fin.ap
 			MainMenuStrip = menu;
 			Controls.Add(menu);
 			AccessUtil rights = Profile.acessutil;
-			AddItem("&Payables", "&Supplier Invoices", () => new frmAPList { rights = rights.GetMenuAccessRightByKey("APSuppInv") });
+			AddItem("&Payables", "&Supplier Invoices", () => { if (rights.GetMenuAccessRightByKey("APSuppInv").Access != (int)Access.No) return new frmAPList { rights = rights.GetMenuAccessRightByKey("APSuppInv") }; StdMsgBox.GeneralInfo("Access Denied..."); return null; });
 			AddItem("&Payables", "&Inquiry", () => new frmInqMain());
 			AddItem("&Payables", "U&tilities", () => new frmUtility
 			{

@@ -253,5 +253,21 @@ namespace AP.Tests
 				HubForms.Main.Close();
 			}));
 		}
+
+		[Fact]
+		public void DeniedRightsOpenNeitherDocumentMatchingNorSupplierInvoicesFromTheMainMenu()
+		{
+			HubForms.Denied("APMatching", () => HubForms.Denied("APSuppInv", () =>
+			{
+				MainForm main = Ui.Open(new MainForm());
+				foreach (string caption in new[] { "Document &Matching", "&Supplier Invoices" })
+				{
+					Ui.Run(() => Ui.Menu(main, caption).PerformClick());
+					Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
+				}
+				Assert.Empty(main.MdiChildren);
+				main.Close();
+			}));
+		}
 	}
 }
