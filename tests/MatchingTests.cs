@@ -58,27 +58,6 @@ namespace AP.Tests
 		}
 
 		[Fact]
-		public void CreditNoteIsNotTiedOverTheInvoicesOpenBalance()
-		{
-			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6F', 'Settled Vendor', '2000', 'MYR')");
-			Doc("F6-INV1", "V6F", "I", 300);
-			Db.Exec("update DMAPBoth set note_amt = -100, paid_amt = 200, paid = true where doc_no = 'F6-INV1'");
-			Doc("F6-CN1", "V6F", "C", -300);
-
-			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
-			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6F";
-			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
-			HubForms.Tick(notes, Ui.Row(notes, "F6-CN1"), "Select");
-			HubForms.Tick(invs, Ui.Row(invs, "F6-INV1"), "Select");
-			UltraGridCell tight = Ui.Row(invs, "F6-INV1").Cells["TightAmt"];
-			Assert.Equal(0.0, Convert.ToDouble(tight.Value));
-			Ui.Run(() => tight.Value = -300.0);
-			Assert.Contains(Ui.Messages, m => m.Contains("Amount Exceed Balance. Changes is cancelled."));
-			Assert.Equal(0.0, Convert.ToDouble(tight.Value));
-			HubForms.Main.Close();
-		}
-
-		[Fact]
 		public void NoteMatchedOnADayAbove12KeepsItsDate()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6D', 'Date Vendor', '2000', 'MYR')");
@@ -129,7 +108,8 @@ namespace AP.Tests
 		public void NoteMatchThatDoesNotTallyIsRefusedAndNothingIsSaved()
 		{
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6T', 'Tally Vendor', '2000', 'MYR')");
-			Doc("T6-INV1", "V6T", "I", 100);
+			Doc("T6-INV1", "V6T", "I", 150);
+			Db.Exec("update DMAPBoth set note_amt = -20, paid_amt = 30 where doc_no = 'T6-INV1'");    // open balance 100
 			Doc("T6-CN1", "V6T", "C", -120);
 
 			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
@@ -138,7 +118,8 @@ namespace AP.Tests
 			HubForms.Tick(notes, Ui.Row(notes, "T6-CN1"), "Select");
 			HubForms.Tick(invs, Ui.Row(invs, "T6-INV1"), "Select");
 			UltraGridCell tight = Ui.Row(invs, "T6-INV1").Cells["TightAmt"];
-			Ui.Run(() => tight.Value = -150.0);
+			Assert.Equal(-100.0, Convert.ToDouble(tight.Value));
+			Ui.Run(() => tight.Value = -110.0);
 			Assert.Contains(Ui.Messages, m => m.Contains("Amount Exceed Balance. Changes is cancelled."));
 			Ui.Run(() => tight.Value = 50.0);
 			Assert.Contains(Ui.Messages, m => m.Contains("Tight Amount must be in negative. Changes is cancelled."));
@@ -149,7 +130,7 @@ namespace AP.Tests
 			Assert.DoesNotContain(Ui.Messages, m => m.Contains("saved"));
 			HubForms.Main.Close();
 
-			Assert.Equal(0.0, Db.Value("select sum(note_amt) from DMAPBoth where vendor = 'V6T'"));
+			Assert.Equal(-20.0, Db.Value("select sum(note_amt) from DMAPBoth where vendor = 'V6T'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6T'"));
 		}
 
