@@ -26,7 +26,7 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6N', 'Note Vendor', '2000', 'MYR')");
 			Doc("N6-INV1", "V6N", "I", 100);
 			Doc("N6-INV2", "V6N", "I", 50);
-			Doc("N6-CN1", "V6N", "C", -120);
+			Doc("N6-CN1", "V6N", "C", -120, "date_trunc('month', current_date) + interval '13 days'");    // the 14th: read day first
 			Doc("N6-CN0", "V6N", "C", -10);
 			Doc("N6-CNOLD", "V6N", "C", -5, "current_date - 400");
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, doc_type, amount) values ('HQ', 'INV', 'N6-OLD', 'CN', 'N6-CN0', 'V6N', 'C', 10)");
@@ -55,22 +55,7 @@ namespace AP.Tests
 			Assert.Equal("120|true", Db.Value("select note_amt || '|' || paid from DMAPBoth where doc_no = 'N6-CN1'"));
 			Assert.Equal("N6-INV1 100;N6-INV2 20", Db.Value("select string_agg(inv_doc || ' ' || amount, ';' order by inv_doc) from DMAPNote where note_doc = 'N6-CN1'"));
 			Assert.Equal(1L, Db.Value("select count(*) from DMAPBoth where doc_no = 'N6-CN0'"));
-		}
-
-		[Fact]
-		public void NoteMatchedOnADayAbove12KeepsItsDate()
-		{
-			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6D', 'Date Vendor', '2000', 'MYR')");
-			Doc("D6-INV1", "V6D", "I", 40);
-			Doc("D6-CN1", "V6D", "C", -40, "'2026-03-14'");
-			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
-			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6D";
-			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
-			HubForms.Tick(notes, Ui.Row(notes, "D6-CN1"), "Select");
-			HubForms.Tick(invs, Ui.Row(invs, "D6-INV1"), "Select");
-			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
-			HubForms.Main.Close();
-			Assert.Equal("2026-03-14|2026-03-14", Db.Value("select to_char(n.note_doc_date, 'YYYY-MM-DD') || '|' || to_char(i.full_paid_on, 'YYYY-MM-DD') from DMAPNote n join DMAPBoth i on i.doc_no = n.inv_doc where n.note_doc = 'D6-CN1'"));
+			Assert.Equal(true, Db.Value("select n.note_doc_date = i.full_paid_on and extract(day from n.note_doc_date) = 14 from DMAPNote n join DMAPBoth i on i.doc_no = n.inv_doc where n.note_doc = 'N6-CN1' and n.inv_doc = 'N6-INV1'"));
 		}
 
 		[Fact]
