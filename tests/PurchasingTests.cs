@@ -19,7 +19,6 @@ namespace AP.Tests
 			Ui.Find<TextBox>(form, "txtSource").Text = "PR";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Assert.Equal(Convert.ToInt32(Db.Value("select coalesce(max(last_no), 0) + 1 from SourceAutoNo where branch = 'HQ' and code = 'PR'")).ToString("000000"), doc);
-			Ui.Find<RichTextBox>(form, "rtbRemark").Text = "office stock";
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
 			Ui.Click(form, "butAdd");
 			Ui.PickList(grid, grid.Rows[0], "prod_code", "P01");
@@ -27,6 +26,7 @@ namespace AP.Tests
 			Ui.Click(form, "butAdd");
 			Ui.PickList(grid, grid.Rows[1], "prod_code", "P02");
 			Ui.PickList(grid, grid.Rows[1], "vendor", "V001", true);
+			Ui.TypeInto(Ui.Find<RichTextBox>(form, "rtbRemark"), "office stock");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 
 			Assert.Equal("admin|ACC|P|U|office stock", Db.Value("select request_by || '|' || dept || '|' || approved_status || '|' || condition || '|' || remark from PRHdr where source = 'PR' and doc_no = @p0", doc));

@@ -282,6 +282,16 @@ namespace AP.Tests
 			c.PreProcessControlMessage(ref m);
 		}
 
+		/// <summary>Clicks into a box and types text with the X server's mouse and keyboard (xdotool), as a user does;
+		/// waits up to three seconds for the text to arrive.</summary>
+		public static void TypeInto(Control box, string text)
+		{
+			System.Drawing.Point p = box.PointToScreen(new System.Drawing.Point(box.Width / 2, box.Height / 2));
+			System.Diagnostics.Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + " click 1 sleep 0.3 type --delay 30 \"" + text + "\"").WaitForExit();
+			for (DateTime end = DateTime.Now.AddSeconds(3); DateTime.Now < end && !box.Text.Contains(text); System.Threading.Thread.Sleep(20))
+				Application.DoEvents();
+		}
+
 		/// <summary>Presses the mouse on a grid control's cell.</summary>
 		public static void Press(DataGridViewCell cell)
 		{
