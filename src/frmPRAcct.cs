@@ -969,6 +969,7 @@ namespace ra.ce.fin.ap
                     dtpReqDate.Value = ConvertUtil.ConvertObjToDateTime(dr["req_date"]);
                     rtbRemark.Text = dr["remark"].ToString();
                     cboUser.Text = dr["approved_by"].ToString();
+                    dtpApprove.Value = ConvertUtil.ConvertObjToDateTime(dr["approved_on"]);
 
                     string Cond;
                     Cond = dr["condition"].ToString();

@@ -96,11 +96,13 @@ namespace AP.Tests
 		public void AccountantPricesAnApprovedRequisitionAgainstVendorPrices()
 		{
 			NewPR("T-PRC1", "A", false, false, "P01:V001", "P02:V001");
+			Db.Exec("update PRHdr set approved_on = '2026-03-09' where doc_no = 'T-PRC1'");
 			MainForm main = Ui.Open(new MainForm());
 			Ui.Menu(main, "Accountant &Pricing").PerformClick();
 			frmPRAcctLst list = Ui.Opened<frmPRAcctLst>();
 			Ui.DoubleClick(Ui.Find<UltraGrid>(list, "ugIncom"), Ui.Row(Ui.Find<UltraGrid>(list, "ugIncom"), "T-PRC1"));
 			frmPRAcct form = Ui.Opened<frmPRAcct>();
+			Assert.Equal(new DateTime(2026, 3, 9), Ui.Find<DateTimePicker>(form, "dtpApprove").Value);
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
 			Ui.PickList(grid, grid.Rows[0], "vendor", "V002");
 			Ui.PickList(grid, grid.Rows[1], "vendor", "V001");
