@@ -291,7 +291,7 @@ namespace ra.ce.fin.ap
 
                     DataRow pDR = null;
 
-                    if (!DataUtil.FindRec(ref pDR, ds, "JobInfoClone", "job_no='" + jobno + "' and sub_job='" + subjobno + "' and doc_no='" + txtDoc.Text + "' and source='" + txtSource.Text + "' "))
+                    if (!DataUtil.FindRec(ref pDR, ds, "JobInfoClone", "job_no='" + jobno + "' and doc_no='" + txtDoc.Text + "' and source='" + txtSource.Text + "' "))
                     {
                         DataRow dr = ds.Tables["JobInfoClone"].NewRow();
                         dr["branch"] = Profile.pBranch;

@@ -50,10 +50,11 @@ namespace AP.Tests
 			Assert.Equal("4.5", Ui.Find<TextBox>(form, "NumRate").Text);
 			Ui.Line(form, "5000", 100);
 			Ui.Line(form, "5100", 25.5);
+			Ui.TypeLine(Ui.Find<UltraGrid>(form, "ug"), "amount", "");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
 			Assert.Equal("V002|0|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || term_code || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));
-			Assert.Equal("5000 100;5100 25.5", Db.Value("select string_agg(gl_code || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("2:5000 100;5100 25.5", Db.Value("select count(*) || ':' || string_agg(gl_code || ' ' || amount, ';' order by line_no) from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("I|125.5|A", Db.Value("select doc_type || '|' || amount || '|' || status from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(doc, Convert.ToInt32(Db.Value("select last_no from SourceAutoNo where branch = 'HQ' and code = 'INV'")).ToString("000000"));
 
@@ -265,14 +266,14 @@ namespace AP.Tests
 		[Fact]
 		public void AJobIsListedOnceAndOneRemovedFromTheListIsNotSaved()
 		{
-			Db.Exec("insert into JCOMBINE values ('C-JOB5', '00', '1', '2026-03-05'), ('C-JOB6', '00', '5', '2026-03-06')");
+			Db.Exec("insert into JCOMBINE values ('C-JOB5', '00', '1', '2026-03-05'), ('C-JOB5', '01', '1', '2026-03-05'), ('C-JOB6', '00', '5', '2026-03-06')");
 			frmAPEntries_NewCC form = Ui.NewEntry<frmAPEntries_NewCC>();
 			Ui.Find<TextBox>(form, "txtVen").Text = "V001";
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Line(form, "5000", 20);
 			Ui.Tab(form, "jobinfo");
 			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB5"));
-			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Text(f).StartsWith("Cargo Care") && Ui.Pick(f, "job_no", "C-JOB5"));
+			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Text(f).StartsWith("Cargo Care") && Ui.Pick(f, "sub_job", "01"));
 			Assert.Contains(Ui.Messages, m => m.Contains("Job no : C-JOB5 already exist in the job list."));
 			Ui.Run(() => Ui.Click(form, "butAddJob"), f => Ui.Pick(f, "job_no", "C-JOB6"));
 			UltraGrid jobs = Ui.Find<UltraGrid>(form, "ugJobInfo");

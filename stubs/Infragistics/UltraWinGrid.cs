@@ -1338,7 +1338,8 @@ namespace Infragistics.Win.UltraWinGrid
             try
             {
                 var row = RowAt(e.RowIndex);
-                if (row == null && template && e.RowIndex == Items.Count && Grid != null) row = added = Grid.AddFromTemplate();
+                // The bottom row becomes a line only when a value is typed into it.
+                if (row == null && template && e.RowIndex == Items.Count && Grid != null && Convert.ToString(e.Value) != "") row = added = Grid.AddFromTemplate();
                 if (row == null || row is UltraGridGroupByRow) return;
                 var cell = row.Cells.Get(col);
                 cell.pending = null;
