@@ -2397,6 +2397,7 @@ namespace ra.ce.fin.ap
         }
         string refsource = "";
         string refDoc = "";
+        if (ds.Tables.Contains ("InqItm")) ds.Tables ["InqItm"].Rows.Clear ();
         for (int i=0; i<ds.Tables ["InqList"].Rows.Count; i++)
         {
           refsource = ds.Tables["InqList"].Rows[i]["source"].ToString();

@@ -61,6 +61,8 @@ namespace AP.Tests
 			UltraGrid inq = Ui.Find<UltraGrid>(form, "ugInq");
 			Assert.Equal(1, inq.Rows.Count);
 			Assert.Equal("small balances", Ui.Row(inq, doc).Cells["remark"].Value);
+			Ui.Find<Button>(form, "butInqFind").PerformClick();
+			Assert.Equal(2, PurchasingTests.Items(inq, Ui.Row(inq, doc)).Length);
 			HubForms.Main.Close();
 		}
 		[Fact]
