@@ -499,7 +499,7 @@ namespace ra.ce.fin.ap
 					dCBOrgRate = ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["rate"].Value);
 					sCBOrgCurr = e.Cell.Row.Cells["curr"].Text;
 				}
-				else
+				else if(i == 0)
 				{
 					dCBOrgAmt = 0;
 					// The rate resets to 1.00 rather than 0 because it is used as a divisor in the

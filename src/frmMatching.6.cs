@@ -170,7 +170,7 @@ namespace ra.ce.fin.ap
                     dCBOrgRate = ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["rate"].Value);
                     sCBOrgCurr = e.Cell.Row.Cells["curr"].Text;
                 }
-                else
+                else if (rowscount == 0)
                 {
                     // With no payment selected, the rate falls back to 1 and the currency to
                     // empty, so each invoice currency compares as different.

@@ -65,7 +65,7 @@ namespace AP.Tests
 			Doc("P6-INV1", "V6P", "I", 300);
 			Doc("P6-INV2", "V6P", "I", 250);
 			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, curr, rate, amount, paid_amt) values ('HQ', 'INV', 'P6-INV1', '999', 'V6P', 'I', 'MYR', 1, 300, 0)");
-			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'P6-PV1', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 500, true)");
+			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'P6-PV1', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 500, true), ('HQ', 'PV', 'P6-PV2', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 50, true)");
 			Db.Exec("insert into HCBItm (branch, source, doc_no, cb_type, inv_source, inv_doc, amount) values ('HQ', 'PV', 'P6-PV1', 'P', 'INV', 'P6-OLD', 100)");
 
 			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
@@ -74,8 +74,10 @@ namespace AP.Tests
 			UltraGrid pays = Ui.Find<UltraGrid>(form, "ugOpen"), invs = Ui.Find<UltraGrid>(form, "ugOpenInv");
 			Assert.Equal(400.0, Ui.Row(pays, "P6-PV1").Cells["balance"].Value);
 			HubForms.Tick(pays, Ui.Row(pays, "P6-PV1"), "Select");
-			HubForms.Tick(invs, Ui.Row(invs, "P6-INV1"), "Select");
-			HubForms.Tick(invs, Ui.Row(invs, "P6-INV2"), "Select");
+			Ui.Run(() => HubForms.Tick(pays, Ui.Row(pays, "P6-PV2"), "Select"));
+			Assert.Equal(new[] { "Information: Cannot select more than 1 Payment Voucher." }, Ui.Messages);
+			Ui.Run(() => { HubForms.Tick(invs, Ui.Row(invs, "P6-INV1"), "Select"); HubForms.Tick(invs, Ui.Row(invs, "P6-INV2"), "Select"); });
+			Assert.Empty(Ui.Messages);
 			Assert.Equal(100.0, Ui.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
 			Assert.Equal("400.00", Ui.Find<Label>(form, "lblTtlOpen").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butOpenSave").PerformClick());
@@ -165,6 +167,7 @@ namespace AP.Tests
 		{
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6W', 'Second Vendor', '2000', 'MYR')");
 			Doc("W6-INV1", "V6W", "I", 100);
+			Doc("W6-INV2", "V6W", "I", 40);
 			Request("W6-RP1", "V6W", 500, "R");
 			Request("W6-RP2", "V6W", 200, "R");
 			CargoCare(() =>
@@ -184,6 +187,8 @@ namespace AP.Tests
 				Ui.Run(() => HubForms.Tick(reqs, Ui.Row(reqs, "W6-RP2"), "Select"));
 				Assert.Equal(new[] { "Information: Cannot select more than 1 Payment Voucher." }, Ui.Messages);
 				Assert.Equal(false, Ui.Row(reqs, "W6-RP2").Cells["Select"].Value);
+				Ui.Run(() => HubForms.Tick(invs, Ui.Row(invs, "W6-INV2"), "Select"));
+				Assert.Empty(Ui.Messages);
 				HubForms.Main.Close();
 			});
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6W'"));
