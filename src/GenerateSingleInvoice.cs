@@ -1633,10 +1633,10 @@ namespace ra.ce.fin.ap
 							return;
 						}
 
-						// Deletes every DMItem row in the table, not just the rows loaded for this
-						// header. This relies on the table holding only rows for documents being
-						// removed.
-						foreach (DataRow drItem in TableDBDataset.Tables[TableName.DMItem].Rows)
+						// Deletes the DMItem rows of this header only; the table may still hold the
+						// lines of a document generated before.
+						foreach (DataRow drItem in TableDBDataset.Tables[TableName.DMItem].Select("doc_no='" + EscapeSql(dtHdr["doc_no"].ToString().Trim()) +
+							"' and source='" + EscapeSql(dtHdr["source"].ToString().Trim()) + "' and batch_no='" + EscapeSql(dtHdr["batch_no"].ToString().Trim()) + "'"))
 						{
 							drItem.Delete();
 						}

@@ -124,7 +124,9 @@ namespace AP.Tests
 		public void DeletingAPendingGroupRemovesItsDocuments()
 		{
 			InsertGroup("D8000001", "DS8-001", 20);
+			InsertGroup("D8000002", "DS8-002", 30);
 			GenerateSingleInvoice form = OpenGenerate();
+			TickAndPress(form, "D8000002", "GenerateButton");
 			TickAndPress(form, "D8000001", "DeleteButton");
 			Assert.Contains(Ui.Messages, m => m.Contains("Successfully delete the records!"));
 			form.Close();
@@ -132,6 +134,7 @@ namespace AP.Tests
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPSingleInv where singleinvno = 'D8000001'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMHeader where doc_no = 'DS8-001'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMItem where doc_no = 'DS8-001'"));
+			Assert.Equal(1L, Db.Value("select count(*) from DMItem where doc_no = 'DS8-002'"));
 		}
 
 		[Fact]
