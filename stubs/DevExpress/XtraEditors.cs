@@ -269,6 +269,18 @@ namespace DevExpress.XtraEditors
     public class SimpleButton : Button
     {
         public SimpleButton() { TextImageRelation = TextImageRelation.ImageBeforeText; }   // Image (may be null) beside the text
+
+        /// <summary>The images are blank placeholders, so an image-only button is captioned from its name
+        /// (MoveRightButton: "Move Right"), the text over the image and in a font small enough to fit.</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            if (Text != "") return;
+            Text = Regex.Replace(Regex.Replace(Name, "Button$", ""), "(?<=[a-z])(?=[A-Z])", " ");
+            TextImageRelation = TextImageRelation.Overlay;
+            while (Font.Size > 6 && TextRenderer.MeasureText(Text, Font, new Size(Width - 10, 0), TextFormatFlags.WordBreak).Height > Height - 6)
+                Font = new Font(Font.FontFamily, Font.Size - 0.5f);
+        }
     }
 
     public class LabelControl : Label
