@@ -1496,12 +1496,12 @@ namespace Infragistics.Win.UltraWinGrid
             var popup = new ListPopup { Padding = Padding.Empty, AutoClose = true, Font = Font };
             Control list;
             var rect = GetCellDisplayRectangle(c, r, false);
-            // The pick runs after the list's own mouse or key handling, which must not find the list closed and disposed;
-            // then the grid takes the keyboard back from the closed list.
+            // However the list closes, the grid takes the keyboard back from it.
+            popup.Closed += delegate { Focus(); };
+            // The pick runs after the list's own mouse or key handling, which must not find the list closed and disposed.
             Action<object, UltraGridRow> pick = (value, ddRow) => BeginInvoke((Action)(() =>
             {
                 popup.Dismiss();
-                Focus();
                 owner.busy++;
                 try
                 {
