@@ -27,7 +27,8 @@ namespace AP.Tests
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 			Ui.TypeLine(grid, "gl_code", "5000", "amount", "100");
-			Ui.TypeLine(grid, "gl_code", "5100", "amount", "25.5");
+			Ui.PickList(grid, null, "gl_code", "5100");
+			Ui.Type(Ui.Find<DataGridView>(grid).Rows[1].Cells["amount"], "25.5");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
 			Assert.Equal("V002|USD|4.5|125.5|2026-03-10", Db.Value("select vendor || '|' || curr || '|' || rate || '|' || amount || '|' || to_char(doc_date, 'YYYY-MM-DD') from APHdr where source = 'INV' and doc_no = @p0", doc));

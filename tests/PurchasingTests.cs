@@ -22,11 +22,16 @@ namespace AP.Tests
 			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
 			Ui.Click(form, "butAdd");
 			Ui.PickList(grid, grid.Rows[0], "prod_code", "P01");
-			grid.Rows[0].Cells["qty"].Value = 5;
 			Ui.Click(form, "butAdd");
 			Ui.PickList(grid, grid.Rows[1], "prod_code", "P02");
 			Ui.PickList(grid, grid.Rows[1], "vendor", "V001", true);
-			Ui.TypeInto(Ui.Find<RichTextBox>(form, "rtbRemark"), "office stock");
+			// Remark, a read-only cell, Quantity typed into, Remark again: each click's keys go where it was made.
+			RichTextBox remark = Ui.Find<RichTextBox>(form, "rtbRemark");
+			DataGridView lines = Ui.Find<DataGridView>(grid);
+			Ui.TypeInto(remark, "office");
+			Ui.TypeInto(lines, "", lines.GetCellDisplayRectangle(lines.Columns["prod_descr"].Index, 0, false));
+			Ui.TypeInto(lines, "5", lines.GetCellDisplayRectangle(lines.Columns["qty"].Index, 0, false));
+			Ui.TypeInto(remark, " stock");
 			Ui.Run(() => Ui.Click(form, "butSave"));
 
 			Assert.Equal("admin|ACC|P|U|office stock", Db.Value("select request_by || '|' || dept || '|' || approved_status || '|' || condition || '|' || remark from PRHdr where source = 'PR' and doc_no = @p0", doc));

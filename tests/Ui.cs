@@ -239,13 +239,14 @@ namespace AP.Tests
 			Application.DoEvents();
 		}
 
-		/// <summary>Opens the drop-down list of a grid cell (key in any case) by a click on its button and picks the entry
-		/// holding value: by a mouse click on it, or byKeys, by Up/Down and Enter sent to the open drop-down as Mono's
-		/// message loop sends keys to it. The drop-down must then have let go of the keyboard, or the next click fails.</summary>
+		/// <summary>Opens the drop-down list of a grid cell (key in any case; row null: the empty bottom row) by a click on its
+		/// button and picks the entry holding value: by a mouse click on it, or byKeys, by Up/Down and Enter sent to the open
+		/// drop-down as Mono's message loop sends keys to it. The drop-down must then have let go of the keyboard, or the next click fails.</summary>
 		public static void PickList(UltraGrid grid, UltraGridRow row, string key, string value, bool byKeys = false)
 		{
-			int i;
-			DataGridView v = ViewOf(grid, row, out i);
+			int i = 0;
+			DataGridView v = row == null ? Find<DataGridView>(grid) : ViewOf(grid, row, out i);
+			if (row == null) i = v.RowCount - 1;
 			int c = 0;
 			while (!string.Equals(((UltraGridColumn)v.Columns[c].Tag).Key, key, StringComparison.OrdinalIgnoreCase)) c++;
 			BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
@@ -282,13 +283,15 @@ namespace AP.Tests
 			c.PreProcessControlMessage(ref m);
 		}
 
-		/// <summary>Clicks into a box and types text with the X server's mouse and keyboard (xdotool), as a user does;
-		/// waits up to three seconds for the text to arrive.</summary>
-		public static void TypeInto(Control box, string text)
+		/// <summary>Clicks into a box (into the middle of at, a part of it, if given) and types text with the X server's mouse and
+		/// keyboard (xdotool), as a user does; waits up to three seconds for the text to arrive in it or in a grid's cell editor.</summary>
+		public static void TypeInto(Control box, string text, System.Drawing.Rectangle? at = null)
 		{
-			System.Drawing.Point p = box.PointToScreen(new System.Drawing.Point(box.Width / 2, box.Height / 2));
+			System.Drawing.Rectangle r = at ?? box.ClientRectangle;
+			System.Drawing.Point p = box.PointToScreen(new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2));
 			System.Diagnostics.Process.Start("xdotool", "mousemove " + p.X + " " + p.Y + " click 1 sleep 0.3 type --delay 30 \"" + text + "\"").WaitForExit();
-			for (DateTime end = DateTime.Now.AddSeconds(3); DateTime.Now < end && !box.Text.Contains(text); System.Threading.Thread.Sleep(20))
+			DataGridView grid = box as DataGridView;
+			for (DateTime end = DateTime.Now.AddSeconds(3); DateTime.Now < end && !(box.Text + (grid != null && grid.EditingControl != null ? grid.EditingControl.Text : "")).Contains(text); System.Threading.Thread.Sleep(20))
 				Application.DoEvents();
 		}
 

@@ -415,6 +415,7 @@ namespace Infragistics.Win.UltraWinGrid
                     if (be.Cancel) return false;
                 }
                 cell.original = cell.Value;
+                cell.pending = null;
                 cell.row.Store(cell.column, nv);
                 if (events)
                 {
@@ -1394,6 +1395,17 @@ namespace Infragistics.Win.UltraWinGrid
             finally { owner.busy--; }
         }
 
+        protected override void OnLeave(EventArgs e)
+        {
+            bool editing = IsCurrentCellInEditMode;
+            base.OnLeave(e);
+            // Mono's grid ends the edit by disposing its editor, which still holds the keyboard: it goes to the control clicked.
+            if (!editing) return;
+            Control c = FindForm();
+            while (c is ContainerControl && ((ContainerControl)c).ActiveControl != null) c = ((ContainerControl)c).ActiveControl;
+            if (c != null && c != this && !c.Focused) c.Focus();
+        }
+
         protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
         {
             Unhook();
@@ -1443,8 +1455,8 @@ namespace Infragistics.Win.UltraWinGrid
                 bool nv = !ValueConv.IsTrue(cell.Value);
                 cell.pending = nv.ToString();
                 Grid.FireCellChange(cell);
-                cell.pending = null;
-                owner.SetCellValue(cell, nv);
+                // A value the handler set during CellChange stands.
+                if (cell.pending != null) { cell.pending = null; owner.SetCellValue(cell, nv); }
             }
             catch (Exception ex) { ShowError(ex); }
             finally
@@ -1484,14 +1496,20 @@ namespace Infragistics.Win.UltraWinGrid
         {
             var row = RowAt(r);
             var col = ColAt(c);
-            if (row == null || col == null || Grid == null || !owner.CanEdit(row, col, row.Cells.Get(col))) return;
+            bool isTemplate = row == null && template && r == Items.Count;
+            if ((row == null && !isTemplate) || col == null || Grid == null || !owner.CanEdit(row, col, row == null ? null : row.Cells.Get(col))) return;
             if (IsCurrentCellInEditMode) EndEdit();
-            var cell = row.Cells.Get(col);
-            var ce = new CancelableCellEventArgs(cell);
-            owner.busy++;
-            try { Grid.FireBeforeCellListDropDown(ce); }
-            finally { owner.busy--; }
-            if (ce.Cancel) return;
+            row = RowAt(r);
+            // On the bottom row the line is made only when a value is picked.
+            var cell = row == null ? null : row.Cells.Get(col);
+            if (cell != null)
+            {
+                var ce = new CancelableCellEventArgs(cell);
+                owner.busy++;
+                try { Grid.FireBeforeCellListDropDown(ce); }
+                finally { owner.busy--; }
+                if (ce.Cancel) return;
+            }
             ClosePopup();
             var popup = new ListPopup { Padding = Padding.Empty, AutoClose = true, Font = Font };
             Control list;
@@ -1505,6 +1523,7 @@ namespace Infragistics.Win.UltraWinGrid
                 owner.busy++;
                 try
                 {
+                    if (cell == null) cell = (added = Grid.AddFromTemplate()).Cells.Get(col);
                     var dd = col.ValueList as UltraDropDown;
                     if (dd != null && ddRow != null) dd.FireRowSelected(ddRow);
                     owner.SetCellValue(cell, value);
@@ -1522,7 +1541,7 @@ namespace Infragistics.Win.UltraWinGrid
                 var lb = new ListBox { IntegralHeight = false, BorderStyle = BorderStyle.FixedSingle, Font = Font };
                 foreach (var it in items) lb.Items.Add(it.DisplayText);
                 lb.Size = new Size(Math.Max(rect.Width, 120), Math.Min(240, items.Count * lb.ItemHeight + 6));
-                lb.SelectedIndex = items.FindIndex(it => string.Equals(it.DisplayText, cell.Text, StringComparison.OrdinalIgnoreCase));
+                lb.SelectedIndex = items.FindIndex(it => string.Equals(it.DisplayText, cell == null ? "" : cell.Text, StringComparison.OrdinalIgnoreCase));
                 lb.MouseClick += delegate { if (lb.SelectedIndex >= 0) pick(items[lb.SelectedIndex].DataValue, null); };
                 popup.ListKey = k =>
                 {
@@ -1543,7 +1562,7 @@ namespace Infragistics.Win.UltraWinGrid
                 var vc = ddl.Member(ddl.ValueMember);
                 lv.Picked = x => pick(vc == null ? null : x.GetValue(vc), x);
                 popup.ListKey = k => { if (k == Keys.Enter) lv.ProcessDialogKey(k); else lv.ProcessDataGridViewKey(new KeyEventArgs(k)); };
-                int at = vc == null ? -1 : ddRows.FindIndex(x => Equals(x.GetValue(vc), cell.Value));
+                int at = vc == null ? -1 : ddRows.FindIndex(x => cell != null && Equals(x.GetValue(vc), cell.Value));
                 if (at >= 0 && lv.ColumnCount > 0) try { lv.CurrentCell = lv.Rows[at].Cells[0]; } catch (InvalidOperationException) { }
                 list = lv;
             }
@@ -1624,7 +1643,8 @@ namespace Infragistics.Win.UltraWinGrid
             if (listMode || e.RowIndex < 0 || e.Handled) return;
             var col = ColAt(e.ColumnIndex);
             var row = RowAt(e.RowIndex);
-            if (col == null || col.ValueList == null || row == null || !owner.CanEdit(row, col, row.Cells.Get(col))) return;
+            bool isTemplate = row == null && template && e.RowIndex == Items.Count;
+            if (col == null || col.ValueList == null || (row == null && !isTemplate) || !owner.CanEdit(row, col, row == null ? null : row.Cells.Get(col))) return;
             e.Paint(e.ClipBounds, DataGridViewPaintParts.All);
             var b = e.CellBounds;
             ControlPaint.DrawComboButton(e.Graphics, new Rectangle(b.Right - 17, b.Top + 1, 16, Math.Max(4, b.Height - 3)), ButtonState.Flat);
