@@ -344,8 +344,8 @@ namespace ra.ce.fin.ap
 					else
 					{
 						// Nothing is left of the payment, so the tick is undone rather than
-						// suggesting a zero match.
-						if(dCBOrgAmt - dCBMatchAmt == 0)
+						// suggesting a zero or negative match.
+						if(dCBOrgAmt - dCBMatchAmt <= 0)
 						{
 							e.Cell.Row.Cells["Select"].Value =false;
 							StdMsgBox.GeneralInformation("Not enought paid amount. Changes is cancelled.","Information");

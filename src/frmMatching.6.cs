@@ -313,8 +313,8 @@ namespace ra.ce.fin.ap
                     else
                     {
                         // When nothing of the payment remains, the tick is undone rather than
-                        // matching zero.
-                        if ((dCBOrgAmt - dCBMatchAmt) == 0)
+                        // matching zero or less.
+                        if ((dCBOrgAmt - dCBMatchAmt) <= 0)
                         {
                             e.Cell.Row.Cells["Select"].Value = false;
                             StdMsgBox.GeneralInformation("Not enought paid amount. Changes is cancelled.", "Information");

@@ -64,6 +64,7 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6P', 'Payment Vendor', '2000', 'MYR')");
 			Doc("P6-INV1", "V6P", "I", 300);
 			Doc("P6-INV2", "V6P", "I", 250);
+			Doc("P6-INV3", "V6P", "I", 20);
 			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, curr, rate, amount, paid_amt) values ('HQ', 'INV', 'P6-INV1', '999', 'V6P', 'I', 'MYR', 1, 300, 0)");
 			Db.Exec("insert into CBBoth (branch, source, doc_no, cb_type, batch_no, doc_date, trx_type, cust_code, curr, rate, amount, posted) values ('HQ', 'PV', 'P6-PV1', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 500, true), ('HQ', 'PV', 'P6-PV2', 'P', '999', current_date, 'O', 'V6P', 'MYR', 1, 50, true)");
 			Db.Exec("insert into HCBItm (branch, source, doc_no, cb_type, inv_source, inv_doc, amount) values ('HQ', 'PV', 'P6-PV1', 'P', 'INV', 'P6-OLD', 100)");
@@ -79,6 +80,10 @@ namespace AP.Tests
 			Ui.Run(() => { HubForms.Tick(invs, Ui.Row(invs, "P6-INV1"), "Select"); HubForms.Tick(invs, Ui.Row(invs, "P6-INV2"), "Select"); });
 			Assert.Empty(Ui.Messages);
 			Assert.Equal(100.0, Ui.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
+			HubForms.Tick(pays, Ui.Row(pays, "P6-PV1"), "Select");
+			Ui.Run(() => HubForms.Tick(invs, Ui.Row(invs, "P6-INV3"), "Select"));    // nothing of a payment is left when none is ticked
+			Assert.Equal(new[] { "Information: Not enought paid amount. Changes is cancelled." }, Ui.Messages);
+			HubForms.Tick(pays, Ui.Row(pays, "P6-PV1"), "Select");
 			Assert.Equal("400.00", Ui.Find<Label>(form, "lblTtlOpen").Text);
 			Ui.Run(() => Ui.Find<Button>(form, "butOpenSave").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
@@ -127,6 +132,7 @@ namespace AP.Tests
 			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6Q', 'Request Vendor', '2000', 'MYR')");
 			Doc("Q6-INV1", "V6Q", "I", 300);
 			Doc("Q6-INV2", "V6Q", "I", 250);
+			Doc("Q6-INV3", "V6Q", "I", 20);
 			Db.Exec("insert into HAPHdr (branch, source, doc_no, batch_no, vendor, doc_type, curr, rate, amount, paid_amt) values ('HQ', 'INV', 'Q6-INV1', '999', 'V6Q', 'I', 'MYR', 1, 300, 0)");
 			Request("Q6-RP1", "V6Q", 500, "R");
 			Request("Q6-RP0", "V6Q", 50, "R");
@@ -148,6 +154,9 @@ namespace AP.Tests
 				HubForms.Tick(invs, Ui.Row(invs, "Q6-INV1"), "Select");
 				HubForms.Tick(invs, Ui.Row(invs, "Q6-INV2"), "Select");
 				Assert.Equal(100.0, Ui.Row(invs, "Q6-INV2").Cells["MatchAmt"].Value);
+				Ui.Run(() => HubForms.Tick(invs, Ui.Row(invs, "Q6-INV3"), "Select"));
+				Assert.Equal(new[] { "Information: Not enought paid amount. Changes is cancelled." }, Ui.Messages);
+				Assert.Equal(false, Ui.Row(invs, "Q6-INV3").Cells["Select"].Value);
 				Assert.Equal("400.00", Ui.Find<Label>(form, "lblTotalReq").Text);
 				Ui.Run(() => Ui.Find<Button>(form, "butReqSave").PerformClick());
 				Assert.Contains(Ui.Messages, m => m.Contains("saved"));
