@@ -55,7 +55,7 @@ create table DMAPBoth (branch varchar, source varchar, doc_no varchar, batch_no 
   trx_date timestamp, doc_date timestamp, due_date timestamp, currency varchar, rate double precision,
   amount double precision default 0, note_amt double precision default 0, paid_amt double precision default 0,
   paid boolean default false, full_paid_on timestamp, fr_module varchar, ap_posted boolean default false,
-  dm_posted boolean default false, status varchar, irn_no varchar, job_related boolean default false, singleinvno varchar,
+  dm_posted boolean default false, status varchar default 'A', irn_no varchar, job_related boolean default false, singleinvno varchar,
   primary key (branch, source, doc_no));
 create table APHdr (branch varchar, source varchar, doc_no varchar, batch_no varchar, vendor varchar, doc_type varchar,
   trx_date timestamp, doc_date timestamp, due_date timestamp, term_code varchar, curr varchar, rate double precision,

@@ -33,7 +33,7 @@ namespace AP.Tests
 
 			Assert.Equal("T-OPV 450 30 admin", Db.Value("select vendor || ' ' || amount || ' ' || term_code || ' ' || created_by from HAPHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("5000 Purchases 400;5100 Freight Charges 50", Db.Value("select string_agg(gl_code || ' ' || gl_desc || ' ' || amount, ';' order by line_no) from HAPItm where source = 'INV' and doc_no = @p0", doc));
-			Assert.Equal("450 true false", Db.Value("select amount || ' ' || ap_posted || ' ' || paid from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("450 true false A", Db.Value("select amount || ' ' || ap_posted || ' ' || paid || ' ' || status from DMAPBoth where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(0L, Db.Value("select count(*) from APHdr where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(550.0, Db.Value("select total_out from Vendor where code = 'T-OPV'"));
 			Assert.NotEqual(doc, Ui.Find<TextBox>(form, "txtDoc").Text);

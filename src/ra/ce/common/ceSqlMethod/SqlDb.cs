@@ -216,6 +216,17 @@ namespace ra.ce.common.ceSqlMethod
 					else if (p.NpgsqlDbType == NpgsqlDbType.Boolean) p.Value = s == "1" || s.ToLower() == "true";
 					else p.Value = Convert.ToDateTime(s);
 				}
+			// A new row's column left empty takes the column's default.
+			if (e.Command != null && e.StatementType == System.Data.StatementType.Insert)
+			{
+				List<string> names = new List<string>(), values = new List<string>();
+				foreach (NpgsqlParameter p in e.Command.Parameters)
+				{
+					names.Add(p.ParameterName);
+					values.Add(p.Value == DBNull.Value ? "default" : "@" + p.ParameterName);
+				}
+				e.Command.CommandText = "insert into " + DbTable + " (" + string.Join(", ", names) + ") values (" + string.Join(", ", values) + ")";
+			}
 			base.OnRowUpdating(e);
 		}
 	}
