@@ -1601,7 +1601,7 @@ namespace ra.ce.fin.ap
 				SqlText = "Select * from " + TableName.DMHeader + " where branch = '" + EscapeSql(Profile.pBranch) +
 					"' and SingleInvNo='" + EscapeSql(dr["SingleInvNo"].ToString().Trim()) + "'"  ;
 					
-				if ( !ceSqlMethod.sqlFinance.OpenTable("DMHeader_Deleted", SqlText, ref TableDBDataset) )
+				if ( !ceSqlMethod.sqlFinance.OpenTableAppend("DMHeader_Deleted", SqlText, ref TableDBDataset) )
 				{
 					MessageBox.Show("Fail to open DMHeader_Deleted table." , "Error");
 					return;
@@ -1613,7 +1613,7 @@ namespace ra.ce.fin.ap
 				// A group can only be deleted if none of its headers has been generated.
 				// Ungenerated headers and their items are still removed even when a sibling header
 				// is generated.
-				foreach (DataRow dtHdr in TableDBDataset.Tables["DMHeader_Deleted"].Rows)
+				foreach (DataRow dtHdr in TableDBDataset.Tables["DMHeader_Deleted"].Select("SingleInvNo='" + EscapeSql(dr["SingleInvNo"].ToString().Trim()) + "'"))
 				{
 					if(ConvertUtil.ConvertObjToBool(dtHdr["Generated"]))
 					{

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid;
@@ -125,15 +126,22 @@ namespace AP.Tests
 		{
 			InsertGroup("D8000001", "DS8-001", 20);
 			InsertGroup("D8000002", "DS8-002", 30);
+			InsertGroup("D8000003", "DS8-003", 40);
+			InsertGroup("D8000004", "DS8-004", 50);
+			InsertGroup("D8000005", "DS8-005", 60);
 			GenerateSingleInvoice form = OpenGenerate();
 			TickAndPress(form, "D8000002", "GenerateButton");
-			TickAndPress(form, "D8000001", "DeleteButton");
+			Ui.Tick(Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "singleinvno", "D8000001", "SELECT"));
+			TickAndPress(form, "D8000005", "DeleteButton");
 			Assert.Contains(Ui.Messages, m => m.Contains("Successfully delete the records!"));
+			Application.DoEvents();    // the detail shows the documents of the master's current row
+			DataGridView[] views = Ui.Find<GridControl>(form, "gridListing").Controls.OfType<DataGridView>().ToArray();
+			Assert.Equal(((DataRowView)views[0].CurrentRow.DataBoundItem)["singleinvno"], ((DataRowView)views[1].Rows[0].DataBoundItem)["singleinvno"]);
 			form.Close();
 
-			Assert.Equal(0L, Db.Value("select count(*) from DMAPSingleInv where singleinvno = 'D8000001'"));
-			Assert.Equal(0L, Db.Value("select count(*) from DMHeader where doc_no = 'DS8-001'"));
-			Assert.Equal(0L, Db.Value("select count(*) from DMItem where doc_no = 'DS8-001'"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMAPSingleInv where singleinvno in ('D8000001', 'D8000005')"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMHeader where doc_no in ('DS8-001', 'DS8-005')"));
+			Assert.Equal(0L, Db.Value("select count(*) from DMItem where doc_no in ('DS8-001', 'DS8-005')"));
 			Assert.Equal(1L, Db.Value("select count(*) from DMItem where doc_no = 'DS8-002'"));
 		}
 

@@ -64,11 +64,7 @@ namespace DevExpress.XtraGrid
                 g.CellContentClick += (s, e) => { if (g.CurrentCell is DataGridViewCheckBoxCell) g.EndEdit(); };
                 g.Leave += (s, e) => (g.CurrentRow?.DataBoundItem as DataRowView)?.EndEdit();
                 g.CellDoubleClick += (s, e) => PickLookup(g, e.ColumnIndex, e.RowIndex);
-                g.CurrentCellChanged += (s, e) =>          // keep the binding position (and so the detail rows) on the current row
-                {
-                    var bs = g.DataSource as BindingSource;
-                    if (bs != null && g.CurrentRow != null && g.CurrentRow.Index < bs.Count) bs.Position = g.CurrentRow.Index;
-                };
+                g.CurrentCellChanged += (s, e) => Sync(g);
                 g.MouseDown += (s, e) =>
                 {
                     var o = Offset(g);
@@ -135,11 +131,20 @@ namespace DevExpress.XtraGrid
                         if (master.DataSource == bs) detail.DataSource = (bs.Current as DataRowView)?.CreateChildView(rel);
                     };
                     bs.CurrentChanged += follow;
+                    // rows gone from under the current one move the position: once the master shows the change, it is its current row again
+                    bs.ListChanged += (s, e) => { if (e.ListChangedType != ListChangedType.ItemChanged && IsHandleCreated) BeginInvoke((Action)(() => Sync(master))); };
                     follow(bs, EventArgs.Empty);
                     if (!detail.Visible) detail.Height = Math.Max(60, Height * 2 / 5);
                 }
             }
             detail.Visible = splitter.Visible = rel != null;
+        }
+
+        /// <summary>Keeps the binding position (and so the detail rows) on the grid's current row.</summary>
+        static void Sync(DataGridView g)
+        {
+            var bs = g.DataSource as BindingSource;
+            if (bs != null && g.CurrentRow != null && g.CurrentRow.Index < bs.Count) bs.Position = g.CurrentRow.Index;
         }
 
         /// <summary>Grid columns from the view's visible columns in VisibleIndex order, or one per data column if it has none.</summary>
