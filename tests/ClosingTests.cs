@@ -58,6 +58,7 @@ namespace AP.Tests
 				Ui.Click(hub, "butPosting");
 				frmClosingPRByBatch form = Ui.Opened<frmClosingPRByBatch>();
 				UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
+				Assert.Equal(grid.Rows.Count, Ui.Find<DataGridView>(grid).Rows.Count);
 				Batch(grid, "T-B1").Cells["Select"].Value = true;
 				Ui.Run(() => Ui.Click(form, "butOK"));
 				Assert.Contains("Transfering process completed.", string.Join("|", Ui.Messages));

@@ -325,7 +325,7 @@ namespace Infragistics.Win.UltraWinGrid
                 var bands = layout.bands.list;
                 bool rebuild = columnsDirty;
                 columnsDirty = false;
-                top.Load(bands.Count > 0 ? bands[0] : null, TopDisplay(), this is UltraGrid && bands.Count > 0 && bands[0].AddNew() != AllowAddNew.No, rebuild);
+                top.Load(bands.Count > 0 ? bands[0] : null, TopDisplay(), this is UltraGrid && bands.Count > 0 && bands[0].AddNew() == AllowAddNew.TemplateOnBottom, rebuild);
                 int need = this is UltraGrid ? Math.Max(0, bands.Count - 1) : 0;
                 while (childViews.Count > need)
                 {
@@ -1473,10 +1473,23 @@ namespace Infragistics.Win.UltraWinGrid
             var col = cc == null ? null : ColAt(cc.ColumnIndex);
             if (!listMode && col != null && !IsCurrentCellInEditMode)
             {
-                if (e.KeyCode == Keys.Space && col.IsBool) { Toggle(cc.RowIndex, col); e.Handled = true; return; }
+                if (e.KeyCode == Keys.Space && col.IsBool) { spaceDown = true; e.Handled = true; return; }
                 if (col.ValueList != null && (e.KeyCode == Keys.F4 || (e.Alt && e.KeyCode == Keys.Down))) { OpenList(cc.RowIndex, cc.ColumnIndex); e.Handled = true; return; }
             }
             base.OnKeyDown(e);
+        }
+
+        bool spaceDown;
+
+        /// <summary>Space ticks on its release, as a check box does, so a message the tick opens keeps its key.</summary>
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            var cc = CurrentCell;
+            var col = cc == null ? null : ColAt(cc.ColumnIndex);
+            bool down = spaceDown;
+            if (e.KeyCode == Keys.Space) spaceDown = false;
+            if (e.KeyCode == Keys.Space && down && col != null && col.IsBool && !IsCurrentCellInEditMode) { Toggle(cc.RowIndex, col); e.Handled = true; return; }
+            base.OnKeyUp(e);
         }
 
         protected override bool ProcessDialogKey(Keys keyData)
