@@ -1361,6 +1361,10 @@ namespace ra.ce.fin.ap
 
           // The item amount is put back into MatchAmt. Balance keeps the value computed from
           // HAPHdr, which already includes the saved paid_amt.
+          // The grid's paid_amt leaves out this item's saved amount, so the allowed limit counts it
+          // as available again.
+          dr["paid_amt"] = common.ConvertUtil.ConvertObjToDouble(dr["paid_amt"]) -
+            common.ConvertUtil.ConvertObjToDouble(ds.Tables["AdjItm"].Rows[i]["adj_amt"]);
           dr["Select"] = true;
           dr["MatchAmt"] = ds.Tables["AdjItm"].Rows[i]["adj_amt"] ;
 
@@ -2099,12 +2103,12 @@ namespace ra.ce.fin.ap
       e.Layout.Bands[0].Columns["MatchAmt"].CellAppearance.TextHAlign = Infragistics.Win.HAlign.Right; 
       e.Layout.Bands[0].Columns["MatchAmt"].Format = "#,###,###,##0.00";
 
-      // Locks every column except indexes 1 and 2. The next two lines open Select and MatchAmt by
+      // Locks every column except Select and MatchAmt. The next two lines open Select and MatchAmt by
       // name, so those remain the editable columns.
       for (int i=0; i<ugDoc.DisplayLayout.Bands.Count; i++)
       {
         for (int j=0; j<ugDoc.DisplayLayout.Bands[i].Columns.Count; j++)
-          if (j!=1 && j!=2)
+          if (e.Layout.Bands[i].Columns[j].Key != "Select" && e.Layout.Bands[i].Columns[j].Key != "MatchAmt")
             e.Layout.Bands[i].Columns[j].CellActivation = Infragistics.Win.UltraWinGrid.Activation.NoEdit;
       }
       e.Layout.Bands[0].Columns["Select"].CellActivation = Infragistics.Win.UltraWinGrid.Activation.AllowEdit;
