@@ -499,6 +499,7 @@ namespace ra.ce.fin.ap
             this.simpleButton1.Size = new System.Drawing.Size(75, 30);
             this.simpleButton1.TabIndex = 1;
             this.simpleButton1.Text = "Search";
+            this.simpleButton1.Click += new System.EventHandler(this.butFindNote_Click);
             // 
             // groupControl6
             // 
@@ -748,12 +749,12 @@ namespace ra.ce.fin.ap
 		{
 			bool status = false;
 
-            // Selection is compared in upper case, so a value that is not upper case matches no
+            // Selection is compared in upper case, so a value other than the combo items matches no
             // case, nothing is loaded, and the method still returns true.
-            switch (fields_matchDoc.Selection)
+            switch (fields_matchDoc.Selection.ToUpper())
             {
                 case "CREDIT NOTE":
-                    if (!GetNoteMatchTb(fields_matchDoc.Selection))
+                    if (!GetNoteMatchTb("C"))
                         return status;
                     if (!GetInvMatchTb())
                         return status;
@@ -762,7 +763,7 @@ namespace ra.ce.fin.ap
                     break;
 
                 case "DEBIT NOTE":
-                    if (!GetNoteMatchTb(fields_matchDoc.Selection))
+                    if (!GetNoteMatchTb("D"))
                         return status;
                     if (!GetInvMatchTb())
                         return status;
@@ -1093,9 +1094,9 @@ namespace ra.ce.fin.ap
             if (txtNoteVen.Text != "")
                 sFilter = sFilter + " AND (vendor = '" + SqlText(txtNoteVen.Text) + "')";
 
-            // Both the note and the invoice date ranges depend on chkInvDate; chkNoteDate only
-            // turns its pickers on or off and never changes the query.
-            if (chkInvDate.Checked)
+            // The note date range depends on chkNoteDate and the invoice date range on
+            // chkInvDate.
+            if (source == "N" ? chkNoteDate.Checked : chkInvDate.Checked)
             {
                 // "N" selects the note date pickers; any other value, such as "I", selects the
                 // invoice pickers.
@@ -1141,7 +1142,7 @@ namespace ra.ce.fin.ap
         {
             lblNoteVen.Text = MasterGetDescr.Vendor(Profile.pBranch, txtNoteVen.Text);
             // The note type passed here is a lowercase single letter, while the load path passes
-            // the full combo text, so the two paths can filter on different doc_type values.
+            // an upper-case letter, so the two paths can filter on different doc_type values.
             switch (cmbDocType.Text.ToString().Trim().ToUpper())
             {
                 case "CREDIT NOTE":
@@ -1185,7 +1186,8 @@ namespace ra.ce.fin.ap
 
         private void butFindNote_Click(object sender, System.EventArgs e)
         {
-            GetNoteMatchTb(fields_matchDoc.Selection);
+            fields_matchDoc.Selection = cmbDocType.Text.ToString().Trim();
+            LoadTrxTb();
         }
 
         private void butFindInv_Click(object sender, System.EventArgs e)
@@ -1585,6 +1587,7 @@ namespace ra.ce.fin.ap
 
                 // Both adapters join the current sqlFinance transaction before any UpdateTable
                 // call, so every update commits or rolls back together.
+                sqlFinance.BeginTrans();
                 ComSqlUtil.SetTrans(ref APAdapter.adDMAPBoth, sqlFinance.GetTransaction, false, true, false);
                 ComSqlUtil.SetTrans(ref APAdapter.adDMAPNote, sqlFinance.GetTransaction, true, false, false);
 
