@@ -42,8 +42,8 @@ namespace ra.ce.fin.ap
             SetUI();
             // LoadTable must run before OpenTrxTb and AddMode. The defaults and lookups read the
             // master tables it fills, such as DefValueSetting and Currency.
-            if (!LoadTable()) { this.Close(); }
-            if (!OpenTrxTb()) { this.Close(); }
+            if (!LoadTable()) { this.Close(); return; }
+            if (!OpenTrxTb()) { this.Close(); return; }
             AddMode(bAdd);
             this.SetMainGrid();
             if (!bAdd)
@@ -548,7 +548,10 @@ namespace ra.ce.fin.ap
 				}
 
                 // Loads the cash-book history items that settled this document, matched on invoice
-                // source, document number and branch.
+                // source, document number and branch. A new document has none.
+                if (bAdd)
+                    sql = "Select top 0 branch,inv_source,inv_doc,source,doc_no,cb_type,batch_no,trx_type,inv_curr,inv_rate,amount,gainloss from HCBItm";
+                else
                 sql = "Select  branch,inv_source,inv_doc,source,doc_no,cb_type,batch_no,trx_type,inv_curr,inv_rate,amount,gainloss from HCBItm where inv_source = '"                    
                 + QuoteSql(this.txtSource.Text)+"' and inv_doc = '"+QuoteSql(this.txtDoc.Text)+"' and branch='"+QuoteSql(Profile.pBranch)+"'";
                 CBAdapter.SetHCBItmAdapter();
