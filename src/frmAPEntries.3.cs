@@ -473,7 +473,7 @@ namespace ra.ce.fin.ap
 					//check if this transaction is credit, mean need to convert to minus value
 					if (SqlUtil.GetDocType(txtSource.Text).Equals("C"))
 					{
-						ds.Tables["APItm"].Rows[i]["amount"]=0-ConvertUtil.ConvertObjToDouble(ds.Tables["APItm"].Rows[i]["amount"]);
+						ds.Tables["APItm"].Rows[i]["amount"]=0-Math.Abs(ConvertUtil.ConvertObjToDouble(ds.Tables["APItm"].Rows[i]["amount"]));
 					}
 
 					ds.Tables["APItm"].Rows[i]["source"]=txtSource.Text;
@@ -725,12 +725,12 @@ namespace ra.ce.fin.ap
 						return SaveDMAPNote;
 					}
 
-					Boolean NotFullPaid = true;
+					Boolean NotFullPaid = (nrec > 0);
 
 					//only need to incl amount from DMAPBoth if the document have been updated before
 					if (this.ds.Tables["DMAPBoth"].Rows.Count > 0)
 					{
-						if (ConvertUtil.ConvertObjToDouble(this.ds.Tables["DMAPBoth"].Rows[0]["note_amt"]) == 0)
+						if (nrec == 0)
 							NotFullPaid = false;
 						else 
 							NotFullPaid = true;
