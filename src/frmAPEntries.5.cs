@@ -380,8 +380,8 @@ namespace ra.ce.fin.ap
                         txtVen.Text = frmSearch.sSelected[3].ToString().Trim();
 
                         DataRow[] aryDelCBClone = ds.Tables["CBClone"].Select("doc_no='" + frmSearch.sSelected[1].ToString().Trim() + "' and source='" + frmSearch.sSelected[0].ToString().Trim() + "' and branch='" + Profile.pBranch + "' and inv_source='" + txtSource.Text.ToString().Trim() + "' and inv_doc='" + txtDoc.Text.ToString().Trim() + "'");
-                        // Only one CBClone row is kept per request and invoice pair. The job and
-                        // line steps after this block still run even when the row already exists.
+                        // Only one CBClone row is kept per request and invoice pair. When the row
+                        // already exists, the job and line steps after this block are skipped.
                         if (aryDelCBClone.Length == 0)
                         {
                             DataRow r = ds.Tables["CBClone"].NewRow();
@@ -403,6 +403,8 @@ namespace ra.ce.fin.ap
                             r["gainloss"] = "0";
                             ds.Tables["CBClone"].Rows.Add(r);
                         }
+                        else
+                            return;
 
                         DataRow[] aryCheck = null;
                         // aryCheck stays null when the request has no job rows or the query fails,
