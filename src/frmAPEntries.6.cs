@@ -246,11 +246,11 @@ namespace ra.ce.fin.ap {
 				if(foundRow != null) {
 					double dblNewPaidAmt	= ra.ce.common.UWinGridUtil.CalTotal(ref ugReqPayment, "amount");
 					foundRow["paid_amt"]	= dblNewPaidAmt;
-					// Exact double compare: amount 100 + note_amt -20 - paid_amt 80 = 0 marks the
-					// invoice paid. Any fractional remainder leaves it open.
-					if(ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["amount"])
+					// Compare rounded to 2 decimals: amount 100 + note_amt -20 - paid_amt 80 = 0 marks the
+					// invoice paid. Any remainder of a cent or more leaves it open.
+					if(Round2d(ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["amount"])
 						+ ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["note_amt"]) 
-						- ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["paid_amt"])
+						- ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["paid_amt"]))
 						== 0) {
 						foundRow["paid"]			= true;
 						foundRow["full_paid_on"]	= DocDate.Value.ToString("dd/MMM/yyyy");
@@ -295,11 +295,11 @@ namespace ra.ce.fin.ap {
 				}
 				if(foundRow != null) {
 					// An unpaid invoice gets its date only when amount + note_amt - paid_amt is
-					// exactly 0.
+					// 0 once rounded to 2 decimals.
 					if(ra.ce.common.ConvertUtil.ConvertObjToBool(foundRow["paid"]) == false) {
-						if(ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["amount"])
+						if(Round2d(ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["amount"])
 							+ ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["note_amt"]) 
-							- ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["paid_amt"])
+							- ra.ce.common.ConvertUtil.ConvertObjToDouble(foundRow["paid_amt"]))
 							== 0) 
 						{
 							foundRow["paid"]			= true;
