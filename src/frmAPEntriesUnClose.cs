@@ -1476,6 +1476,7 @@ namespace ra.ce.fin.ap
             int mpline = 0;
             for (int i = 0; i < ds.Tables["HAPItm"].Rows.Count; i++)
             {
+                if (ds.Tables["HAPItm"].Rows[i].RowState == System.Data.DataRowState.Deleted) continue;
                 if (mpline < int.Parse(ds.Tables["HAPItm"].Rows[i]["line_no"].ToString()))
                     mpline = int.Parse(ds.Tables["HAPItm"].Rows[i]["line_no"].ToString());
             }
@@ -1553,7 +1554,7 @@ namespace ra.ce.fin.ap
         /// Builds every pending change in memory first (items, note ties, header, open-item row,
         /// vendor outstanding) and only then writes them in one transaction through UpdateAllTb. If
         /// any step returns false, nothing has reached the database, but rows already changed in ds
-        /// stay changed in memory.
+        /// stay changed in memory, except the credit-note item negation, which is reversed.
         /// </summary>
         private bool SaveRec(bool bComplete)
         {
@@ -1562,6 +1563,7 @@ namespace ra.ce.fin.ap
             double dHdrAmt = 0;
             double dTightAmt =0;
             bool bUpdateNote=true;
+            bool bItmNegated = false;
             try
             {
                  // The outstanding-balance check runs only for notes. Invoices have no tied
@@ -1582,6 +1584,8 @@ namespace ra.ce.fin.ap
                  string stAmt = dHdrAmt.ToString(ra.ce.fin.finLib.FinancialSetting.AmountFormat);
                  dHdrAmt = ra.ce.common.ConvertUtil.ConvertStrToDouble(stAmt);
                 if (!SaveAPItm()) return bOk;
+                bItmNegated = true;
+                if (ds.Tables.Contains("TightInvoice")) ds.Tables["TightInvoice"].Clear();
                 // SaveDMAPNote must run before SaveDMAPBoth. It accumulates dTightAmt and may
                 // clear bUpdateNote, and SaveDMAPBoth uses both to set note_amt.
                 if (!SaveDMAPNote(ref dTightAmt,ref bUpdateNote)) return bOk;
@@ -1621,6 +1625,17 @@ namespace ra.ce.fin.ap
             {
                 ra.ce.common.StdMsgBox.UpdateError("SaveRec", x.Source + "\n" + x.Message);
                 bOk = false;
+            }
+            finally
+            {
+                if (!bOk && bItmNegated && ra.ce.fin.finLib.SqlUtil.GetDocType(txtSource.Text).Equals("C"))
+                {
+                    for (int i = 0; i < ds.Tables["HAPItm"].Rows.Count; i++)
+                    {
+                        if (ds.Tables["HAPItm"].Rows[i].RowState == System.Data.DataRowState.Deleted) continue;
+                        ds.Tables["HAPItm"].Rows[i]["amount"] = -ra.ce.common.ConvertUtil.ConvertObjToDouble(ds.Tables["HAPItm"].Rows[i]["amount"]);
+                    }
+                }
             }
             
             return bOk;
@@ -2228,10 +2243,9 @@ namespace ra.ce.fin.ap
 				{
                     if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable(ra.ce.fin.finMasterLib.MasterTBName.Source, ref ra.ce.fin.finMasterLib.MasterAdapter.adSource, ref ra.ce.fin.finMasterLib.MasterAdapter.ds))
                     { ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans(); ra.ce.common.StdMsgBox.UpdateError("Source", ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return bOk; }
-                    // Unlike the other branches, this failure returns without calling
-                    // RollbackTrans.
+                    // Like the other branches, this failure rolls back before returning.
                     if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable(ra.ce.fin.finMasterLib.MasterTBName.DefValueSetting, ref ra.ce.fin.finMasterLib.MasterAdapter.adDefValueSetting, ref ra.ce.fin.finMasterLib.MasterAdapter.ds))
-                    { ra.ce.common.StandardMsgBox.UpdateError(ra.ce.fin.finMasterLib.MasterTBName.DefValueSetting, ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return false; }
+                    { ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans(); ra.ce.common.StandardMsgBox.UpdateError(ra.ce.fin.finMasterLib.MasterTBName.DefValueSetting, ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return false; }
 					if (ra.ce.fin.finMasterLib.MasterAdapter.ds.Tables.Contains(ra.ce.fin.finMasterLib.MasterTBName.sourceAutoNo))
                         if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable(ra.ce.fin.finMasterLib.MasterTBName.sourceAutoNo, ref ra.ce.fin.finMasterLib.MasterAdapter.adSourceAutoNo, ref ra.ce.fin.finMasterLib.MasterAdapter.ds))
                         { ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans(); ra.ce.common.StdMsgBox.UpdateError("SourceAutoNo", ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return bOk; }
@@ -2300,6 +2314,12 @@ namespace ra.ce.fin.ap
 				if (!DeleteAPItm()) return bOk;
 				if (!DeleteAPHdr(ref dAmt)) return bOk;
                 if (!DeleteDMAPBoth()) return bOk;
+                dt = ra.ce.fin.finMasterLib.MasterAdapter.ds.Tables[ra.ce.fin.finMasterLib.MasterTBName.Vendor].Copy();
+                dt.TableName="Vendor_Clone";
+                if (!ds.Tables.Contains("Vendor_Clone"))
+                    ds.Tables.Add(dt);
+                if (!ra.ce.fin.finLib.SqlUtil.UpdateVenTtlOut(ra.ce.common.Profile.pBranch, txtVen.Text, dAmt, 0))
+                { ra.ce.common.StdMsgBox.GeneralInfo(ra.ce.fin.finLib.SqlUtil.sErrMsg); return bOk; }
                 bOk = UpdateAllTb();
             }
             catch (Exception x)
@@ -2402,10 +2422,10 @@ namespace ra.ce.fin.ap
             bool bOk = false;
             try
             {
-                // dOldAmt is computed here, but DeleteRec does not pass it on to update the vendor
-                // outstanding.
+                // dOldAmt is computed here, and DeleteRec uses it to reduce the vendor
+                // outstanding, kept in document currency as SaveRec keeps it.
                 if (ds.Tables["HAPHdr"].Rows.Count > 0) 
-                { dOldAmt = ra.ce.common.ConvertUtil.ConvertObjToDouble(ds.Tables["HAPHdr"].Rows[0]["amount"]) * ra.ce.common.ConvertUtil.ConvertObjToDouble(ds.Tables["HAPHdr"].Rows[0]["rate"]);
+                { dOldAmt = ra.ce.common.ConvertUtil.ConvertObjToDouble(ds.Tables["HAPHdr"].Rows[0]["amount"]);
                 ds.Tables["HAPHdr"].Rows[0].Delete(); 
             }
                 bOk = true;
