@@ -40,10 +40,10 @@ namespace ra.ce.fin.ap
         private void frmEntries_Load(object sender, System.EventArgs e)
         {
             SetUI();
-            // A failed load closes the form but does not return, so the remaining steps still run.
-            if (!LoadTable()) Close();
+            // A failed load closes the form and returns, so the remaining steps are skipped.
+            if (!LoadTable()) { Close(); return; }
 
-            if (!OpenTrxTb()) Close();
+            if (!OpenTrxTb()) { Close(); return; }
             AddMode(bAdd);
             SetMainGrid();
             if (!bAdd) LoadRec();
@@ -545,6 +545,9 @@ namespace ra.ce.fin.ap
                     }
 
                     //Open temporary table for getting gainloss posted amount
+                    if (bAdd)
+                        sql = "Select top 0 branch,inv_source,inv_doc,source,doc_no,cb_type,batch_no,trx_type,inv_curr,inv_rate,amount,gainloss from HCBItm";
+                    else
                     sql = "Select  branch,inv_source,inv_doc,source,doc_no,cb_type,batch_no,trx_type,inv_curr,inv_rate,amount,gainloss from HCBItm where inv_source = '"
                        + SqlQuote(txtSource.Text) + "' and inv_doc = '" + SqlQuote(txtDoc.Text) + "' and branch='" + SqlQuote(common.Profile.pBranch) + "'";
 
