@@ -293,6 +293,16 @@ namespace ra.ce.fin.ap
 			return Math.Round(num, 2);
 		}
 
+		private void NegateAPItmAmounts()
+		{
+			foreach (DataRow row in ds.Tables["APItm"].Rows)
+			{
+				if (row.RowState == DataRowState.Deleted)
+					continue;
+				row["amount"] = 0 - ConvertUtil.ConvertObjToDouble(row["amount"]);
+			}
+		}
+
 
 
 		/// <summary>
@@ -307,6 +317,7 @@ namespace ra.ce.fin.ap
 			double _NewAmt = 0;
 			double _TightAmt = 0;
 			bool bUpdateNote = true;
+			bool bItmNegated = false;
 
 			try
 			{
@@ -335,6 +346,7 @@ namespace ra.ce.fin.ap
 				
 				if(!SaveAPItm())
 					return bRec;
+				bItmNegated = SqlUtil.GetDocType(txtSource.Text).Equals("C");
 
 				if (!SaveDMAPNote(ref _TightAmt, ref bUpdateNote)) 
 					return bRec;
@@ -407,6 +419,11 @@ namespace ra.ce.fin.ap
 			{
 				StdMsgBox.UpdateError("SaveRec", x.Source +"\n"+ x.Message);				
 				bRec = false;
+			}
+			finally
+			{
+				if (!bRec && bItmNegated)
+					NegateAPItmAmounts();
 			}
 
 			return bRec;
@@ -501,8 +518,8 @@ namespace ra.ce.fin.ap
 						continue;
 					}
 					
-					// Line amounts are negated in place on each save for a credit note, so saving
-					// twice from the same grid state would flip their sign again.
+					// Line amounts are negated in place on each save for a credit note; SaveRec
+					// negates them back when the save fails, so a retry starts from the grid's signs.
 					if (SqlUtil.GetDocType(txtSource.Text).Equals("C"))
 					{
 						ds.Tables["APItm"].Rows[i]["amount"] = 0 - ConvertUtil.ConvertObjToDouble(ds.Tables["APItm"].Rows[i]["amount"]);
