@@ -76,9 +76,9 @@ namespace ra.ce.fin.ap
 					if (!ConvertUtil.ConvertObjToBool(r["paid"]))
 					{
 						// The outstanding balance is amount + note_amt - paid_amt. The invoice is
-						// marked paid only when this is exactly zero. For example, 1000 + (-200) -
+						// marked paid only when this is zero once rounded to two decimals. For example, 1000 + (-200) -
 						// 800 = 0 sets paid. A balance of 0.01 leaves paid unchanged.
-						if ((ConvertUtil.ConvertObjToDouble(r["amount"]) + ConvertUtil.ConvertObjToDouble(r["note_amt"])
+						if (round2d(ConvertUtil.ConvertObjToDouble(r["amount"]) + ConvertUtil.ConvertObjToDouble(r["note_amt"])
 							- ConvertUtil.ConvertObjToDouble(r["paid_amt"])) == 0)
 						{
 							r["paid"] = true;
@@ -530,6 +530,7 @@ namespace ra.ce.fin.ap
 
 					if (!ceSqlMethod.sqlFinance.UpdateTable(MasterTBName.DefValueSetting , ref MasterAdapter.adDefValueSetting, ref MasterAdapter.ds))
 					{ 
+						ceSqlMethod.sqlFinance.RollbackTrans();
 						StandardMsgBox.UpdateError (MasterTBName.DefValueSetting, ceSqlMethod.sqlFinance.GetErrorMsg);
 						return false;
 					}
