@@ -367,11 +367,11 @@ namespace ra.ce.fin.ap
 
                     drRow["paid_amt"] = dAmt;
 
-                    // Fully paid means amount plus note_amt minus paid_amt is exactly zero,
-                    // compared as doubles without rounding. For example, 1000 + (-200) - 800 = 0
+                    // Fully paid means amount plus note_amt minus paid_amt is zero,
+                    // compared after rounding to 2 decimals. For example, 1000 + (-200) - 800 = 0
                     // sets paid and stamps the document date; any remainder clears paid and nulls
                     // full_paid_on.
-                    if ((ra.ce.common.ConvertUtil.ConvertObjToDouble(drRow["amount"]) + ra.ce.common.ConvertUtil.ConvertObjToDouble(drRow["note_amt"]) - ra.ce.common.ConvertUtil.ConvertObjToDouble(drRow["paid_amt"])) == 0)
+                    if (Round2d(ra.ce.common.ConvertUtil.ConvertObjToDouble(drRow["amount"]) + ra.ce.common.ConvertUtil.ConvertObjToDouble(drRow["note_amt"]) - ra.ce.common.ConvertUtil.ConvertObjToDouble(drRow["paid_amt"])) == 0)
                     {
                         drRow["paid"] = true;
                         drRow["full_paid_on"] = DocDate.Value.ToString("dd/MMM/yyyy");
