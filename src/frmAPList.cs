@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
+using System.Text.RegularExpressions;
 using Infragistics.Win.UltraWinGrid;
 using ra.ce.common;
 using ra.ce.fin.finLib;
@@ -441,7 +442,7 @@ namespace ra.ce.fin.ap
                 // Quotes are doubled so a typed apostrophe does not break the RowFilter
                 // expression; the text is matched anywhere in the value through the surrounding %
                 // signs.
-                string sText = txtFillter.Text.Replace("'", "''");
+                string sText = Regex.Replace(txtFillter.Text.Replace("'", "''"), @"[\[\]%*]", "[$0]");
                 if (cboFillerBy.SelectedIndex == 0)
                     sStmt = "doc_no like '%" + sText + "%'";
                 else
