@@ -1014,6 +1014,7 @@ namespace ra.ce.fin.ap
 
 		private void butConfirm_Click(object sender, System.EventArgs e)
 		{
+			if (dt == null) return;
 			dt.AcceptChanges();
 			DataRow[] rows = dt.Select();
 			if(rows.Length == 0)
@@ -1438,6 +1439,11 @@ namespace ra.ce.fin.ap
 					// The doc_date of each history line picks the period to adjust. The negated
 					// amount undoes what posting added.
 					bReturn = GLSqlUtil.UpdateGLSumTb(branch, gl, docDate, ref ds, -amt);
+					if (!bReturn)
+					{
+						errMsg = GLSqlUtil.errMsg;
+						return bReturn;
+					}
 					row.Delete();
 				}
 
@@ -1738,6 +1744,7 @@ namespace ra.ce.fin.ap
 		{
 			// The listing can hold deleted rows after earlier moves. DataTable.Select skips them,
 			// so only visible, ticked documents are moved.
+			if (!ds.Tables.Contains("CBBothGrid") || dt == null) return;
 			DataRow[] rowSelected = ds.Tables["CBBothGrid"].Select("SELECT = 1");
 			if(rowSelected.Length == 0)
 			{
@@ -1777,6 +1784,7 @@ namespace ra.ce.fin.ap
 
 		private void MoveLeftButton_Click(object sender, System.EventArgs e)
 		{
+			if (dt == null) return;
 			DataRow[] rowSelected = dt.Select("SELECT = 1");
 
 			if (rowSelected.Length == 0)
