@@ -597,7 +597,7 @@ namespace ra.ce.fin.ap
                     if (iCol != 1 && iCol != 2)
                         this.ugIncom.DisplayLayout.Bands[iBand].Columns[iCol].CellActivation = Infragistics.Win.UltraWinGrid.Activation.NoEdit;
 
-                this.ugIncom.DisplayLayout.Bands[iBand].Override.AllowDelete.Equals(false);
+                this.ugIncom.DisplayLayout.Bands[iBand].Override.AllowDelete = Infragistics.Win.DefaultableBoolean.False;
             }
 
             // This must come after the loop that sets every column to NoEdit. Otherwise these two
