@@ -708,7 +708,7 @@ namespace ra.ce.fin.ap
 
 				DataRow[] drAp = null;
 				// Only the rows marked in the grid are posted.
-				drAp = this.ds.Tables["ApHdr_Clone"].Select("select = 1");
+				drAp = this.ds.Tables["ApHdr_Clone"].Select("[Select] = true");
 
 				if (drAp.Length > 0)
 				{
@@ -766,6 +766,7 @@ namespace ra.ce.fin.ap
             catch (Exception err)
             {
                 StdMsgBox.GeneralErr(err.Source + "\n" + err.Message, "CloseDoc");
+                EnabledMode(false);
                 return;
             }
         }
