@@ -659,7 +659,7 @@ namespace ra.ce.fin.ap
                 DataRow[] drSelDoc = null;
                 // Only documents flagged by SelectCloseDoc are posted here; a batch the user
                 // declined to proceed with keeps its documents unflagged and is skipped.
-                drSelDoc = ds.Tables["ApHdr_Clone"].Select("select = 1");
+                drSelDoc = ds.Tables["ApHdr_Clone"].Select("[Select] = true");
 				if(drSelDoc.Length > 0)
 				{
 					for(int i = 0; i < drSelDoc.Length; i++)
@@ -989,8 +989,10 @@ namespace ra.ce.fin.ap
             try
             {
                 string criStr = "";
+                foreach (DataRow drDoc in ds.Tables["ApHdr_Clone"].Rows)
+                    drDoc["Select"] = false;
                 // A batch counts as selected only through its own Select cell in the parent band.
-                DataRow[] drSelDoc = ds.Tables["APBatch"].Select("select =1");
+                DataRow[] drSelDoc = ds.Tables["APBatch"].Select("[Select] = true");
                 if (drSelDoc.Length > 0)
                 {
                     for (int i = 0; i < drSelDoc.Length; i++)
@@ -1020,7 +1022,11 @@ namespace ra.ce.fin.ap
 
                                 // Batch-table changes are made before any document is posted, so a
                                 // posting failure later still leaves the batch rows updated.
-                                if (!UpdateBatchTable(totalcount, drSelDoc[i])) return;
+                                if (!UpdateBatchTable(totalcount, drSelDoc[i]))
+                                {
+                                    foreach (DataRow drHdr in drSelBatch) drHdr["select"] = false;
+                                    return;
+                                }
                             }
                         }
 
@@ -1035,7 +1041,11 @@ namespace ra.ce.fin.ap
                                 }
                             }
 
-                            if (!UpdateBatchTable(totalcount, drSelDoc[i])) return;
+                            if (!UpdateBatchTable(totalcount, drSelDoc[i]))
+                            {
+                                foreach (DataRow drHdr in drSelBatch) drHdr["select"] = false;
+                                return;
+                            }
                         }
                     }
                 }
