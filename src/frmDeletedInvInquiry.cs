@@ -318,7 +318,7 @@ namespace ra.ce.fin.ap
                 }
                 oRpt.DataDefinition.FormulaFields["DateRange"].Text = xDate;
                 // Quoted for the same reason as DateRange.
-                oRpt.DataDefinition.FormulaFields["CompanyName"].Text = "'" + Profile.pCompanyName + "'";
+                oRpt.DataDefinition.FormulaFields["CompanyName"].Text = "'" + Profile.pCompanyName.Replace("'", "''") + "'";
 
                 // The report host is given this form before ShowReport is called.
                 APRptMaster.fMdi = this;
