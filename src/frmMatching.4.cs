@@ -40,6 +40,7 @@ using ra.ce.fin.apLib;
 
                 // Binds the adapters to the finance transaction before any table is written. The
                 // note table and the invoice table share adDMAPBoth.
+                ra.ce.common.ceSqlMethod.sqlFinance.BeginTrans();
                 ra.ce.common.ComSqlUtil.SetTrans(ref APAdapter.adDMAPBoth, ra.ce.common.ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
                 ra.ce.common.ComSqlUtil.SetTrans(ref APAdapter.adDMAPNote, ra.ce.common.ceSqlMethod.sqlFinance.GetTransaction, true, false, false);
 
@@ -317,7 +318,8 @@ using ra.ce.fin.apLib;
 
         /// <summary>
         /// Saving needs exactly one ticked cash-book payment, at least one ticked invoice, and both
-        /// from the same vendor. The screen reloads only after a successful save.
+        /// from the same vendor. The screen reloads after each save attempt; a failed one first
+        /// drops the invoice headers it gathered, which the reload does not refill.
         /// </summary>
         private void butOpenSave_Click(object sender, System.EventArgs e) {
             if (ra.ce.common.StandardMsgBox.SaveConfirmation()) {
@@ -326,6 +328,9 @@ using ra.ce.fin.apLib;
                         if (this.ChkSameVen(ref this.ugOpen, ref this.ugOpenInv)) {
                             if (this.SaveMatchOpen()) {
                                 ra.ce.common.StdMsgBox.SaveSuccess();
+                                this.LoadTrxTb(false, true);
+                            } else {
+                                if (this.ds.Tables.Contains("HAPHdr")) this.ds.Tables["HAPHdr"].Clear();
                                 this.LoadTrxTb(false, true);
                             }
                         }
@@ -555,7 +560,7 @@ using ra.ce.fin.apLib;
                 if (dr.Length > 0) 
                 {
                     dr[0]["paid_amt"] = ra.ce.common.ConvertUtil.ConvertObjToDouble(dr[0]["paid_amt"]) + Amt;
-                    if ((double)dr[0]["amount"] == (double)dr[0]["paid_amt"]) 
+                    if (System.Math.Round(ra.ce.common.ConvertUtil.ConvertObjToDouble(dr[0]["amount"]) + ra.ce.common.ConvertUtil.ConvertObjToDouble(dr[0]["note_amt"]) - ra.ce.common.ConvertUtil.ConvertObjToDouble(dr[0]["paid_amt"]), 2) == 0) 
                     {
                         dr[0]["paid"] = true;
                         dr[0]["full_paid_on"] = PaidDate;
