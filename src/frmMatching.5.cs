@@ -143,6 +143,20 @@ namespace ra.ce.fin.ap
 				StdMsgBox.SaveSuccess();
 				this.LoadReqTrxTb(true);
 			}
+			else
+			{
+				RejectReqChanges();
+				this.LoadReqTrxTb(true);
+			}
+		}
+
+		private void RejectReqChanges()
+		{
+			foreach (string sTb in new string[] { "ReqInv", "HAPHdr", "DMAPNote", "HCBItm" })
+			{
+				if (ds.Tables.Contains(sTb))
+					ds.Tables[sTb].RejectChanges();
+			}
 		}
 
 		private bool SaveMatchReq()
@@ -297,7 +311,7 @@ namespace ra.ce.fin.ap
 				if (DRs.Length > 0)
 				{
 					DRs[0]["paid_amt"] = ConvertUtil.ConvertObjToDouble(DRs[0]["paid_amt"]) + Amt;
-					if ((double) DRs[0]["amount"] == (double) DRs[0]["paid_amt"])
+					if (Math.Round(ConvertUtil.ConvertObjToDouble(DRs[0]["amount"]) + ConvertUtil.ConvertObjToDouble(DRs[0]["note_amt"]) - ConvertUtil.ConvertObjToDouble(DRs[0]["paid_amt"]), 2) == 0)
 					{
 						DRs[0]["paid"] = true;
 						DRs[0]["full_paid_on"] = PaidDate;
