@@ -222,7 +222,7 @@ namespace ra.ce.fin.ap
 
             hdrSize         = new ColumnHeader();
             hdrSize.Text    = "Size";
-            hdrSize.Width   = 500;
+            hdrSize.Width   = 100;
             hdrSize.TextAlign = HorizontalAlignment.Right;
 
             hdrVersion          = new ColumnHeader();
