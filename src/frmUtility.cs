@@ -10,7 +10,8 @@ using SolvoRio.BRINENOMarineSys.Access;
 namespace ra.ce.fin.ap
 {
 	/// <summary>
-	/// AP utilities hub. Matching, adjustment, closing and recalculation check their AccessRights
+	/// AP utilities hub. Matching, adjustment, closing, recalculation, deleted documents and the
+	/// reversed posting list check their AccessRights
 	/// first: Access.No shows "Access Denied..." and stops, and any other level proceeds. The
 	/// remaining buttons open their screens with no check.
 	/// </summary>
@@ -488,6 +489,12 @@ namespace ra.ce.fin.ap
 
         private void butDeletedDoc_Click(object sender, EventArgs e)
         {
+            if (rights_DeletedDoc.Access == (int)Access.No)
+            {
+                StdMsgBox.GeneralInfo("Access Denied...");
+                return;
+            }
+
             Form inv = new frmDeletedInvInquiry();
             UIUtility.OpenSingleForm(ref inv, this);
 
@@ -495,6 +502,12 @@ namespace ra.ce.fin.ap
 
         private void butReversedPostList_Click(object sender, EventArgs e)
         {
+            if (rights_ReversedPostList.Access == (int)Access.No)
+            {
+                StdMsgBox.GeneralInfo("Access Denied...");
+                return;
+            }
+
             Form f = new frmReversedPostingList();
             UIUtility.OpenSingleForm(ref f, this);
         }
