@@ -743,12 +743,11 @@ namespace ra.ce.fin.ap
 						
 				}
 
-                // A failure here is reported but does not stop the method, which still returns
-                // true at the end.
+                // A failure here is reported and stops the method, which then returns false.
                 if (!ceSqlMethod.sqlFinance.UpdateTable("OpenBal", ref MasterAdapter.adOpenBal, ref ds))
 				{
 					StdMsgBox.UpdateError("OpenBal",ceSqlMethod.sqlFinance.GetErrorMsg);
-					flgResult = false;
+					return false;
 				}
 
 				if(mblnEdit)
@@ -810,7 +809,7 @@ namespace ra.ce.fin.ap
 
 			try
 			{
-				if(!SqlUtil.ChkDocNoPrimary(Profile.pBranch,source,doc,"","AR",ref sErrDocNo, ref flgUseProDoc))
+				if(!SqlUtil.ChkDocNoPrimary(Profile.pBranch,source,doc,"","AP",ref sErrDocNo, ref flgUseProDoc))
 				{
 					StdMsgBox.GeneralInformation(SqlUtil.sErrMsg,"ChkDocNoPrimary"); return flgResult;
 				}
@@ -871,6 +870,7 @@ namespace ra.ce.fin.ap
 		private bool UpdateRec()
 		{
             bool Result = false;
+            DataTable dtOpenBalSaved = null;
 
             try
             {
@@ -882,6 +882,7 @@ namespace ra.ce.fin.ap
                 {
                     return Result;
                 }
+                dtOpenBalSaved = ds.Tables["OpenBal"].Copy();
 
                 foreach (Infragistics.Win.UltraWinGrid.UltraGridRow grid in ugBalance.Rows)
                 {
@@ -935,8 +936,23 @@ namespace ra.ce.fin.ap
                 StdMsgBox.GeneralErr(er.Source + "\n" + er.Message, "Start Transfer");
                 return false;
             }
+            finally
+            {
+                if (!Result && dtOpenBalSaved != null)
+                    RestoreTransferFlags(ds.Tables["OpenBal"], dtOpenBalSaved);
+            }
 
 		}
+
+        private static void RestoreTransferFlags(DataTable target, DataTable saved)
+        {
+            for (int i = 0; i < target.Rows.Count && i < saved.Rows.Count; i++)
+            {
+                target.Rows[i]["transfer"] = saved.Rows[i]["transfer"];
+                target.Rows[i]["source"] = saved.Rows[i]["source"];
+                target.Rows[i]["doc_no"] = saved.Rows[i]["doc_no"];
+            }
+        }
 
         /// <summary>
         /// Builds the payable document row for one grid row and marks the matching OpenBal rows as
@@ -1292,7 +1308,7 @@ namespace ra.ce.fin.ap
 			{
 				// Only the first matching document row is changed. When none matches, the update
 				// still runs with no pending changes.
-				foundRow = ds.Tables["DMAPBothEdit"].Select("Vendor = '" + pstr_cust + "' AND Source = '" + DefaultAP.OpenBalSource + "'");
+				foundRow = ds.Tables["DMAPBothEdit"].Select("branch = '" + Profile.pBranch + "' AND Vendor = '" + pstr_cust + "' AND Source = '" + DefaultAP.OpenBalSource + "'");
 				if (foundRow.Length > 0) 
 				{ 
 					foundRow[0]["amount"] = pdbl_bal;
@@ -1318,8 +1334,9 @@ namespace ra.ce.fin.ap
 				SetTrans();
 				if(!ceSqlMethod.sqlFinance.UpdateTable("OpenBal", ref MasterAdapter.adOpenBal , ref ds))
 				{
+					ceSqlMethod.sqlFinance.RollbackTrans();
 					StdMsgBox.UpdateError("OpenBal",ceSqlMethod.sqlFinance.GetErrorMsg);
-					flgResult = false;
+					return false;
 				}
 				flgResult = ceSqlMethod.sqlFinance.CommitTrans();
 			}
@@ -1347,7 +1364,7 @@ namespace ra.ce.fin.ap
 
 			try
 			{
-				foundRow = ds.Tables["HAPHdrEdit"].Select("Vendor = '" + pstr_cust+ "' AND Source = '" + DefaultAP.OpenBalSource + "'");
+				foundRow = ds.Tables["HAPHdrEdit"].Select("branch = '" + Profile.pBranch + "' AND Vendor = '" + pstr_cust+ "' AND Source = '" + DefaultAP.OpenBalSource + "'");
 				if (foundRow.Length > 0) 
 				{ 
 					foundRow[0]["amount"] = pdbl_bal;
