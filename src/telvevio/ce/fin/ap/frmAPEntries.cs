@@ -187,6 +187,8 @@ namespace ra.ce.fin.ap
                 //Check the Charges entered availiable on AP-> View GL Code.If not exists,show a message
                 for (int i=0;i<ds.Tables["APItm"].Rows.Count;i++)
 				{
+                    if (ds.Tables["APItm"].Rows[i].RowState == DataRowState.Deleted)
+                        continue;
                     string sGLCode = ds.Tables["APItm"].Rows[i]["gl_code"].ToString().Trim();
                     double nAmount = 0;
                     if(ds.Tables["APItm"].Rows[i]["amount"].ToString()!="")
