@@ -389,7 +389,7 @@ namespace ra.ce.fin.ap
 				"' and prod_code = '" + SqlText(sProdCode) + "'";
 
 			APAdapter.SetPRCostAdapter();
-			if(!sqlFinance.OpenTable("PRCost",sCmd,
+			if(!sqlFinance.OpenTableAppend("PRCost",sCmd,
 				ref ds,ref APAdapter.adPRCost))
 			{
 				StdMsgBox.OpenTableErr(sqlFinance.GetErrorMsg,"PRCost");
@@ -518,6 +518,12 @@ namespace ra.ce.fin.ap
 							if(!savePRCost(sSource,sDoc,drList[i]["source"].ToString(),drList[i]["doc_no"].ToString(),
 								drList[i]["prod_code"].ToString()))
 								return false;
+
+							// A vendor's order and all its lines are saved together in one
+							// transaction, so a failure leaves no line pointing to an order that
+							// was never written.
+							if(!UpdateAllTb())
+								return false;
 						}
 						else
 						{
@@ -527,15 +533,11 @@ namespace ra.ce.fin.ap
 								return false;
 						}
 
-						// Saving runs once per selected line, each in its own transaction, so a
-						// failure part way leaves earlier lines and headers committed.
-						if(!UpdateAllTb())
-							return false;
-
-						// Set only after a line saves; with no selected rows the method returns
-						// false and butSave_Click shows no success message.
-						bResult = true;
 					}
+
+					// Set only after the orders save; with no selected rows the method returns
+					// false and butSave_Click shows no success message.
+					bResult = true;
 				}
 			}
 			catch(Exception ex) 
@@ -556,9 +558,10 @@ namespace ra.ce.fin.ap
 			if(!LoadPRCost(sPRSource,sPRDoc,sProd_code))
 				return false;
 
-			// The PRCost table is refilled per call; if OpenTable appends rather than replaces,
-			// earlier rows are stamped again with the latest order number.
-			DataRow[] drPRCost = ds.Tables["PRCost"].Select();
+			// The PRCost table gathers a row per call; only the row for this line is stamped, so
+			// rows kept from earlier calls keep their own order number.
+			DataRow[] drPRCost = ds.Tables["PRCost"].Select("source = '" + SqlText(sPRSource) +
+				"' and doc_no = '" + SqlText(sPRDoc) + "' and prod_code = '" + SqlText(sProd_code) + "'");
 			foreach(DataRow drTemp in drPRCost)
 			{
 				drTemp["po_source"] = sPOSource;
