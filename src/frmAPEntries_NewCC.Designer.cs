@@ -553,6 +553,8 @@ namespace ra.ce.fin.ap
                         r["gainloss"] = "0";
                         ds.Tables["CBClone"].Rows.Add(r);
                     }
+                    else
+                        return;
 
                     DataRow[] dlist = null;
                     CheckJobNo(f.sSelected[1], ref dlist);
