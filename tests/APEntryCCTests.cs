@@ -123,6 +123,7 @@ namespace AP.Tests
 			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
 			Ui.Tab(form, "request");
 			Ui.Run(() => Ui.Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP1"));
+			Ui.Run(() => Ui.Click(form, "btnNewReqPayment"), f => Ui.Pick(f, "doc_no", "C-RP1"));
 			Assert.Equal("V003", Ui.Find<TextBox>(form, "txtVen").Text);
 			Assert.Equal(2, Ui.Find<UltraGrid>(form, "ug").Rows.Count);
 			Assert.Equal(1, Ui.Find<UltraGrid>(form, "ugJobInfo").Rows.Count);

@@ -74,6 +74,9 @@ namespace AP.Tests
 				"('HQ', 'INV', 'L-1', 'T-LIST', now(), 120, true), ('HQ', 'INV', 'L-2', 'T-LIST', now(), 80, false)");
 			frmAPList list = Ui.Open(new frmAPList { rights = Profile.acessutil.GetMenuAccessRightByKey("APSuppInv") });
 			Ui.Find<ComboBox>(list, "cboFillerBy").SelectedIndex = 1;
+			Ui.Find<TextBox>(list, "txtFillter").Text = "T-%IST";
+			Ui.Click(list, "butFilter");
+			Assert.Equal("0", Ui.Find<Label>(list, "lblTtlRec").Text);
 			Ui.Find<TextBox>(list, "txtFillter").Text = "T-LIST";
 			Ui.Click(list, "butFilter");
 			Assert.Equal("2", Ui.Find<Label>(list, "lblTtlRec").Text);

@@ -59,6 +59,9 @@ namespace AP.Tests
 				frmClosingPRByBatch form = Ui.Opened<frmClosingPRByBatch>();
 				UltraGrid grid = Ui.Find<UltraGrid>(form, "ug");
 				Assert.Equal(grid.Rows.Count, Ui.Find<DataGridView>(grid).Rows.Count);
+				Ui.Click(form, "btnMark");
+				Ui.Run(() => Ui.Click(form, "butOK"));
+				Assert.Equal(2L, Db.Value("select count(*) from APHdr where batch_no = 'T-B1'"));
 				Batch(grid, "T-B1").Cells["Select"].Value = true;
 				Ui.Run(() => Ui.Click(form, "butOK"));
 				Assert.Contains("Transfering process completed.", string.Join("|", Ui.Messages));

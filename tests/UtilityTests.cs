@@ -95,7 +95,7 @@ namespace AP.Tests
 		[Fact]
 		public void DeniedRightsShowAccessDeniedAndOpenNothing()
 		{
-			Db.Exec("insert into MenuAccess (user_id, menu_key, can_access) select 'T-DENY', k, 0 from unnest(array['APClosing', 'APRecalculate', 'APMatching', 'APAdjustment']) k");
+			Db.Exec("insert into MenuAccess (user_id, menu_key, can_access) select 'T-DENY', k, 0 from unnest(array['APClosing', 'APRecalculate', 'APMatching', 'APAdjustment', 'APDeletedDoc', 'APReversedPosting']) k");
 			Db.Exec("insert into Vendor (branch, code, name, total_out) values ('HQ', 'T-DNV', 'Denied Vendor', 99)");
 			Db.Exec("insert into DMAPBoth (branch, source, doc_no, vendor, amount) values ('HQ', 'INV', 'T-DNV1', 'T-DNV', 500)");
 			string user = Profile.pUser;
@@ -103,7 +103,7 @@ namespace AP.Tests
 			try
 			{
 				frmUtility hub = HubForms.Open();
-				foreach (string button in new[] { "butPosting", "butCalcVen", "butTransMatch", "butAdjustment" })
+				foreach (string button in new[] { "butPosting", "butCalcVen", "butTransMatch", "butAdjustment", "butDeletedDoc", "butReversedPostList" })
 				{
 					Ui.Run(() => Ui.Click(hub, button));
 					Assert.Equal(new[] { "Information: Access Denied..." }, Ui.Messages);
