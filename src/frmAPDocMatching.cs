@@ -66,7 +66,7 @@ namespace ra.ce.fin.ap
         private GroupControl groupControl4;
         private SimpleButton butFindInv;
         private GroupControl groupControl5;
-        private SimpleButton simpleButton1;
+        private SimpleButton butFindNote;
         private GroupControl groupControl6;
         private Label label1;
         private Label label2;
@@ -157,7 +157,7 @@ namespace ra.ce.fin.ap
             this.groupControl5 = new DevExpress.XtraEditors.GroupControl();
             this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
             this.cmbDocType = new DevExpress.XtraEditors.ComboBoxEdit();
-            this.simpleButton1 = new DevExpress.XtraEditors.SimpleButton();
+            this.butFindNote = new DevExpress.XtraEditors.SimpleButton();
             this.groupControl6 = new DevExpress.XtraEditors.GroupControl();
             this.label1 = new System.Windows.Forms.Label();
             this.chkNoteDate = new System.Windows.Forms.CheckBox();
@@ -463,7 +463,7 @@ namespace ra.ce.fin.ap
             // 
             this.groupControl5.Controls.Add(this.labelControl1);
             this.groupControl5.Controls.Add(this.cmbDocType);
-            this.groupControl5.Controls.Add(this.simpleButton1);
+            this.groupControl5.Controls.Add(this.butFindNote);
             this.groupControl5.Controls.Add(this.groupControl6);
             this.groupControl5.Location = new System.Drawing.Point(7, 27);
             this.groupControl5.Name = "groupControl5";
@@ -492,14 +492,14 @@ namespace ra.ce.fin.ap
             this.cmbDocType.Size = new System.Drawing.Size(201, 20);
             this.cmbDocType.TabIndex = 2;
             // 
-            // simpleButton1
+            // butFindNote
             // 
-            this.simpleButton1.Location = new System.Drawing.Point(289, 25);
-            this.simpleButton1.Name = "simpleButton1";
-            this.simpleButton1.Size = new System.Drawing.Size(75, 30);
-            this.simpleButton1.TabIndex = 1;
-            this.simpleButton1.Text = "Search";
-            this.simpleButton1.Click += new System.EventHandler(this.butFindNote_Click);
+            this.butFindNote.Location = new System.Drawing.Point(289, 25);
+            this.butFindNote.Name = "butFindNote";
+            this.butFindNote.Size = new System.Drawing.Size(75, 30);
+            this.butFindNote.TabIndex = 1;
+            this.butFindNote.Text = "Search";
+            this.butFindNote.Click += new System.EventHandler(this.butFindNote_Click);
             // 
             // groupControl6
             // 

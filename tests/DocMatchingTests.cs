@@ -22,7 +22,7 @@ namespace AP.Tests
 			Db.Exec("insert into DMAPNote (branch, inv_source, inv_doc, note_source, note_doc, vendor, doc_type, amount) values ('HQ', 'INV', 'M8-OLD', 'CN', 'M8-CN0', 'V8M', 'C', -10)");
 			frmAPDocMatching form = Ui.Open(new frmAPDocMatching());
 			Ui.Find<ComboBoxEdit>(form, "cmbDocType").EditValue = "Credit Note";
-			Ui.Click(form, "simpleButton1");
+			Ui.Click(form, "butFindNote");
 			Assert.NotNull(Ui.Row(form, "gridNoteList", "M8-CN1"));
 			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V8M";
 
