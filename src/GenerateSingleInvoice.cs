@@ -1187,6 +1187,7 @@ namespace ra.ce.fin.ap
 
 			for ( int i = 0; i < pDRSelect.Length; i++ )
 			{
+				lpass = true;
 				string DocSource = pDRSelect [i]["source"].ToString().Trim();
 				string SingleInvNo = pDRSelect[i]["SingleInvNo"].ToString().Trim();
 
@@ -1241,9 +1242,7 @@ namespace ra.ce.fin.ap
 					}
 				}
 
-				// The group is flagged generated only if every header so far passed. lpass is
-				// never reset between groups, so one failure also marks every later group as not
-				// generated.
+				// The group is flagged generated only if every one of its headers passed.
 				pDRSelect[i]["Generated"] = lpass ;
 			}
 

@@ -677,6 +677,7 @@ namespace ra.ce.fin.ap
                 result = ceSqlMethod.sqlFinance.CommitTrans();
             }
             catch (Exception err) {
+                ceSqlMethod.sqlFinance.RollbackTrans();
                 errMsg = "UpdateAllTb\n" + err.Source + "\n" + err.Message;
                 result = false;
             }

@@ -1216,7 +1216,7 @@ namespace ra.ce.fin.ap
 				// SaveDMHeader looks up its row with the same branch/source/doc_no key as
 				// SaveDMItem. A reused doc number therefore overwrites the staged row instead of
 				// adding a new one.
-				if (!SaveDMHeader(bComplete, ref dOldAmt, dNewAmt))
+				if (!SaveDMHeader(bComplete, ref dOldAmt, ref dNewAmt))
 				{
 					return bResult;
 				}
@@ -1241,7 +1241,6 @@ namespace ra.ce.fin.ap
 				ds.Tables.Add(dt);
 
 				// The outstanding total moves by the difference between the old and new amounts.
-				// Here dNewAmt is still 0 because SaveDMHeader takes it by value.
 				if (!SqlUtil.UpdateVenTtlOut(Profile.pBranch,this.txtVendor.EditValue.ToString().Trim(),dOldAmt, dNewAmt))
 				{
 					StdMsgBox.GeneralInfo(SqlUtil.sErrMsg);
@@ -1630,7 +1629,7 @@ namespace ra.ce.fin.ap
 			return	bResult;
 		}
 
-		private bool SaveDMHeader(bool bComplete, ref double dOldAmt, double dNewAmt)
+		private bool SaveDMHeader(bool bComplete, ref double dOldAmt, ref double dNewAmt)
 		{
 			bool bResult = false;
 			DataRow drNew = null;
@@ -1660,6 +1659,7 @@ namespace ra.ce.fin.ap
 				else
 				{
 					drNew = RelDR[0]; 
+					dOldAmt = ConvertUtil.ConvertObjToDouble(drNew["amount"]);
 				}
 
 
@@ -1670,6 +1670,7 @@ namespace ra.ce.fin.ap
 				drNew["currency"]		= Fields_DMHeader.currency;
 				drNew["rate"]			= Fields_DMHeader.rate;
 				drNew["amount"]			= Fields_DMHeader.amount;
+				dNewAmt = Fields_DMHeader.amount;
 				drNew["remark"]			= Fields_DMHeader.remark;
 				drNew["SingleInvNo"]	= Fields_DMHeader.SingleInvNo;
 				drNew["Generated"]		= false;		
@@ -1983,9 +1984,7 @@ namespace ra.ce.fin.ap
 						string sBranch = Profile.pBranch;
 						string sSource = CodeValue(txtDocType);
 						string sDocNo = this.txtDocNo.Text;
-						// This passes the display text of the vendor lookup ("code - name"), not
-						// the vendor code.
-						string sVendorCode = this.txtVendor.Text;
+						string sVendorCode = this.txtVendor.EditValue.ToString().Trim();
 						PostGL obj = new PostGL();
 
 						bool lSuccess = obj.Start(sBranch, sSource, sDocNo, sVendorCode);
@@ -2072,6 +2071,8 @@ namespace ra.ce.fin.ap
 				dr = TableDBDataset.Tables[TableName.DMHeader].Select(sExp);
 				if(dr.Length > 0)
 				{
+					// The vendor's outstanding total gives back what saving this document added.
+					SqlUtil.UpdateVenTtlOut(Profile.pBranch, this.txtVendor.EditValue.ToString().Trim(), ConvertUtil.ConvertObjToDouble(dr[0]["amount"]), 0);
 					dr[0].Delete();
 				}
 
@@ -2277,6 +2278,18 @@ namespace ra.ce.fin.ap
 				}
 			}
 			this.Close();
+		}
+
+		/// <summary>
+		/// Documents saved into the batch but never updated are dropped with the window, so they
+		/// give back what saving them added to the vendor's outstanding total.
+		/// </summary>
+		protected override void OnClosed(EventArgs e)
+		{
+			if (TableDBDataset.Tables.Contains(TableName.DMHeader))
+				foreach (DataRow dr in TableDBDataset.Tables[TableName.DMHeader].Select("", "", DataViewRowState.Added))
+					SqlUtil.UpdateVenTtlOut(Profile.pBranch, dr["vendor"].ToString(), ConvertUtil.ConvertObjToDouble(dr["amount"]), 0);
+			base.OnClosed(e);
 		}
 
 		private string GetSingleInvoiceNo()

@@ -310,6 +310,7 @@ namespace ra.ce.fin.ap
 						ComSqlUtil.SetTrans(ref MasterAdapter.adSourceAutoNo, ceSqlMethod.sqlFinance.GetTransaction, true, true, false);
 				}
 				ComSqlUtil.SetTrans(ref MasterAdapter.adVendor, ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
+				ComSqlUtil.SetTrans(ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm, ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
 
 				// Every failure branch rolls back and returns at once, so the tables after it are
 				// never written.
@@ -405,6 +406,13 @@ namespace ra.ce.fin.ap
 						}
 					}
 				}
+				// Delivery-order lines taken by Get DO keep the invoice that took them.
+				if (!ceSqlMethod.sqlFinance.UpdateTable("DOItm", ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm, ref ds))
+				{
+					ceSqlMethod.sqlFinance.RollbackTrans();
+					StdMsgBox.UpdateError("DOItm", ceSqlMethod.sqlFinance.GetErrorMsg);
+					return flag;
+				}
 				// The vendor clone table is saved only when an earlier step has created it.
 				if (ds.Tables.Contains("Vendor_Clone"))
 				{
@@ -443,6 +451,7 @@ namespace ra.ce.fin.ap
 						ComSqlUtil.FreeTrans(ref MasterAdapter.adSourceAutoNo );
 				}
 				ComSqlUtil.FreeTrans(ref MasterAdapter.adVendor);
+				ComSqlUtil.FreeTrans(ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm);
 			}
 			return flag;
 		}

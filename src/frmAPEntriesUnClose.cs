@@ -2225,6 +2225,7 @@ namespace ra.ce.fin.ap
                         ra.ce.common.ComSqlUtil.SetTrans(ref ra.ce.fin.finMasterLib.MasterAdapter.adSourceAutoNo, ra.ce.common.ceSqlMethod.sqlFinance.GetTransaction, true, true, false);
 				}
 				ra.ce.common.ComSqlUtil.SetTrans(ref ra.ce.fin.finMasterLib.MasterAdapter.adVendor, ra.ce.common.ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
+				ra.ce.common.ComSqlUtil.SetTrans(ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm, ra.ce.common.ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
 				if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable("HAPItm", ref ra.ce.fin.apLib.APAdapter.adHAPItm, ref ds)) 
 				{ ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans();  ra.ce.common.StdMsgBox.UpdateError("HAPItm", ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return bOk; }
                 if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable("HAPHdr", ref ra.ce.fin.apLib.APAdapter.adHAPHdr, ref ds))
@@ -2250,6 +2251,9 @@ namespace ra.ce.fin.ap
                         if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable(ra.ce.fin.finMasterLib.MasterTBName.sourceAutoNo, ref ra.ce.fin.finMasterLib.MasterAdapter.adSourceAutoNo, ref ra.ce.fin.finMasterLib.MasterAdapter.ds))
                         { ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans(); ra.ce.common.StdMsgBox.UpdateError("SourceAutoNo", ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return bOk; }
 				}
+				// Delivery-order lines taken by Get DO keep the invoice that took them.
+				if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable("DOItm", ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm, ref ds))
+                { ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans(); ra.ce.common.StdMsgBox.UpdateError("DOItm", ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return bOk; }
 				if (!ra.ce.common.ceSqlMethod.sqlFinance.UpdateTable("Vendor_Clone", ref ra.ce.fin.finMasterLib.MasterAdapter.adVendor, ref ds))
                 { ra.ce.common.ceSqlMethod.sqlFinance.RollbackTrans(); ra.ce.common.StdMsgBox.UpdateError("Vendor", ra.ce.common.ceSqlMethod.sqlFinance.GetErrorMsg); return bOk; }
 				ra.ce.common.ceSqlMethod.sqlFinance.CommitTrans();
@@ -2275,6 +2279,7 @@ namespace ra.ce.fin.ap
                     ra.ce.common.ComSqlUtil.FreeTrans(ref ra.ce.fin.finMasterLib.MasterAdapter.adSourceAutoNo);
 				}
 				ra.ce.common.ComSqlUtil.FreeTrans(ref ra.ce.fin.finMasterLib.MasterAdapter.adVendor);
+				ra.ce.common.ComSqlUtil.FreeTrans(ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm);
 			}
 			return bOk;
 		}

@@ -427,6 +427,7 @@ namespace ra.ce.fin.ap
 				}
 				
                 ComSqlUtil.SetTrans(ref MasterAdapter.adVendor, ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
+                ComSqlUtil.SetTrans(ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm, ceSqlMethod.sqlFinance.GetTransaction, false, true, false);
 
 				
 				// Items are saved before headers, and the cancelled copies (the C tables) are
@@ -560,6 +561,14 @@ namespace ra.ce.fin.ap
 				}
 
 				
+				// Delivery-order lines taken by Get DO keep the invoice that took them.
+				if (!ceSqlMethod.sqlFinance.UpdateTable("DOItm", ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm, ref ds))
+				{
+					ceSqlMethod.sqlFinance.RollbackTrans();
+                    StdMsgBox.UpdateError("DOItm", ceSqlMethod.sqlFinance.GetErrorMsg);
+					return functionReturnValue;
+				}
+
 				// "Vendor_Clone" is saved only when it has been loaded into ds.
 				if (ds.Tables.Contains("Vendor_Clone"))
 				{
@@ -600,6 +609,7 @@ namespace ra.ce.fin.ap
 				}
 
                 ComSqlUtil.FreeTrans(ref MasterAdapter.adVendor);
+                ComSqlUtil.FreeTrans(ref ra.ce.fin.purchaseLib.PurchaseAdapter.adDOItm);
 
 
 				

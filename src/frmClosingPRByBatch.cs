@@ -671,9 +671,11 @@ namespace ra.ce.fin.ap
                         string recVendor = drSelDoc[i]["vencode"].ToString();
 						PostGL postGL = new PostGL();
 						// A failure on one document is recorded and the loop goes on, so one bad
-						// document never stops the others.
+						// document never stops the others. Its batch stays open to be transferred
+						// again.
 						if(!postGL.Start(recBranch,recSource,recDocNo,recVendor))
 						{
+							ceCommon.ceSqlMethod.sqlFinance.Db.Command("update APBatch set postedyn = 'N' where branchid = @p0 and batchno = @p1", recBranch, drSelDoc[i]["batch_no"].ToString()).ExecuteNonQuery();
 							finLib.ClosingErrMsg tmpErrMsg = new finLib.ClosingErrMsg();
 							tmpErrMsg.source = recSource;
 							tmpErrMsg.doc_no  = recDocNo;
@@ -1020,8 +1022,8 @@ namespace ra.ce.fin.ap
                                     }                                   
                                 }
 
-                                // Batch-table changes are made before any document is posted, so a
-                                // posting failure later still leaves the batch rows updated.
+                                // Batch-table changes are made before any document is posted;
+                                // CloseDoc opens the batch again for a document that fails.
                                 if (!UpdateBatchTable(totalcount, drSelDoc[i]))
                                 {
                                     foreach (DataRow drHdr in drSelBatch) drHdr["select"] = false;

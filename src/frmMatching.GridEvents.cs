@@ -396,7 +396,10 @@ namespace ra.ce.fin.ap
 
 				if(e.Cell.Column.Key == "MatchAmt")
 				{
-					double dBal = ConvertUtil.ConvertStrToDouble(e.Cell.Row.Cells["balance"].Value.ToString());
+					// The row's whole open balance, as loaded: a new match amount replaces the
+					// row's earlier one rather than adding to it.
+					double dBal = ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["amount"].Value) +
+						ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["note_amt"].Value) - ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["paid_amt"].Value);
 					double dMatch = ConvertUtil.ConvertObjToDouble(e.Cell.Row.Cells["MatchAmt"].Value);
 
 					if(sCBOrgCurr != e.Cell.Row.Cells["currency"].Text)
@@ -420,27 +423,25 @@ namespace ra.ce.fin.ap
 						}
 					}
 
-					// Rejects a match larger than what remains of the selected payment.
-					// dCBMatchAmt still includes this row's earlier value, because CalcTtlMatchAmt
-					// runs only after acceptance.
-					if(dCBOrgAmt - dCBMatchAmt < dMatch)
+					// Rejects a match larger than what the other rows leave of the selected payment.
+					CalcTtlMatchAmt();
+					if(dCBOrgAmt - (dCBMatchAmt - ConvertUtil.ConvertObjToDouble(e.Cell.Value)) < dMatch)
 					{
 						e.Cell.Row.Cells["Select"].Value =false;
 						e.Cell.Row.Cells["MatchAmt"].Value = 0;
 						StdMsgBox.GeneralInformation("Not enought paid amount. Changes is cancelled.","Information");
 						return;
 					}
-					// A zero match counts as not matched, so the row is unticked and has no gain
-					// or loss.
+					// A zero match counts as not matched, so the row is unticked, has no gain or
+					// loss and keeps its whole balance.
 					if(dMatch == 0)
 					{
+						e.Cell.Row.Cells["balance"].Value = dBal;
 						e.Cell.Row.Cells["Gain_Loss"].Value = 0;
 						e.Cell.Row.Cells["Select"].Value =false;
 					}
 					else
 					{
-						// The balance is reduced here and restored only by unticking Select.
-						// Editing MatchAmt twice without unticking deducts twice.
 						e.Cell.Row.Cells["balance"].Value = dBal - dMatch;
 						// The gain or loss is the matched amount times the difference between the
 						// payment rate and the invoice rate. Example: 100 × 4.2 − 100 × 4.0 = 20.
@@ -563,9 +564,9 @@ namespace ra.ce.fin.ap
 						dInvTight += ConvertUtil.ConvertStrToDouble(r.Cells["TightAmt"].Text);
 				}
 
-				// The note balance must equal the sum of the selected tight amounts exactly, with
-				// no rounding tolerance.
-				if(!dNote.Equals(dInvTight)) 
+				// The note balance must equal the sum of the selected tight amounts, both taken to
+				// the cent.
+				if(!Round2d(dNote).Equals(Round2d(dInvTight))) 
 				{
 					StdMsgBox.GeneralErr("Document being matched is not tally.","Information");
 					bSuccess = false;

@@ -1039,9 +1039,9 @@ namespace ra.ce.fin.ap
 			DataRow dr=null;
 			bool bEnableButSV = true;
 
-			// The transaction tables are reopened here only when the form was not started on a
-			// given record. In that case the tables were loaded once in form load.
-			if((sBranch == "")&&(sSource == "")&&(sDoc == ""))
+			// The transaction tables are reopened for a new document, and otherwise only when the
+			// form was not started on a given record, whose tables were loaded in form load.
+			if(Add || ((sBranch == "")&&(sSource == "")&&(sDoc == "")))
 				OpenTrxTb();
 
 			if(Add)

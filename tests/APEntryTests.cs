@@ -148,6 +148,7 @@ namespace AP.Tests
 			form.Close();
 			Assert.Equal("5000 Purchases 50 E-DO1 1", Db.Value("select gl_code || ' ' || gl_desc || ' ' || amount || ' ' || do_no || ' ' || ref_no from APItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal(true, Db.Value("select doc_related from APHdr where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("INV " + doc, Db.Value("select inv_source || ' ' || inv_doc from DOItm where do_no = 'E-DO1'"));
 		}
 
 		[Fact]

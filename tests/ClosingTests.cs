@@ -71,6 +71,16 @@ namespace AP.Tests
 				Assert.Equal(2L, Db.Value("select count(*) from HAPHdr where batch_no = 'T-B1'"));
 				Assert.Equal(0.0, Db.Value("select sum(amount) from HGLItm where doc_no in (@p0, 'T-BC2')", "T-BC'1"));
 				Assert.Null(Batch(grid, "T-B1"));
+
+				Db.Exec("insert into Vendor (branch, code, name) values ('HQ', 'T-BNOGL', 'No account')");
+				Batch("T-B3");
+				Invoice("T-B3F", "T-BNOGL", "T-B3");
+				Ui.Click(form, "butFilter");
+				Batch(grid, "T-B3").Cells["Select"].Value = true;
+				Ui.Run(() => Ui.Click(form, "butOK"));
+				Assert.Contains("There are 1 documents encountered error", Ui.Find<Label>(form, "lblTxt").Text);
+				Assert.Equal("N", Db.Value("select postedyn from APBatch where batchno = 'T-B3'"));
+				Assert.NotNull(Batch(grid, "T-B3"));    // listed again, so it can be transferred once mended
 				hub.MdiParent.Close();
 			}
 			finally { DefaultAP.APPostingMethod = method; }

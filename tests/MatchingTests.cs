@@ -80,6 +80,15 @@ namespace AP.Tests
 			Ui.Run(() => { HubForms.Tick(invs, Ui.Row(invs, "P6-INV1"), "Select"); HubForms.Tick(invs, Ui.Row(invs, "P6-INV2"), "Select"); });
 			Assert.Empty(Ui.Messages);
 			Assert.Equal(100.0, Ui.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
+			// A second amount for the matched invoice replaces its first; one over what is left of the payment is refused.
+			Ui.Run(() => Ui.Type(invs, Ui.Row(invs, "P6-INV2"), "MatchAmt", "90"));
+			Assert.Empty(Ui.Messages);
+			Assert.Equal(160.0, Ui.Row(invs, "P6-INV2").Cells["balance"].Value);
+			Ui.Run(() => Ui.Type(invs, Ui.Row(invs, "P6-INV2"), "MatchAmt", "120"));
+			Assert.Equal(new[] { "Information: Not enought paid amount. Changes is cancelled." }, Ui.Messages);
+			Assert.Equal(250.0, Ui.Row(invs, "P6-INV2").Cells["balance"].Value);
+			HubForms.Tick(invs, Ui.Row(invs, "P6-INV2"), "Select");
+			Assert.Equal(100.0, Ui.Row(invs, "P6-INV2").Cells["MatchAmt"].Value);
 			HubForms.Tick(pays, Ui.Row(pays, "P6-PV1"), "Select");
 			Ui.Run(() => HubForms.Tick(invs, Ui.Row(invs, "P6-INV3"), "Select"));    // nothing of a payment is left when none is ticked
 			Assert.Equal(new[] { "Information: Not enought paid amount. Changes is cancelled." }, Ui.Messages);
@@ -124,6 +133,26 @@ namespace AP.Tests
 
 			Assert.Equal(-20.0, Db.Value("select sum(note_amt) from DMAPBoth where vendor = 'V6T'"));
 			Assert.Equal(0L, Db.Value("select count(*) from DMAPNote where vendor = 'V6T'"));
+		}
+
+		[Fact]
+		public void NoteMatchThatTalliesInCentsIsSaved()
+		{
+			Db.Exec("insert into Vendor (branch, code, name, gl_code, curr) values ('HQ', 'V6E', 'Cents Vendor', '2000', 'MYR')");
+			Doc("E6-INV1", "V6E", "I", 10.1);
+			Doc("E6-INV2", "V6E", "I", 20.2);
+			Doc("E6-CN1", "V6E", "C", -30.3);
+			frmMatching form = HubForms.Press<frmMatching>(HubForms.Open(), "butTransMatch");
+			Ui.Find<TextBox>(form, "txtNoteVen").Text = "V6E";
+			UltraGrid notes = Ui.Find<UltraGrid>(form, "ugNote"), invs = Ui.Find<UltraGrid>(form, "ugInv");
+			HubForms.Tick(notes, Ui.Row(notes, "E6-CN1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "E6-INV1"), "Select");
+			HubForms.Tick(invs, Ui.Row(invs, "E6-INV2"), "Select");
+			Ui.Run(() => Ui.Find<Button>(form, "butNoteSave").PerformClick());
+			Assert.DoesNotContain(Ui.Messages, m => m.Contains("not tally"));
+			Assert.Contains(Ui.Messages, m => m.Contains("saved"));
+			HubForms.Main.Close();
+			Assert.Equal(2L, Db.Value("select count(*) from DMAPNote where note_doc = 'E6-CN1'"));
 		}
 
 		[Fact]

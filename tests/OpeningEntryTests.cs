@@ -204,6 +204,7 @@ namespace AP.Tests
 			form.MdiParent.Close();
 			Assert.Equal("5000 Purchases 30 T-OPDO1 1", Db.Value("select gl_code || ' ' || gl_desc || ' ' || amount || ' ' || do_no || ' ' || ref_no from HAPItm where source = 'INV' and doc_no = @p0", doc));
 			Assert.Equal("30|true", Db.Value("select amount || '|' || doc_related from HAPHdr where source = 'INV' and doc_no = @p0", doc));
+			Assert.Equal("INV " + doc, Db.Value("select inv_source || ' ' || inv_doc from DOItm where do_no = 'T-OPDO1'"));
 		}
 
 		/// <summary>An opening document as this form saves it: posted history and a posted open item.</summary>

@@ -93,6 +93,16 @@ namespace AP.Tests
 			Ui.Find<RichTextBox>(form, "rtbAppRemark").Text = "approved in form";
 			Ui.Run(() => Ui.Click(form, "butSave"));
 			Assert.Equal("A|admin|approved in form", Db.Value("select approved_status || '|' || approved_by || '|' || approved_remark from PRHdr where doc_no = 'T-APP2'"));
+
+			Ui.Find<TextBox>(form, "txtSource").Text = "PR";
+			string doc = Ui.Find<TextBox>(form, "txtDoc").Text;
+			UltraGrid grid = Ui.Find<UltraGrid>(form, "ugItm");
+			Assert.Equal(0, grid.Rows.Count);
+			Ui.Click(form, "butAdd");
+			Ui.PickList(grid, grid.Rows[0], "prod_code", "P02");
+			Ui.Run(() => Ui.Click(form, "butSave"));
+			Assert.Equal("P|P02", Db.Value("select h.approved_status || '|' || string_agg(i.prod_code, ';') from PRHdr h join PRItm i on i.doc_no = h.doc_no where h.doc_no = @p0 group by h.approved_status", doc));
+			Assert.Equal("A|P01", Db.Value("select h.approved_status || '|' || string_agg(i.prod_code, ';') from PRHdr h join PRItm i on i.doc_no = h.doc_no where h.doc_no = 'T-APP2' group by h.approved_status"));
 			form.Close();
 			list.Close();
 		}

@@ -21,6 +21,24 @@ namespace AP.Tests
 			return Ui.Open(form);
 		}
 
+		/// <summary>The entry form from the main menu, for V001's Freight on Single Entry Invoice.</summary>
+		static SingleEntryInvoice OpenEntry(MainForm main)
+		{
+			Ui.Menu(main, "Single &Entry Invoice").PerformClick();
+			SingleEntryInvoice form = Ui.Opened<SingleEntryInvoice>();
+			Ui.Find<LookUpEdit>(form, "txtVendor").EditValue = "V001";
+			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
+			Ui.Find<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
+			return form;
+		}
+
+		static void SaveDoc(SingleEntryInvoice form, string doc)
+		{
+			Ui.Find<TextEdit>(form, "txtDocNo").Text = doc;
+			Ui.Find<TextEdit>(form, "txtAmount").Text = "10";
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
+		}
+
 		static GenerateSingleInvoice OpenGenerate()
 		{
 			bool ok = false;
@@ -52,9 +70,15 @@ namespace AP.Tests
 			Db.Exec("insert into DMItem values ('HQ', 'SI', @p0, '999', 1, 'E02', 'Purchases', 'MYR', 1, @p1)", docNo, amount);
 		}
 
+		static double Outstanding(string vendor)
+		{
+			return (double)Db.Value("select coalesce(total_out, 0) from Vendor where code = @p0", vendor);
+		}
+
 		[Fact]
 		public void DocumentsAreSavedAsOneGroupAndListedAsPending()
 		{
+			double v1 = Outstanding("V001"), v2 = Outstanding("V002");
 			SingleEntryInvoice form = OpenEntry();
 			Ui.Find<LookUpEdit>(form, "txtVendor").EditValue = "V001";
 			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
@@ -86,6 +110,8 @@ namespace AP.Tests
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			Assert.Contains(Ui.Messages, m => m.Contains("Record saved"));
 			form.Close();
+			Assert.Equal(v1 + 150, Outstanding("V001"));
+			Assert.Equal(v2 + 25, Outstanding("V002"));
 			Assert.Equal("V002 25", Db.Value("select s.vendor || ' ' || h.amount from DMAPSingleInv s join DMHeader h on h.singleinvno = s.singleinvno where h.doc_no = 'SE8-010'"));
 
 			string no = (string)Db.Value("select singleinvno from DMHeader where doc_no = 'SE8-001'");
@@ -102,10 +128,14 @@ namespace AP.Tests
 		[Fact]
 		public void GeneratingAPendingGroupMakesApDocumentsAndListsItAsGenerated()
 		{
+			InsertGroup("G8000000", "GS8-000", 5);    // listed first; its document number is taken already
+			Db.Exec("insert into DMAPBoth (branch, source, doc_no, batch_no, vendor, doc_type, amount) values ('HQ', 'SI', 'GS8-000', '999', 'V002', 'I', 5)");
 			InsertGroup("G8000001", "GS8-001", 75);
 			GenerateSingleInvoice form = OpenGenerate();
+			Ui.Tick(Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "singleinvno", "G8000000", "SELECT"));
 			TickAndPress(form, "G8000001", "GenerateButton");
-			Assert.Empty(Ui.Messages);
+			Assert.Equal(new[] { "Checking Doc: Doc No:GS8-000 already created on Account Payable Module!" }, Ui.Messages);
+			Assert.Equal(false, Db.Value("select generated from DMAPSingleInv where singleinvno = 'G8000000'"));
 
 			Assert.Equal("V002 I 75 AP", Db.Value("select vendor || ' ' || doc_type || ' ' || amount || ' ' || fr_module from DMAPBoth where source = 'SI' and doc_no = 'GS8-001'"));
 			Assert.Equal(75.0, Db.Value("select amount from APHdr where source = 'SI' and doc_no = 'GS8-001'"));
@@ -148,24 +178,21 @@ namespace AP.Tests
 		[Fact]
 		public void PickedLineWithoutJobIsRemovedAndNotSaved()
 		{
+			double before = Outstanding("V001");
 			MainForm main = Ui.Open(new MainForm());
-			Ui.Menu(main, "Single &Entry Invoice").PerformClick();
-			SingleEntryInvoice form = Ui.Opened<SingleEntryInvoice>();
-			Ui.Find<LookUpEdit>(form, "txtVendor").EditValue = "V001";
-			Ui.Find<LookUpEdit>(form, "txtDocType").EditValue = "SI";
-			Ui.Find<LookUpEdit>(form, "txtExpensesType").EditValue = "5100";
-			foreach (string doc in new[] { "SE6-001", "SE6-002" })
-			{
-				Ui.Find<TextEdit>(form, "txtDocNo").Text = doc;
-				Ui.Find<TextEdit>(form, "txtAmount").Text = "10";
-				Ui.Run(() => Ui.Find<SimpleButton>(form, "SaveButton").PerformClick());
-			}
+			SingleEntryInvoice form = OpenEntry(main);
+			SaveDoc(form, "SE6-000");
+			Ui.Run(() => Ui.Find<SimpleButton>(form, "ExitButton").PerformClick());    // leaves SE6-000 unsaved
+			form = OpenEntry(main);
+			SaveDoc(form, "SE6-001");
+			SaveDoc(form, "SE6-002");
 			Ui.Press(Ui.Cell(Ui.Find<GridControl>(form, "gridListing"), "doc_no", "SE6-001", "doc_no"));
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "RemoveButton").PerformClick());
 			Assert.Empty(Ui.Messages);
 			Ui.Run(() => Ui.Find<SimpleButton>(form, "UpdateButton").PerformClick());
 			main.Close();
 			Assert.Equal("SE6-002", Db.Value("select string_agg(doc_no, ' ') from DMHeader where doc_no like 'SE6-%'"));
+			Assert.Equal(before + 10, Outstanding("V001"));
 		}
 
 		[Fact]

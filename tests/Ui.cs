@@ -325,6 +325,16 @@ namespace AP.Tests
 			Application.DoEvents();
 		}
 
+		/// <summary>Types text into the cell of a grid's row (key in any case) as a user does.</summary>
+		public static void Type(UltraGrid grid, UltraGridRow row, string key, string text)
+		{
+			int i;
+			DataGridView v = ViewOf(grid, row, out i);
+			foreach (DataGridViewColumn c in v.Columns)
+				if (string.Equals(((UltraGridColumn)c.Tag).Key, key, StringComparison.OrdinalIgnoreCase)) { Type(v.Rows[i].Cells[c.Index], text); return; }
+			throw new Exception(key + " is not a column of the grid");
+		}
+
 		/// <summary>Ticks a grid cell's check box as a mouse click on the box does, the cell's row being current.</summary>
 		public static void Tick(DataGridViewCell cell)
 		{
