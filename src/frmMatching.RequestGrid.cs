@@ -235,10 +235,11 @@ namespace ra.ce.fin.ap
                                 return;
                             }
                         }
-                        // A zero match unticks the row and clears its gain or loss. Balance is
-                        // left as it was.
+                        // A zero match unticks the row, clears its gain or loss and gives the
+                        // balance back its limit.
                         if (dTBAmt == 0) //ถ้าเป็น 0
                         {
+                            e.Cell.Row.Cells["balance"].Value = dTPayAmt;
                             e.Cell.Row.Cells["Gain_Loss"].Value = 0;
                             e.Cell.Row.Cells["Select"].Value = false;
                         }

@@ -222,6 +222,7 @@ namespace AP.Tests
 				Ui.Run(() => match.Value = 150.0);
 				Assert.Equal(new[] { "Information: Paid Amount exceed outstanding amount.Changes is cancelled." }, Ui.Messages);
 				Assert.Equal(0.0, Convert.ToDouble(match.Value));
+				Assert.Equal(100.0, Ui.Row(invs, "W6-INV1").Cells["balance"].Value);
 				Ui.Run(() => HubForms.Tick(reqs, Ui.Row(reqs, "W6-RP2"), "Select"));
 				Assert.Equal(new[] { "Information: Cannot select more than 1 Payment Voucher." }, Ui.Messages);
 				Assert.Equal(false, Ui.Row(reqs, "W6-RP2").Cells["Select"].Value);
